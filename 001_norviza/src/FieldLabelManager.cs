@@ -1,0 +1,165 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class FieldLabelManager : MonoBehaviour
+{
+
+    public List<FieldLabel> listFieldLabels;
+    private List<FieldLabel> listReadyFieldLabels;
+
+    private int _searchIndex;
+
+    public FieldLabel targetLabel;
+
+    private FieldLabel fl_tmp_GetNewObject;
+    private FieldLabel fl_tmp_RemoveUsingObject;
+    private FieldLabel fl_tmp_RemoveAllUsingObjectsFromMemory;
+    private int i_tmp_RemoveAllUsingObjectsFromMemory;
+    private FieldLabel fl_tmp_RemoveUsingObject2;
+
+    //----------------------------------------
+    public FieldLabelManager()
+    {
+
+    }
+
+    //----------------------------------------
+    private void Awake()
+    {
+        listFieldLabels = new List<FieldLabel>();
+        listReadyFieldLabels = new List<FieldLabel>();
+        InitSearch();
+    }
+
+    //----------------------------------------
+    public FieldLabel GetNewObject()
+    {
+
+        //useListに登録するオブジェクトを返す関数
+        //readyListに入っているオブジェクトから１つ取り、useListに登録しておくります
+        //readyListに１つも入っていない状態だと、新規でオブジェクトを作って返します
+
+
+        //新規でオブジェクトを作る
+        if (listReadyFieldLabels.Count == 0)
+        {
+            fl_tmp_GetNewObject = (FieldLabel)Instantiate(targetLabel);
+            fl_tmp_GetNewObject.transform.parent = Main.GetInstance().transform;
+        }
+        //readyから１つもらう
+        else
+        {
+            fl_tmp_GetNewObject = listReadyFieldLabels[0];
+            listReadyFieldLabels.RemoveAt(0);
+        }
+
+
+        //useListに登録して、返す
+        listFieldLabels.Add(fl_tmp_GetNewObject);
+
+        return fl_tmp_GetNewObject;
+    }
+
+    //----------------------------------------
+    public void RemoveUsingObject(int index_p)
+    {
+        //useListに入っているオブジェクトのposを削除して、readyListへ移動させる
+        fl_tmp_RemoveUsingObject = listFieldLabels[index_p];
+        fl_tmp_RemoveUsingObject.x = -1000;
+        fl_tmp_RemoveUsingObject.y = -1000;
+        fl_tmp_RemoveUsingObject.transform.localPosition = new Vector3(-1000, -1000,
+             fl_tmp_RemoveUsingObject.transform.localPosition.z);
+
+        listReadyFieldLabels.Add(listFieldLabels[index_p]);
+        listFieldLabels.RemoveAt(index_p);
+    }
+
+    //----------------------------------------
+    public void RemoveAllUsingObjectsFromMemory()
+    {
+        //画面上にあるオブジェクトをすべて削除して
+        //get(0)の状態に戻す関数
+
+        //画面から隠す
+        for (i_tmp_RemoveAllUsingObjectsFromMemory = listFieldLabels.Count - 1; i_tmp_RemoveAllUsingObjectsFromMemory >= 0; i_tmp_RemoveAllUsingObjectsFromMemory--)
+            RemoveUsingObject(i_tmp_RemoveAllUsingObjectsFromMemory);
+
+        //オブジェクトはメモリから開放する
+        for (i_tmp_RemoveAllUsingObjectsFromMemory = listReadyFieldLabels.Count - 1; i_tmp_RemoveAllUsingObjectsFromMemory >= 0; i_tmp_RemoveAllUsingObjectsFromMemory--)
+        {
+            fl_tmp_RemoveAllUsingObjectsFromMemory = listReadyFieldLabels[i_tmp_RemoveAllUsingObjectsFromMemory];
+            Destroy(fl_tmp_RemoveAllUsingObjectsFromMemory.gameObject);
+            listReadyFieldLabels.RemoveAt(i_tmp_RemoveAllUsingObjectsFromMemory);
+        }
+
+        InitSearch();
+    }
+
+    //----------------------------------------
+    public void RemoveUsingObject(FieldLabel targetLabel_p)
+    {
+
+        //オブジェクトを選択して、削除する
+        for (int i = 0; i < listFieldLabels.Count; i++)
+        {
+            fl_tmp_RemoveUsingObject2 = listFieldLabels[i];
+            if (fl_tmp_RemoveUsingObject2 == targetLabel_p)
+            {
+                RemoveUsingObject(i);
+                break;
+            }
+        }
+
+    }
+
+    //----------------------------------------
+    public void RemoveNowSearchingObject()
+    {
+        //サーチ中のオブジェクトを　readyForObjectsへ移動させます
+        if (_searchIndex > -1 && _searchIndex < listFieldLabels.Count) RemoveUsingObject(_searchIndex);
+
+    }
+
+    //----------------------------------------
+    public void InitSearch()
+    {
+        //オブジェクトを一つ一つ取り出していく時に使う変数
+        //InitSearch()で初期化
+        //IsLeftNextObject()でオブジェクトが残っているか確認
+        //GetNextFieldLabel()でオブジェクトを返す
+
+        _searchIndex = listFieldLabels.Count;
+    }
+
+    //----------------------------------------
+    public bool IsLeftNextObject()
+    {
+        if (_searchIndex > 0)
+        {
+            return true;
+        }
+        return false;
+    }
+
+    //----------------------------------------
+    public FieldLabel GetNextFieldLabel()
+    {
+        _searchIndex--;
+
+        if (listFieldLabels.Count > _searchIndex && _searchIndex > -1)
+        {
+            return listFieldLabels[_searchIndex];
+        }
+        else
+        {
+            return null;
+        }
+    }
+
+    //----------------------------------------
+    public int GetNowSearchIndex()
+    {
+        return _searchIndex;
+    }
+
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class FlyCoin : MonoBehaviour {
+    public Animation[] wingAnimations;
+    public tk2dAnimatedSprite bodySprite;
+}

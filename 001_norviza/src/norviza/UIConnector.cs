@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace norviza 
+{
+	public class UIConnector : MonoBehaviour 
+	{
+	}
+}
