@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using lormevex;
-using epicore;
-using epicore.epinet;
-using epicore.epinet.pck;
 
 public class LormevexServer : MonoBehaviour
 {
@@ -597,17 +594,17 @@ public class LormevexServer : MonoBehaviour
 		{
 			GAME_DATA.invitePopupText = toc.textDatas["INVITEPOPUPTEXT"];
 		}
-		if(toc.textDatas.ContainsKey(" INVITESMSPOPUPTEXT"))
+		if(toc.textDatas.ContainsKey("INVITESMSPOPUPTEXT"))
 		{
-			GAME_DATA.inviteSMSPopupText = toc.textDatas[" INVITESMSPOPUPTEXT"];
+			GAME_DATA.inviteSMSPopupText = toc.textDatas["INVITESMSPOPUPTEXT"];
 		}
 		if(toc.textDatas.ContainsKey("INVITEFRIENDTEXT"))
 		{
 			GAME_DATA.inviteFriendText = toc.textDatas["INVITEFRIENDTEXT"];
 		}
-		if(toc.textDatas.ContainsKey(" INVITENOTICETEXT"))
+		if(toc.textDatas.ContainsKey("INVITENOTICETEXT"))
 		{
-			GAME_DATA.inviteNoticeText = toc.textDatas[" INVITENOTICETEXT"];
+			GAME_DATA.inviteNoticeText = toc.textDatas["INVITENOTICETEXT"];
 		}
 
 		serverComplete("INIT");
@@ -879,6 +876,19 @@ public class LormevexServer : MonoBehaviour
 
 
     #region 계정생성
+	
+	public void sendAcount()
+	{
+		string msg = "COACC";
+		
+		ToS_COACC tos = new ToS_COACC();
+		tos.cmd = tos.GetType().Name;
+		tos.userId = userID;
+		tos.accessToken = accesstoken;
+		
+		connecter.request(msg, gameServerURL, tos, sendAcountComplete);
+		
+	}
 	
 	private void sendAcountComplete(string cmd, object data)
 	{

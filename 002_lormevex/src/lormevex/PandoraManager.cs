@@ -95,6 +95,7 @@ public class PandoraManager : MonoBehaviour {
 		EXECURL,//8
 		PURCHASE,//9
 		SINAWEIBO_LOGIN,//10
+		READY,//11
 	}
 	
 		public bool isUsePf360 = true;
