@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using FiveRocks;
 
 [RequireComponent(typeof(UITexture))]
 public class FaceDownLoadTexture : MonoBehaviour

@@ -107,7 +107,7 @@ public class Fireball : FieldObject {
             this.main.CreateFieldLabel("+" + this._monsterScore, this.body_center_x, this.body_center_y, "*" + this._tmpFloat);
         }
         else {
-            this.main.CreateFieldLabel("+" + this._monsterScore, this.body_center_x, this.body_center_y);
+            this.main.CreateFieldLabel("+" + this._monsterScore, this.body_center_x, this.body_center_y, null);
         }
 
         this.x = -1000;

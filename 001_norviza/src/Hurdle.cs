@@ -156,7 +156,7 @@ public class Hurdle : FieldObject {
                 this.main.CreateFieldLabel("+" + this._monsterScore, this.body_center_x, this.body_center_y, "*" + this._tmpFloat);
             }
             else {
-                this.main.CreateFieldLabel("+" + this._monsterScore, this.body_center_x, this.body_center_y);
+                this.main.CreateFieldLabel("+" + this._monsterScore, this.body_center_x, this.body_center_y, null);
             }
             GameData.number_KilledMonster++;
         }

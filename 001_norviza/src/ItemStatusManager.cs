@@ -77,7 +77,7 @@ public class ItemStatusManager : MonoBehaviour {
 	public float magnetEndTime;
 	public float magnetPercent;
 	public bool isMagnetEffect = false;
-	public FA.FieldObject effMagnet;
+	public FieldObject effMagnet;
 	
 	private float GetMagnetItemTime () {
 		_pi = PlayerInfo.GetInstance();
@@ -151,10 +151,10 @@ public class ItemStatusManager : MonoBehaviour {
 	public float boosterEndTime;
 	public bool isStartBooster;
 	private bool _isBoosterEffFallow = false;
-	public FA.FieldObject effBooster;
-	public FA.FieldObject effBooster_pet;
-	public FA.FieldObject effBooster_pet2;
-	public FA.FieldObject effBooster_last;
+	public FieldObject effBooster;
+	public FieldObject effBooster_pet;
+	public FieldObject effBooster_pet2;
+	public FieldObject effBooster_last;
 	
 	private float GetBoosterItemTime () {
 		_pi = PlayerInfo.GetInstance();
@@ -358,7 +358,7 @@ public class ItemStatusManager : MonoBehaviour {
 	public Xbool isBombOn = false;
 	public float bombEndTime;
 	private bool _wasAlertBomb = false;
-	public FA.FieldObject effBomb;
+	public FieldObject effBomb;
 
 	private float GetBombItemTime () {
 		_pi = PlayerInfo.GetInstance();
@@ -477,8 +477,8 @@ public class ItemStatusManager : MonoBehaviour {
 		
 		SoundManager.GetInstance().feverStart.PlaySound();
 		
-		if (PerformanceManager.performanceLevel < 3) {
-			PerformanceManager.SetPerformanceLevel(1);
+		if (Options.staticPerformanceLevel < 3) {
+			Options.GetInstance().SetPerformanceLevel(1);
 		}
 		
 		if (Options.staticPerformanceLevel == 3) {
@@ -573,7 +573,7 @@ public class ItemStatusManager : MonoBehaviour {
 	
 	public Xbool isShieldOn = false;
 	public float shieldEndTime;
-	public FA.FieldObject effShield;
+	public FieldObject effShield;
 	public UnityEngine.ParticleSystem[] eff_shields;
 	
 	public void StartShieldItem () {

@@ -7,8 +7,8 @@ public class LoadingCameraManager : MonoBehaviour {
 	public Camera loadingCam;
 	public UILabel label;
 	public UILabel lblTip;
-	public FA.FieldObject mask_top;
-	public FA.FieldObject mask_bottom;
+	public FieldObject mask_top;
+	public FieldObject mask_bottom;
 	public tk2dAnimatedSprite crow;
 	public tk2dAnimatedSprite treasure;
 	public GameObject pnlTip;

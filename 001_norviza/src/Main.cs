@@ -1052,7 +1052,7 @@ public class Main : MonoBehaviour {
 						}
 					}
 					
-					if(PerformanceManager.performanceLevel == 3 && UnityEngine.Random.Range(0, 10) == 0 && mapStartIndex > 10){		//배경 낮에사용
+					if(Options.staticPerformanceLevel == 3 && UnityEngine.Random.Range(0, 10) == 0 && mapStartIndex > 10){		//배경 낮에사용
 						if(lands[i].ani.CurrentClip.name != "item" && mapData[mapStartIndex + i - 1] == mapData[mapStartIndex + i] && mapData[mapStartIndex + i + 1] == mapData[mapStartIndex + i]){
 							if(_stageNumber == 0){
 								_tmpEffect = CreateFieldEffect("landfront" + UnityEngine.Random.Range(0, 2), lands[i].x, lands[i].y - 3, 800 - 0.1f * (i % 4) - 0.1f);

@@ -701,8 +701,8 @@ public class UIManager : MonoBehaviour {
 		int willPayPrice = 0;
 		string listStr = string.Empty;
 		foreach(BustItemInfo bii in uiShopPanel.itemArr){
-			if(bii.btnType == BUST_TYPE.PLAY_SETTING 
-					&& bii.ischecked && bii.costType == COST_TYPE.MONEY){
+			if(bii.btnType == BustItemInfo.TYPE.CHECKBOX 
+					&& bii.ischecked && bii.costType == BustItemInfo.COST_TYPE.GOLD){
 				if(bii.itemN == 0)
 					willPayPrice += bii.cost;
 				if(listStr != string.Empty)

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using lormevex;
-using FiveRocks.Util;
-using FiveRocks.Network;
 
 public class UIPopupChangeVehicle : UIPopupBase
 {

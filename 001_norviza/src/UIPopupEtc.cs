@@ -1,7 +1,5 @@
 using UnityEngine;
 using lormevex;
-using FiveRocks.Util;
-using FiveRocks.Network;
 
 
 public class UIPopupEtc : UIPopupBase

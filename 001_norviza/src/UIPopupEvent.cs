@@ -1,6 +1,4 @@
 using UnityEngine;
-using FiveRocks.Util;
-using FiveRocks.Network;
 
 
 public class UIPopupEvent : UIPopupBase

@@ -1,6 +1,4 @@
 using UnityEngine;
-using FiveRocks.Util;
-using FiveRocks.Network;
 
 public class UIPopupEvolution : UIPopupBase
 {
@@ -46,7 +44,7 @@ public class UIPopupEvolution : UIPopupBase
 		charPreviewNow.transform.localPosition = new Vector3(-152.0f,14.0f,0);
 		charPreviewNow.transform.localScale = new Vector3(0.58f,0.58f,1.0f);
 		
-		charPreviewNext.Init(playerInfo.type, playerInfo.GetDecoCharacterLevel(), playerInfo.vehicle, 3, 1);
+		charPreviewNext.Init(playerInfo.type, playerInfo.GetDecoCharacterLevel(), playerInfo.vehicle, 3, 1, null, null);
 		charPreviewNext.RefreshDisplay();
 		charPreviewNext.transform.localPosition = new Vector3(33.0f,14.0f,1.0f);
 
@@ -107,7 +105,7 @@ public class UIPopupEvolution : UIPopupBase
 		
 		playerInfo.SelectVehicle(playerInfo.vehicle);
 		
-		charPreviewNext.Init(playerInfo.type, playerInfo.GetDecoCharacterLevel(), playerInfo.vehicle, 0, 1);
+		charPreviewNext.Init(playerInfo.type, playerInfo.GetDecoCharacterLevel(), playerInfo.vehicle, 0, 1, null, null);
 		charPreviewNext.RefreshDisplay();
 	}
 	

@@ -55,15 +55,15 @@ public class UIPopupLastRanking : UIPopupBase
 						switch(t2[0])
 						{
 						case "C":
-							lastList[i].weekOptionsList[0] = t2[1];
+							lastList[i].myLastWeekOptsList[0] = t2[1];
 							break;
 						
 						case "R":
-							lastList[i].weekOptionsList[1] = t2[1];
+							lastList[i].myLastWeekOptsList[1] = t2[1];
 							break;
 						
 						case "P":
-							lastList[i].weekOptionsList[2] = t2[1];
+							lastList[i].myLastWeekOptsList[2] = t2[1];
 							break;
 						}
 					}

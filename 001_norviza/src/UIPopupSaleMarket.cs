@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using landafen;
-using SimpleJSON;
 
 public class UIPopupSaleMarket : MonoBehaviour
 {
@@ -242,7 +240,7 @@ public class UIPopupSaleMarket : MonoBehaviour
                     int needValue = int.Parse(this.promotionPopupData.options["PRICEVALUE"]);
                     if (needValue <= PlayerInfo.GetInstance().gold)
                     {
-                        NetworkManager.GetInstance().SendBuyVehicleForPromotion(this.promotionPopupData.productId);
+                        LormevexServer.instance.sendCharacterUnlock(this.promotionPopupData.productId);
                         needRefresh = true;
                         this.Close();
                     }
@@ -256,7 +254,7 @@ public class UIPopupSaleMarket : MonoBehaviour
                     int needValue = int.Parse(this.promotionPopupData.options["PRICEVALUE"]);
                     if (needValue <= PlayerInfo.GetInstance().getMyMoney())
                     {
-                        NetworkManager.GetInstance().SendBuyVehicleForPromotion(this.promotionPopupData.productId);
+                        LormevexServer.instance.sendCharacterUnlock(this.promotionPopupData.productId);
                         needRefresh = true;
                         this.Close();
                     }

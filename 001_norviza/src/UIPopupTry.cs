@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using landafen;
 
 public class UIPopupTry : UIPopupBase
 {
