@@ -48,7 +48,8 @@ public class tk2dAnimatedSprite : tk2dSprite
 	float clipTime;	// in frames
 	bool playing;
 
-	public tk2dSpriteAnimationClip CurrentClip { get { return currentClip; } }
+	// a sprite has its default clip (the animation's first, else blank) before anything plays, as a scene sprite does
+	public tk2dSpriteAnimationClip CurrentClip { get { if (currentClip == null) currentClip = anim != null && anim.clips != null && anim.clips.Length > 0 && anim.clips[0] != null ? anim.clips[0] : Blank(string.Empty); return currentClip; } }
 	public bool Playing { get { return playing; } }
 	public int previousFrame { get { return frame; } }	// index of the frame shown last (-1 before any clip)
 
