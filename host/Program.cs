@@ -49,7 +49,7 @@ public static class Program
 		string[] w = line.Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
 		string arg = w.Length > 1 ? w[1].Trim() : null;
 		GameObject go = null;
-		if ((w[0] == "click" || w[0] == "press" || w[0] == "release" || w[0] == "show" && arg != null) && (go = GameObject.Find(arg ?? "")) == null)
+		if ((w[0] == "click" || w[0] == "press" || w[0] == "release" || w[0] == "show" && arg != null) && (go = Find(arg ?? "")) == null)
 		{
 			Console.WriteLine("error: no object " + arg);
 			return true;
@@ -75,6 +75,22 @@ public static class Program
 		default: Console.WriteLine("error: unknown command " + line); break;
 		}
 		return true;
+	}
+
+	// An object by path; "name#n" is the n-th (from 0) of the children so named (a prefab's clones share one name).
+	static GameObject Find(string path)
+	{
+		if (!path.Contains('#')) return GameObject.Find(path);
+		string[] parts = path.Split('/');
+		GameObject go = GameObject.Find(parts[0]);
+		for (int i = 1; i < parts.Length && go != null; i++)
+		{
+			string[] p = parts[i].Split('#');
+			int n = 0;
+			if (p.Length > 1 && !int.TryParse(p[1], out n)) return null;
+			go = go.transform.Cast<Transform>().Select(t => t.gameObject).Where(c => c.name == p[0]).ElementAtOrDefault(n);
+		}
+		return go;
 	}
 
 	static IEnumerable<GameObject> Tree(GameObject go)

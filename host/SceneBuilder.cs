@@ -33,7 +33,7 @@ public static class SceneBuilder
 		{ "UIPopupResult.faceObjects", 5 }, { "UIPopupResult.faceOpenEffects", 5 }, { "UIPopupResult.faces", 5 },	// 5 passed friends (GameData.cs:48)
 		{ "ItemStatusManager.effFevers", 3 },	// one per stage 0-2 (ItemStatusManager.cs:485)
 		{ "Particle3D.particles", 1 },	// [0] (Particle3D.cs:27)
-		{ "PetBase.particleTails", 7 },	// PlayParticleTail(0..6) (Main.cs:493-500)
+		{ "PetBase.particleTails", 10 },	// PlayParticleTail(0..9) (Main.cs:493-525)
 		{ "EffectManager.snowMats", 3 },	// one per stage (EffectManager.cs:152-169)
 		{ "VehicleSlot.pnlBacks", 2 }, { "VehicleSlot.pnlPriceBacks", 2 },	// [0], [1] (VehicleSlot.cs:169-173)
 		{ "UIPopupChangeCharcater.characterSlots", 4 },	// characterCodes has 4 (UIPopupChangeCharcater.cs:18)
@@ -41,8 +41,14 @@ public static class SceneBuilder
 		{ "Main.friendPanels", 5 },	// RankingManager.GetRankerFive (Main.cs:454-460)
 		{ "Main.advPanels", 1 },	// [0] is the one cloned for more (NetworkManager.cs:543)
 		{ "UISystemPopup.btns", 6 },	// shop menus have 6 entries (ShopDatas.cs:95-149)
-		{ "FieldObject.bodies", 1 },	// body = bodies[0] (FieldObject.cs:95)
+		{ "FieldObject.bodies", 0 },	// none, and no body: FieldObject keeps its own 20x40 box round (x, y) (FieldObject.cs:150), the size the map's star rows are set for
 		{ "FieldLabelManager.listFieldLabels", 0 },	// made in Awake (FieldLabelManager.cs:29)
+	};
+
+	// Array elements the code tells apart by the last digit of their name: "Class.field" -> the name before the index.
+	public static readonly Dictionary<string, string> ElementNames = new Dictionary<string, string>
+	{
+		{ "UISystemPopup.btns", "btn" },	// OnBtnBuyItem parses the index (UISystemPopup.cs:495)
 	};
 
 	// Fields holding a prefab (cloned by Instantiate): built as root objects "Owner.field", as a prefab lives outside the scene's hierarchy.
@@ -67,12 +73,24 @@ public static class SceneBuilder
 		{ "messageListGrid.template", "MessagePanel" },	// UIPopupMessage.cs:45
 		{ "itemList.template", "BustItemPanel" },	// UIShopPanel.setItemList
 		{ "Main.bgGO", "MeshRenderer" },	// GetComponent<MeshRenderer> (Main.cs:1631)
+		{ "UISystemPopup.pnlEventReview", "UIPopupEventReview" },	// its ok/cancel (UIPopupEvent.cs:26), shown for TYPE_EVENT_REWARD (UISystemPopup.cs:322)
 	};
+
+	// Reference fields the scene leaves empty: "Class.field".
+	public static readonly HashSet<string> Empty = new HashSet<string> { "FieldObject.body" };
 
 	// Objects the scene holds inactive: the popups (UIPopup* classes, each shown by its Open) and these "Class.field"s.
 	public static readonly HashSet<string> Inactive = new HashSet<string>
 	{
 		"UIManager.popupCover",	// shown by UIPopupBase.Open (UIPopupBase.cs:39)
+	};
+
+	// Prefabs whose box is not round their (x, y): "prefab" -> box centre. Main sets a monster at its tile + 430 and an ice spike at + 260
+	// (Main.cs:1485, :1498), the runner on that tile stands at + 40 (Main.cs:1116): their 20x40 box stands on the runner's ground.
+	public static readonly Dictionary<string, Vector3> Bodies = new Dictionary<string, Vector3>
+	{
+		{ "hurdle1fFieldManager.targetObject", new Vector3(0, -390, 0) }, { "hurdle2fFieldManager.targetObject", new Vector3(0, -390, 0) },
+		{ "icevoltFieldManager.targetObject", new Vector3(0, -220, 0) },
 	};
 
 	// Value fields the code needs a non-default inspector value in: "Class.field" -> value.
@@ -139,6 +157,20 @@ public static class SceneBuilder
 		foreach (ServerInfo s in server.serverList) { s.URL = ServerUrl; s.gameCode = GameCode; s.version = ClientVersion; }
 		foreach (Component m in Managers.Values.ToList()) Fill(m, new List<Component> { m });
 		EngineLoop.EndScene();
+		Popups[typeof(UIPopupSaleMarket)].gameObject.SetActive(false);
+		// the result popup's opening clip ends in its event that opens the best-score and rank-up popups (UIPopupResult.cs:222; else called only when they close)
+		Animation resultClip = Popups[typeof(UIPopupResult)].animation;
+		resultClip.eventMethod = "CheckPopupStart";
+		resultClip.eventTime = 1f;
+		// after Awake: Unity never awakens a prefab, here it was and dropped its bodies (FieldObject.cs:163); its clones read these
+		foreach (KeyValuePair<string, Vector3> b in Bodies)
+		{
+			FieldObject prefab = GameObject.Find(b.Key).GetComponent<FieldObject>();
+			BoxCollider box = Child(prefab.gameObject, "body").AddComponent<BoxCollider>();
+			box.center = b.Value;
+			box.size = new Vector3(20, 40, 1);
+			prefab.bodies = new List<BoxCollider> { box };
+		}
 	}
 
 	static GameObject Root(string name)
@@ -182,6 +214,7 @@ public static class SceneBuilder
 	{
 		foreach (FieldInfo f in SceneFields(c.GetType()))
 		{
+			if (Empty.Contains(Key(f))) continue;
 			Type ft = f.FieldType;
 			object value = f.GetValue(c);
 			if (Values.ContainsKey(Key(f))) f.SetValue(c, Values[Key(f)]);
@@ -190,7 +223,7 @@ public static class SceneBuilder
 				Array arr = (Array)value;
 				if (arr == null) { arr = Array.CreateInstance(ft.GetElementType(), Length(f)); f.SetValue(c, arr); }
 				for (int i = 0; i < arr.Length; i++)
-					if (arr.GetValue(i) == null) arr.SetValue(Make(c, f, f.Name + "[" + i + "]", ft.GetElementType(), chain), i);
+					if (arr.GetValue(i) == null) arr.SetValue(Make(c, f, ElementNames.TryGetValue(Key(f), out string en) ? en + i : f.Name + "[" + i + "]", ft.GetElementType(), chain), i);
 			}
 			else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && IsSceneType(ft.GetGenericArguments()[0]))
 			{
@@ -201,6 +234,8 @@ public static class SceneBuilder
 			}
 			else if (value == null && IsSceneType(ft))
 				f.SetValue(c, Make(c, f, f.Name, ft, chain));
+			else if (value == null && ft == typeof(string))
+				f.SetValue(c, "");	// a serialized string is never null (e.g. PlayerInfo.pet before INIT sets it, read at Main.cs:389)
 		}
 	}
 
@@ -224,7 +259,9 @@ public static class SceneBuilder
 		Type ct = Classes.TryGetValue(owner.name + "." + name, out cls) ? ClassNamed(cls) : t;
 		Component made = ct == typeof(GameObject) ? null : ct == typeof(Transform) ? go.transform : go.AddComponent(ct);
 		if (ct.Name.StartsWith("UIPopup")) Popups[ct] = made;
-		if (Inactive.Contains(Key(f)) || ct.Name.StartsWith("UIPopup")) go.SetActive(false);	// Awake waits until it is shown, as in Unity
+		// Awake waits until it is shown, as in Unity; the daily-event popup is held active: its Open waits for its Start (UIPopupDailyEvent.cs:26);
+		// the sale popup is active at load and hidden after (BuildMain): its Awake clears the product that Open is given (UIPopupSaleMarket.cs:28)
+		if (Inactive.Contains(Key(f)) || ct.Name.StartsWith("UIPopup") && ct != typeof(UIPopupDailyEvent) && ct != typeof(UIPopupSaleMarket)) go.SetActive(false);
 		if (made != null && IsGame(ct)) Fill(made, new List<Component>(chain) { made });
 		return t == typeof(GameObject) ? go : made;
 	}

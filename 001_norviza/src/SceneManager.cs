@@ -47,6 +47,7 @@ public class SceneManager : MonoBehaviour
 
 	void ServerCheck()
 	{
+		UIManager.GetInstance().CloseAllPopups();
 		NetworkManager.GetInstance().ServerCheck();
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 // A scrolled list: one panel (a clone of the template) per item, told its item by setIndex/setData/setLoad
-// (InvitePanel, MessagePanel, BustItemPanel, ...). Callers show/hide the panels beyond the item count.
+// (InvitePanel, MessagePanel, BustItemPanel, ...). The panels beyond the item count are hidden.
 public class listGrid : MonoBehaviour
 {
 	public GameObject template;
@@ -28,8 +28,12 @@ public class listGrid : MonoBehaviour
 			panels.Add(panel);
 		}
 
+		for (int i = datas_p.Count; i < panels.Count; i++)
+			panels[i].SetActiveRecursively(false);
 		for (int i = 0; i < datas_p.Count; i++)
 		{
+			if (!panels[i].activeSelf)
+				panels[i].SetActiveRecursively(true);
 			panels[i].SendMessage("setIndex", i);
 			panels[i].SendMessage("setData", datas_p[i]);
 			if (isLoad_p)

@@ -46,18 +46,18 @@ namespace GameServerStandIn
 			case ToS_PLAYGAME p: return Play(u, p);
 			case ToS_FINISHGAME p: return Finish(u, p);
 			case ToS_BUYITEM p: return Buy(u, new ToC_BUYITEM(), Prices.Find(PriceData.item, "I", p.itemCode), f => Add(u.items, f["I"], 1));
-			case ToS_BUYLIFE p: return Buy(u, new ToC_BUYLIFE(), Prices.Find(PriceData.life, "L", p.lifeCount.ToString()), f => u.life += p.lifeCount, 722);
+			case ToS_BUYLIFE p: return Buy(u, new ToC_BUYLIFE(), Offer(u, "LIFE", PriceData.life, "L", p.lifeCount.ToString()), f => u.life += p.lifeCount, 722);
 			case ToS_BUYMONEY p:
-				Dictionary<string, string> coins = Prices.Find(PriceData.money, "M", p.moneyCount.ToString()) ?? throw new Refuse(723, "商品代码错误。");
+				Dictionary<string, string> coins = Offer(u, "MONEY", PriceData.money, "M", p.moneyCount.ToString()) ?? throw new Refuse(723, "商品代码错误。");
 				Pay(u, 0, Prices.I(coins, "G"));
 				u.money += p.moneyCount;
 				return new ToC_BUYMONEY();
 			case ToS_CHARACTERUNLOCK p:
 				if(u.characters.ContainsKey(p.characterCode ?? "")) throw new Refuse(700, "已经拥有这个角色。");
-				return Buy(u, new ToC_CHARACTERUNLOCK(), Prices.Find(PriceData.character, "C", p.characterCode), f => u.characters[f["C"]] = 1);
+				return Buy(u, new ToC_CHARACTERUNLOCK(), Offer(u, "CHAR", PriceData.character, "C", p.characterCode), f => u.characters[f["C"]] = 1);
 			case ToS_RIDEUNLOCK p:
 				if(u.rides.ContainsKey(p.rideCode ?? "")) throw new Refuse(700, "已经拥有这个坐骑。");
-				return Buy(u, new ToC_RIDEUNLOCK(), Prices.Find(PriceData.ride, "R", p.rideCode), f => u.rides[f["R"]] = new Ride());
+				return Buy(u, new ToC_RIDEUNLOCK(), Offer(u, "RIDE", PriceData.ride, "R", p.rideCode), f => u.rides[f["R"]] = new Ride());
 			case ToS_CHARACTERLEVELUP p:
 				if(!u.characters.TryGetValue(p.characterCode ?? "", out int level)) throw new Refuse(721, "没有这个角色。");
 				LevelUp(u, p.characterCode, level);
@@ -71,7 +71,7 @@ namespace GameServerStandIn
 			case ToS_RIDEEVOLUTION p:
 				Ride e = OwnedRide(u, p.rideCode);
 				if(e.evolution > 0 || e.level < MaxLevel) throw new Refuse(725, "满级后才能进化。");
-				return Buy(u, new ToC_RIDEEVOLUTION(), Prices.Find(PriceData.ev_ride, "R", p.rideCode), f => { e.evolution = 1; e.level = 1; });
+				return Buy(u, new ToC_RIDEEVOLUTION(), Offer(u, "RIDEEV", PriceData.ev_ride, "R", p.rideCode), f => { e.evolution = 1; e.level = 1; });
 			case ToS_ADDPETSLOT p:
 				if(u.petSlots >= 2) throw new Refuse(700, "灵兽位置已满。");
 				Pay(u, 0, Prices.I(Prices.F(PriceData.petslot[0]), "G"));
@@ -130,6 +130,7 @@ namespace GameServerStandIn
 				return new ToC_MSGBLOCKTOGGLE { msgBlock = u.msgBlock };
 			case ToS_EVENT p:
 				if(string.IsNullOrEmpty(p.eventCode)) throw new Refuse(790, "活动代码错误。");
+				if(u.events.ContainsKey(p.eventCode)) throw new Refuse(791, "已经参加过这个活动了。");
 				u.events[p.eventCode] = p.eventValue;
 				return new ToC_EVENT { eventId = p.eventCode, eventVal = p.eventValue };
 			case ToS_POSTTOWEIBO p: return new ToC_POSTTOWEIBO();
@@ -148,6 +149,10 @@ namespace GameServerStandIn
 			t.cmd = t.GetType().Name;
 			long next = u.nextLifeTime == 0 ? -1 : u.nextLifeTime - Now;
 			t.C_PlayerDatas = t.C_PlayerDatas ?? new Dictionary<string, string>();
+			t.C_NotifyMsgList = u.notices.Count > 0 ? u.notices.ToArray() : null;
+			t.C_ActionPopup = u.actionPopup;
+			u.notices.Clear();
+			u.actionPopup = null;
 			t.C_PlayerDatas["LIFE"] = "CHANGED:" + (u.life - before[0]) + ",LIFE:" + u.life + ",NEXTLIFETIME:" + next;
 			t.C_PlayerDatas["MONEY"] = "CHANGED:" + (u.money - before[1]) + ",MONEY:" + u.money;
 			t.C_PlayerDatas["GOLD"] = "CHANGED:" + (u.gold - before[2]) + ",GOLD:" + u.gold;
@@ -170,14 +175,14 @@ namespace GameServerStandIn
 				weekScore = u.weekScore, myLastWeekScore = u.lastWeekScore, messageCount = u.messages.Count,
 				resetRecordTime = (int)(604800 - (Now + 8 * 3600 - 4 * 86400) % 604800), totalPetSlot = u.petSlots,
 				enabledAddPetSlot = 1, enabledEvolution = 1, enabledCombiePet = 1, enabledGift = 1,
-				resetRecordMsg = u.weekResetMsg ? Texts["RESETRECORDMSG"] : "", bestOpts = u.bestOpts, weekOpts = u.weekOpts, myLastWeekOpts = "",
+				resetRecordMsg = u.weekResetMsg ? Texts["RESETRECORDMSG"] : "", bestOpts = u.bestOpts, weekOpts = u.weekOpts, myLastWeekOpts = u.lastWeekOpts,
 				msgBlock = u.msgBlock, rcmClientVer = RcmClientVer, rcmClientMsg = RcmClientMsg, couponUrl = gameBase + "/coupon",
-				urlBillingCheck = Url + "/billing/notify", eventButton = "", noticeMsg = NoticeMessages, tipImageList = new[] { Url + "/img/tip1.png" },
+				urlBillingCheck = Url + "/billing/notify", eventButton = EventButton, noticeMsg = NoticeMessages, tipImageList = new[] { Url + "/img/tip1.png" },
 				characterOrder = new[] { "CHAR1", "CHAR2", "CHAR3", "CHAR4", "CHAR5" }, rideOrder = new[] { "RIDE1", "RIDE2", "RIDE3", "RIDE4", "RIDE5" },
 				invitedList = u.invited.ToArray(), textDatas = new Dictionary<string, string>(Texts), statDatas = Stats(u),
-				lastOptions = new Dictionary<string, string>(u.lastOptions), initOptions = new Dictionary<string, string> { { "TRYPLAY", "" } },
+				lastOptions = new Dictionary<string, string>(u.lastOptions), initOptions = new Dictionary<string, string> { { "TRYPLAY", TryPlay } },
 				friendDatas = FriendDatas(u), eventDatas = new Dictionary<string, int>(u.events), C_PriceDatas = PriceData,
-				C_SystemAlertList = u.alerts.Count > 0 ? new Dictionary<string, P_Message>(u.alerts) : null };
+				C_SystemAlertList = u.alerts.Count > 0 ? new Dictionary<string, P_Message>(u.alerts) : null, C_AttendanceEvent = Attendance, C_SpecialProduct = u.promotion };
 			u.weekResetMsg = false;
 			return t;
 		}
@@ -238,7 +243,7 @@ namespace GameServerStandIn
 			return new ToC_FINISHGAME { todayMissionStatus = u.missionDay == Day ? 0 : 1, bestScore = u.bestScore, bestDist = u.bestDist,
 				weekScore = u.weekScore, myLastWeekScore = u.lastWeekScore, weekDist = u.weekDist, messageCount = u.messages.Count,
 				bestOpts = u.bestOpts, weekOpts = u.weekOpts, resetRecordMsg = "", statDatas = Stats(u), updatedFriendDatas = FriendDatas(u),
-				playResult = new[] { "NEWBESTSCORE:" + (best ? "Y" : "N"), "NEWWEEKSCORE:" + (week ? "Y" : "N") }, C_RewardBoxCount = box };
+				playResult = new[] { "NEWBESTSCORE:" + (best ? "Y" : "N"), "NEWWEEKSCORE:" + (week ? "Y" : "N") }, C_RewardBoxCount = box, promotion = u.promotion };
 		}
 
 		ToC_COMBINEPET Combine(User u, ToS_COMBINEPET p)
@@ -273,7 +278,7 @@ namespace GameServerStandIn
 				code = u.userId + ":" + (++to.msgSeq);
 				to.messages[code] = new P_Message { type = "LIFE", text = Texts["LIFEMSG"] };
 			}
-			return new ToC_SENDMESSAGE { msgText = Texts[p.type == "WIN" ? "SENDMSGPOPUP_WIN" : "SENDLIFETEXT"], msgCode = code,
+			return new ToC_SENDMESSAGE { msgText = Texts[p.type == "WIN" ? "SENDWINTEXT" : "SENDLIFETEXT"], msgCode = code,
 				nextSendLifeTime = SendLifeSeconds, C_RewardBoxCount = Box(u, ++u.sentLives) };
 		}
 
@@ -286,6 +291,15 @@ namespace GameServerStandIn
 				t.C_PlayerDatas = new Dictionary<string, string> { { "PAYMENT", "PAIDCASH:" + paid.Sum(p => p.cash) + ",PAYMENTGOLD:" + paid.Sum(p => p.gold) } };
 			paid.ForEach(p => p.reported = true);
 			return t;
+		}
+
+		// What a buy of code pays: the user's promotion of that product at its price, else the price table's entry.
+		Dictionary<string, string> Offer(User u, string type, string[] list, string key, string code)
+		{
+			P_PromotionPopup p = u.promotion;
+			if(p == null || p.productType != type || p.productId != code || p.options == null || !p.options.ContainsKey("PRICEVALUE"))
+				return Prices.Find(list, key, code);
+			return new Dictionary<string, string> { { key, code }, { p.options.GetValueOrDefault("PRICETYPE") == "GOLD" ? "G" : "M", p.options["PRICEVALUE"] } };
 		}
 
 		// Pays the entry's M (coins) and G (ruby), then applies it; no entry = unknown code.
@@ -357,6 +371,7 @@ namespace GameServerStandIn
 			bool last = u.week == Week - 1;
 			u.lastWeekScore = last ? u.weekScore : 0;
 			u.lastWeekDist = last ? u.weekDist : 0;
+			u.lastWeekOpts = last ? u.weekOpts : "";
 			u.weekResetMsg = u.lastWeekScore > 0;
 			u.weekScore = u.weekDist = 0;
 			u.weekOpts = "";

@@ -27,11 +27,16 @@ namespace GameServerStandIn
 		public Dictionary<string, string> Tokens = new Dictionary<string, string>();	// accessToken -> userId
 		public int CheckMode;			// check.php MODE: 0 go on, 1 notice, 2 update
 		public string CheckMsg = "";
+		public string CheckUrl;			// check.php URL with MODE 2 (the update page); null = the start URL
+		public bool BreakReplyHash;		// spoils the hash of the next replies (the client's 10002)
 		public int NoticeMode;			// START noticeMode: 0 login, 1 notice then login, 2 notice then restart
 		public string NoticeMsg = "";
 		public string Tips = "小心脚下的障碍物！|收集金币可以购买道具。|邀请好友一起跑吧！";
 		public string RcmClientVer = "1.0", RcmClientMsg = "有新版本了，要去更新吗？";
 		public string[] NoticeMessages = new string[0];
+		public string TryPlay = "";		// INIT's TRYPLAY option: "TYPE:CHAR|CODE:…|TEXT:…" opens the try popup
+		public P_AttendanceEventData Attendance;	// sent with INIT: opens the daily-event popup
+		public string EventButton = "";	// INIT's event button: "" none, "http…[|text]" a page to open, else a text
 		public int LifeMax = 5, LifeSeconds = 480, SendLifeSeconds = 3600, PlayMoneyMax = 50000, RevivePrice = 3, RewardEvery = 5, MaxLevel = 25;
 		public double CombineRate = 0.5;
 		public long ClockOffset;		// seconds added to the clock
@@ -44,6 +49,7 @@ namespace GameServerStandIn
 			{ "INVITEFRIENDTEXT", "{from}邀请{to}一起玩旋风跑跑！" },
 			{ "INVITENOTICETEXT", "邀请好友可获得奖励。" },
 			{ "SENDLIFETEXT", "{from}送给{to}一双鞋子！" },
+			{ "SENDWINTEXT", "{from}超越了{to}，送你一双鞋子！" },
 			{ "SENDMSGPOPUP_WIN", "超越了{to}！送一双鞋子炫耀一下吧？" },
 			{ "SENDMSGPOPUP_GIFTRUBY_CONFIRM", "要送给{to} {giftruby}个红宝石吗？" },
 			{ "SENDMSGPOPUP_GIFTRUBY_COMPLETE", "已送给{to} {giftruby}个红宝石。" },
@@ -137,7 +143,7 @@ namespace GameServerStandIn
 			switch(seg.Length == 2 ? seg[1] : "")
 			{
 			case "check.php":
-				return JsonWriter.Serialize(new ToC_CHECK { cmd = "ToC_CHECK", MODE = CheckMode, MSG = CheckMsg, URL = baseUrl + "/start" });
+				return JsonWriter.Serialize(new ToC_CHECK { cmd = "ToC_CHECK", MODE = CheckMode, MSG = CheckMsg, URL = CheckUrl ?? baseUrl + "/start" });
 			case "start":
 			case "auth":
 			case "game":
@@ -173,7 +179,7 @@ namespace GameServerStandIn
 				else
 					throw new Refuse(107, "未知命令。");
 				string json = JsonWriter.Serialize(reply);
-				return SecurityData.SHAstring(ToClientKey + json) + "|" + json;
+				return SecurityData.SHAstring(ToClientKey + json + (BreakReplyHash ? "x" : "")) + "|" + json;
 			}
 			catch(Refuse r)
 			{

@@ -41,7 +41,7 @@ namespace GameServerStandIn
 		public Dictionary<string, P_Message> alerts = new Dictionary<string, P_Message>();
 		public int msgSeq;
 		public int bestScore, bestDist, weekScore, weekDist, lastWeekScore, lastWeekDist;
-		public string bestOpts = "", weekOpts = "";
+		public string bestOpts = "", weekOpts = "", lastWeekOpts = "";
 		public long week;	// week number of weekScore; 0 = the current week
 		public bool weekResetMsg;
 		public int agreed;
@@ -53,6 +53,9 @@ namespace GameServerStandIn
 		public Dictionary<string, int> stats = new Dictionary<string, int> { { "PLAY", 0 }, { "DIST", 0 }, { "BEAT", 0 }, { "MONEY", 0 } };
 		public Dictionary<string, string> lastOptions = new Dictionary<string, string> { { "CHARACTER", "CHAR1" }, { "RIDE", "" }, { "PET", "" }, { "PET2", "" } };
 		public Dictionary<string, int> events = new Dictionary<string, int>();
+		public List<string> notices = new List<string>();	// notify messages, sent once with the next reply
+		public P_ActionPopup actionPopup;	// sent once with the next reply
+		public P_PromotionPopup promotion;	// the sale offered with INIT and FINISH; bought at its price
 		public long missionDay = -1;	// day the daily mission was done
 		public int rewardBoxes;		// boxes granted and not yet opened
 		public int sentLives;

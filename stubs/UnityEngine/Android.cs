@@ -59,6 +59,7 @@ namespace UnityEngine
 			public string account = "100000001";
 			public string avatar = "";
 			public bool messageBlocked;
+			public bool cancelsLogin;	// the user closes the 360 login screen
 			public List<Friend> friends = new List<Friend>();
 		}
 
@@ -114,6 +115,11 @@ namespace UnityEngine
 				Send("setDeviceInfo", "Android|4.4.2|02:00:00:00:00:00|" + current.account + "|" + AppID);
 				break;
 			case "Pf360Login":
+				if(current.cancelsLogin)
+				{
+					Send("Pf360Error", "LOGIN^cancelled");
+					break;
+				}
 				loggedIn = true;
 				Send("Pf360LoginComplete", Token());
 				break;
@@ -150,7 +156,10 @@ namespace UnityEngine
 				Send("Pf360Complete", "SENDMSG^" + a[0]);
 				break;
 			case "checkAddressAccept":
-				Send("Pf360Complete", "AcceptedAddress^true");
+				if(loggedIn)
+					Send("Pf360Complete", "AcceptedAddress^true");
+				else
+					Send("Pf360Error", "AcceptedAddress^not logged in");
 				break;
 			case "checkBindSinaweibo":
 				Send("Pf360Complete", "SINAWEIBO_LOGIN^true");

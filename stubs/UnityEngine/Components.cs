@@ -6,11 +6,19 @@ namespace UnityEngine
 	public class Animation : Behaviour
 	{
 		string playing;
+		// the clip's event (scene data the host sets): the method sent to this object when a clip played here has run eventTime seconds
+		public string eventMethod;
+		public float eventTime;
 
 		public bool isPlaying { get { return playing != null; } }
 		public bool IsPlaying(string name) { return playing == name; }
-		public bool Play() { playing = ""; return true; }
-		public bool Play(string animation) { playing = animation; return true; }
+		public bool Play() { return Play(""); }
+		public bool Play(string animation)
+		{
+			playing = animation;
+			if (eventMethod != null) EngineLoop.messages.Add(new EngineLoop.Message { go = gameObject, method = eventMethod, due = Time.time + eventTime });
+			return true;
+		}
 		public void Stop() { playing = null; }
 		public void Rewind() { }
 	}

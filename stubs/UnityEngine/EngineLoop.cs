@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public static class EngineLoop
 	{
-		internal struct Message { public GameObject go; public string method; public object arg; }
+		internal struct Message { public GameObject go; public string method; public object arg; public float due; }
 
 		class Invocation { public MonoBehaviour target; public string method; public float due; }
 
@@ -49,8 +49,8 @@ namespace UnityEngine
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;
 
-			Message[] msgs = messages.ToArray();
-			messages.Clear();
+			Message[] msgs = messages.FindAll(m => m.due <= Time.time).ToArray();
+			messages.RemoveAll(m => m.due <= Time.time);
 			foreach (Message m in msgs) Deliver(m);
 
 			MonoBehaviour[] list = behaviours.ToArray();

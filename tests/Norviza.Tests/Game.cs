@@ -51,5 +51,6 @@ public class Game : IDisposable
 		EngineLoop.Clear();
 		server.Stop();
 		Pf360Platform.SetPayingForTests(false);
+		PlayerPrefs.DeleteAll();	// the next test starts on a fresh phone (e.g. no items left checked)
 	}
 }

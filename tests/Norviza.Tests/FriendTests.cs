@@ -1,0 +1,274 @@
+// Friends (issue 10): the weekly ranking, lives sent, rank boast, invitations, messages, message block and Weibo,
+// with friends from the 360 account file and their scores on the game server.
+using System;
+using System.IO;
+using System.Linq;
+using GameServerStandIn;
+using lormevex;
+using UnityEngine;
+using Xunit;
+
+public class FriendTests
+{
+	const string Me = "100000001", Ming = "200000001", Hong = "200000002";
+
+	// The phone's 360 account: two friends who play (Ming, Hong), six who do not (members, a Weibo friend, a phone contact).
+	static Game Start(Action<Server> seed)
+	{
+		string path = Path.Combine(Path.GetTempPath(), "j10-" + Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(path, @"{ ""account"": """ + Me + @""", ""friends"": [
+			{ ""qid"": """ + Ming + @""", ""nick"": ""阿明"", ""avatar"": ""/img/ming.png"", ""playsGame"": true },
+			{ ""qid"": """ + Hong + @""", ""nick"": ""小红"", ""avatar"": ""/img/hong.png"", ""playsGame"": true },
+			{ ""qid"": ""300000001"", ""nick"": ""小李"" }, { ""qid"": ""300000002"", ""nick"": ""小张"" },
+			{ ""qid"": ""300000003"", ""nick"": ""小赵"" }, { ""qid"": ""300000004"", ""nick"": ""小钱"" },
+			{ ""uid"": ""wb1"", ""nick"": ""微博友"", ""weibonick"": ""跑跑迷"", ""phone"": ""13900000001"" },
+			{ ""phone"": ""13800000001"", ""nick"": ""王阿姨"" } ] }");
+		Game g = new Game(false, path);
+		try
+		{
+			g.server.GetUser(Me).agreed = 1;
+			seed(g.server);
+			g.ToLobby();
+			g.Run(0.5f);
+			return g;
+		}
+		catch
+		{
+			g.Dispose();
+			throw;
+		}
+		finally
+		{
+			File.Delete(path);
+		}
+	}
+
+	static void Click(Game g, Component c)
+	{
+		UIEventListener.Click(c.gameObject);
+		g.Run(1);
+	}
+
+	// Frames until the reply is handled (a busy machine may take longer than a click's second).
+	static void Until(Game g, Func<bool> done)
+	{
+		Assert.True(g.Run(10, done));
+	}
+
+	static void ClickPopupOk(Game g, string content)
+	{
+		Assert.Equal(content, UISystemPopup.GetInstance().lblContent.text);
+		g.Click("UISystemPopup/btnOk");
+	}
+
+	static string[] Faces(listGrid grid)
+	{
+		return grid.panels.Where(p => p.activeSelf).Select(p => p.GetComponent<InvitePanel>().face.url).ToArray();
+	}
+
+	// The friend an InvitePanel row was given (listGrid.setData).
+	static GameUser Keeped(GameObject row)
+	{
+		return (GameUser)typeof(InvitePanel).GetField("_keepedData", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(row.GetComponent<InvitePanel>());
+	}
+
+	[Fact]
+	public void TheLobbyRanksThePlayerAmongFriendsByWeekScoreAndCountsDownToTheReset()
+	{
+		const int left = 2 * 86400 + 3 * 3600 + 4 * 60 + 30;
+		using (Game g = Start(s => {
+			s.ClockOffset = 604800 - left - (s.Now + 8 * 3600 - 4 * 86400) % 604800;	// the same week, 2d 3h 4m 30s before its end
+			s.GetUser(Me).weekScore = 2000;
+			s.GetUser(Ming).weekScore = 3000;
+			s.GetUser(Hong).weekScore = 1000;
+		}))
+		{
+			Assert.Equal(2, RankingManager.GetInstance().GetMyRanking());
+			Assert.Equal(new[] { "/img/ming.png", "", "/img/hong.png" }, Faces(RankingManager.GetInstance().rankingListGrid));
+			Assert.Equal(new[] { 1, 2, 3 }, new[] { Ming, Me, Hong }.Select(id => GAME_DATA.getUser(id).ranking));
+			Assert.Equal(string.Format(TextDatas.TIME_DAY_HOUR_MIN, "2", "3", "4"), UIManager.GetInstance().lblRankingLeftTime.text);
+		}
+	}
+
+	[Fact]
+	public void AfterTheWeeklyResetTheLastWeeksRankingPopsUpWithThePlayersOptions()
+	{
+		using (Game g = Start(s => {
+			s.GetUser(Me).weekScore = 500;
+			s.GetUser(Me).weekOpts = "C:CHAR2,R:RIDE1,P:PET_N_001";
+			s.GetUser(Ming).weekScore = 900;
+			s.GetUser(Hong).weekScore = 100;
+			s.ClockOffset += 7 * 86400;
+		}))
+		{
+			ClickPopupOk(g, "上周排行已结算！");
+			g.Run(0.5f);
+			UIPopupLastRanking popup = UIManager.GetInstance().popupLastRanking;
+			Assert.True(popup.gameObject.activeSelf);
+			Assert.Equal(new[] { "/img/ming.png", "", "/img/hong.png" }, Faces(popup.lastRankingListGrid));
+			Assert.Equal(new[] { "CHAR2", "RIDE1", "PET_N_001" }, GAME_DATA.localUser.myLastWeekOptsList);
+			Assert.Equal(0, GAME_DATA.localUser.weekScore);
+		}
+	}
+
+	[Fact]
+	public void ALifeSentToAFriendReachesHimWithA360MessageAndStartsHisTimer()
+	{
+		using (Game g = Start(s => { s.GetUser(Hong); }))
+		{
+			NetworkManager.GetInstance().SendShoes(Hong);
+			Until(g, () => Pf360Platform.CallsTo("send360Message").Count > 0);
+			Assert.Equal(new[] { "LIFE" }, g.server.GetUser(Hong).messages.Values.Select(m => m.type));
+			string code = g.server.GetUser(Hong).messages.Keys.Single();
+			Pf360Call call = Pf360Platform.CallsTo("send360Message").Single();
+			Assert.Equal(new object[] { Hong, "我送给小红一双鞋子！", code, "GIFT" }, call.args);
+			Assert.InRange(NetworkManager.GetInstance().GetLeftTick(Hong), 3590, 3600);
+		}
+	}
+
+	[Fact]
+	public void TheServerRefusesALifeSentAgainBeforeTheFriendsTimerRunsOut()
+	{
+		using (Game g = Start(s => { s.GetUser(Hong); }))
+		{
+			NetworkManager.GetInstance().SendShoes(Hong);
+			Until(g, () => Pf360Platform.CallsTo("send360Message").Count > 0);
+			NetworkManager.GetInstance().SendShoes(Hong);
+			Until(g, () => UISystemPopup.GetInstance().lblContent.text == "还不能给这位好友送鞋子，请稍后再试。");
+			g.Run(1);
+			Assert.Single(g.server.GetUser(Hong).messages);
+			Assert.Single(Pf360Platform.CallsTo("send360Message"));
+		}
+	}
+
+	[Fact]
+	public void TheInviteListMarksInvitedFriendsAndInvitingOneSendsThe360Invite()
+	{
+		using (Game g = Start(s => { s.GetUser(Me).invited.Add("300000001"); }))
+		{
+			g.Click("UIManager/shop1Btn");
+			UIPopupInvite popup = UIManager.GetInstance().popupInvite;
+			Until(g, () => popup.lblInvitedNum.text == "1");
+			g.Run(0.1f);
+			Assert.True(popup.gameObject.activeSelf);
+			Assert.True(GAME_DATA.getFriendById("300000001").isInvited);
+			// a title row before each group (Weibo, 360 members, phone contacts), then its friends
+			Assert.Equal(new[] { "WEIBO_PNL", "wb1", "MEMBER_PNL" }, popup.inviteFriendListGrid.panels.Take(3).Select(p => Keeped(p).userID));
+			Assert.Equal(11, popup.inviteFriendListGrid.panels.Count(p => p.activeSelf));
+
+			NetworkManager.GetInstance().SendInvite("wb1");
+			Until(g, () => Pf360Platform.CallsTo("send360GameInvite").Count > 0);
+			Assert.Equal(new[] { "300000001", "wb1" }, g.User.invited);
+			Assert.Equal("2", popup.lblInvitedNum.text);
+			Assert.Equal(new object[] { "", "13900000001", "wb1", "跑跑迷", "我邀请微博友一起玩旋风跑跑！" }, Pf360Platform.CallsTo("send360GameInvite").Single().args);
+		}
+	}
+
+	[Fact]
+	public void AcceptingOneMessageAndThenAllAddsTheirLivesAndClearsTheBadge()
+	{
+		using (Game g = Start(s => {
+			s.GetUser(Ming);
+			s.GetUser(Hong);
+			s.GetUser(Me).messages[Ming + ":1"] = new P_Message { type = "LIFE", text = "{from}送给你一双鞋子。" };
+			s.GetUser(Me).messages[Hong + ":1"] = new P_Message { type = "LIFE", text = "{from}送给你一双鞋子。" };
+		}))
+		{
+			UIManager ui = UIManager.GetInstance();
+			Assert.Equal("2", ui.lblMessageCount.text);
+			g.Click("UIManager/shop2Btn");
+			listGrid rows = ui.popupMessage.messageListGrid;
+			Until(g, () => rows.panels.Count(p => p.activeSelf && p.GetComponent<MessagePanel>().lblContent.text != "") == 2);
+			Assert.Equal(new[] { "阿明送给你一双鞋子。", "小红送给你一双鞋子。" }, rows.panels.Where(p => p.activeSelf).Select(p => p.GetComponent<MessagePanel>().lblContent.text));
+
+			Click(g, rows.panels[0].GetComponent<MessagePanel>().btnReceiveShoes);
+			Until(g, () => PlayerInfo.GetInstance().totalShoes == 6);
+			Assert.Equal(6, PlayerInfo.GetInstance().totalShoes);
+			Assert.Equal("1", ui.lblMessageCount.text);
+			Assert.Equal(new[] { Hong + ":1" }, g.User.messages.Keys);
+
+			Click(g, ui.popupMessage.btnReceiveAll);
+			Until(g, () => PlayerInfo.GetInstance().totalShoes == 7);
+			Assert.Equal(7, g.User.life);
+			Assert.Equal("7", ui.lblLeftShoes.text);
+			Assert.False(ui.lblMessageCount.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void BlockingMessagesSetsTheUsersBlockFlagOnTheServerAndInTheGame()
+	{
+		using (Game g = Start(s => { }))
+		{
+			Assert.False(GAME_DATA.localUser.isBlockMessage);
+			NetworkManager.GetInstance().SendMessageBlock(true);
+			Until(g, () => GAME_DATA.localUser.isBlockMessage);
+			Assert.Equal("Y", g.User.msgBlock);
+			Assert.True(GAME_DATA.localUser.isBlockMessage);
+		}
+	}
+
+	[Fact]
+	public void PostingTheRankingToWeiboSharesTheScreenshotWithTheServersText()
+	{
+		using (Game g = Start(s => { }))
+		{
+			string shot = Application.temporaryCachePath + "/screenshot/ScreenShot.png";
+			if (File.Exists(shot)) File.Delete(shot);
+			g.Click("UIManager/postWeiboRankingBtn");
+			Assert.True(File.Exists(shot));
+			Assert.Single(Pf360Platform.CallsTo("checkBindSinaweibo"));
+			ClickPopupOk(g, "要把排行榜分享到新浪微博吗？");
+			Until(g, () => Pf360Platform.CallsTo("shareSinaweibo").Count > 0);
+			Assert.Equal(new object[] { "看看我在旋风跑跑的排名！", shot }, Pf360Platform.CallsTo("shareSinaweibo").Single().args);
+			Assert.Equal(GAME_DATA.SinaweiboKind.NONE, GAME_DATA.sinaweiboState);
+		}
+	}
+
+	// A run: the friends' week distances as FriendPanels; at its end a new week score passes Hong (rank-up popup, boast)
+	// and the result screen offers the five friends not yet invited.
+	[Fact]
+	public void ARunShowsFriendsDistancesThenTheRankUpBoastAndTheUninvitedFriends()
+	{
+		using (Game g = Start(s => {
+			User me = s.GetUser(Me);
+			me.stats["PLAY"] = 3;
+			me.gold = 0;
+			me.invited.AddRange(new[] { "300000001", "300000002", "300000003" });
+			s.GetUser(Ming).weekScore = 3000000;
+			s.GetUser(Ming).weekDist = 800;
+			s.GetUser(Hong).weekScore = 1;
+			s.GetUser(Hong).weekDist = 300;
+		}))
+		{
+			UIManager ui = UIManager.GetInstance();
+			g.Click("UIManager/shop1Btn");
+			Until(g, () => GAME_DATA.getFriendById("300000001").isInvited);
+			Click(g, ui.popupInvite.btnCloseCancel);
+			g.Click("UIManager/startInShopBtn");
+			Main main = Main.GetInstance();
+			Assert.True(g.Run(40, () => main.friendPanels[0].friendData != null));
+			Assert.Equal(new[] { 8000f, 3000f }, main.friendPanels.Take(2).Select(p => p.friendData.distance));
+			Assert.Equal("/img/ming.png", main.friendPanels[0].friendData.faceurl);
+			Assert.Equal(new[] { true, true, false, false, false }, main.friendPanels.Select(p => p.gameObject.activeSelf));
+
+			Assert.True(g.Run(30, () => main.playStatus == 20));
+			g.Run(1);
+			main.player.Die();	// the player falls
+			UIPopupResult result = ui.popupResult;
+			Until(g, () => result.IsOpen());
+			g.Run(1);
+			Assert.Equal(new[] { "13800000001", Ming, Hong, "300000004", "wb1" }, result.friendsList.panels.Select(p => Keeped(p).userID).OrderBy(id => id));
+
+			result.CheckPopupStart();	// the result animation's event
+			Click(g, result.popupBestScore.btnOk);
+			Assert.Equal(string.Format(TextDatas.POPUP_RANKUP, 1), result.popupRankup.lblInfo.text);
+			Assert.Equal("小红", result.popupRankup.targetPanel.lblName.text);
+			Click(g, result.popupRankup.btnSendShoes);
+			ClickPopupOk(g, "超越了小红！送一双鞋子炫耀一下吧？");
+			Until(g, () => Pf360Platform.CallsTo("send360Message").Count > 0);
+			Assert.Single(g.server.GetUser(Hong).messages);
+			Assert.Equal(new object[] { Hong, "我超越了小红，送你一双鞋子！", g.server.GetUser(Hong).messages.Keys.Single() }, Pf360Platform.CallsTo("send360Message").Single().args);
+		}
+	}
+}
