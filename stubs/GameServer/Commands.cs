@@ -8,7 +8,7 @@ namespace GameServerStandIn
 {
 	public partial class Server
 	{
-		public long Now { get { return DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockOffset; } }
+		public long Now { get { return (StoppedClock ?? DateTimeOffset.UtcNow.ToUnixTimeSeconds()) + ClockOffset; } }
 		long Day { get { return (Now + 8 * 3600) / 86400; } }					// China time
 		long Week { get { return (Now + 8 * 3600 - 4 * 86400) / 604800; } }	// weeks start on Monday (1970-01-05)
 

@@ -40,6 +40,7 @@ namespace GameServerStandIn
 		public int LifeMax = 5, LifeSeconds = 480, SendLifeSeconds = 3600, PlayMoneyMax = 50000, RevivePrice = 3, RewardEvery = 5, MaxLevel = 25;
 		public double CombineRate = 0.5;
 		public long ClockOffset;		// seconds added to the clock
+		public long? StoppedClock;		// the clock stands at these seconds (null: it runs)
 		public Random Rng = new Random();
 		public Func<string, string, bool> CheckPlatformToken = (userId, token) => token.Length > 0;
 		public P_PriceData PriceData = Prices.Build();

@@ -1,31 +1,20 @@
 // Characters and rides (issue 8): choose, unlock, level up, evolve, try; each through the lobby's buttons against the server stand-in.
-using System;
 using GameServerStandIn;
 using lormevex;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class CharacterTests
 {
 	const string CharPopup = "UIManager/popupChangeChartacter/", RidePopup = "UIManager/popupChangeVehicle/", Shop = "UIManager/uiShopPanel/";
 
-	// The lobby for a player whose server record was set up first.
-	static Game Seeded(Action<User> seed)
-	{
-		Game g = new Game(false);
-		seed(g.server.GetUser(Pf360Platform.current.account));
-		g.ToLobby();
-		return g;
-	}
-
 	static bool Active(string path) { return GameObject.Find(path).activeSelf; }
-
-	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 	[Fact]
 	public void ChoosingACharacterAndARelayCharacterSavesBoth()
 	{
-		using (Game g = Seeded(u => { u.characters["CHAR2"] = 1; u.characters["CHAR3"] = 1; }))
+		using (Game g = new Game(u => { u.characters["CHAR2"] = 1; u.characters["CHAR3"] = 1; }))
 		{
 			g.Click("UIManager/changeCharacterBtn");
 			g.Click(CharPopup + "characterSlots[1]/btnSelect");
@@ -46,7 +35,7 @@ public class CharacterTests
 	[Fact]
 	public void UnlockingACharacterTakesItsCoinsAndUnlocksTheSlot()
 	{
-		using (Game g = Seeded(u => u.money = 20000))
+		using (Game g = new Game(u => u.money = 20000))
 		{
 			g.Click("UIManager/changeCharacterBtn");
 			g.Click(CharPopup + "characterSlots[1]/btnSelect");
@@ -77,7 +66,7 @@ public class CharacterTests
 	[Fact]
 	public void LevelingUpACharacterAndARideShowsTheNewLevelsAbilities()
 	{
-		using (Game g = Seeded(u => { u.rides["RIDE2"] = new Ride(); u.lastOptions["RIDE"] = "RIDE2"; }))
+		using (Game g = new Game(u => { u.rides["RIDE2"] = new Ride(); u.lastOptions["RIDE"] = "RIDE2"; }))
 		{
 			g.Click("UIManager/btnStartInMain");
 			Assert.Equal("[492D0F]1500", Text(Shop + "lblCostNextLevelChar"));
@@ -98,7 +87,7 @@ public class CharacterTests
 	[Fact]
 	public void AtLevel25TheLevelUpButtonGivesWayToTheMaxLevelSign()
 	{
-		using (Game g = Seeded(u => u.characters["CHAR1"] = 25))
+		using (Game g = new Game(u => u.characters["CHAR1"] = 25))
 		{
 			g.Click("UIManager/btnStartInMain");
 			Assert.False(Active(Shop + "btnLevelUpChar"));
@@ -109,7 +98,7 @@ public class CharacterTests
 	[Fact]
 	public void ChoosingARideAndGettingOffIt()
 	{
-		using (Game g = Seeded(u => u.rides["RIDE2"] = new Ride()))
+		using (Game g = new Game(u => u.rides["RIDE2"] = new Ride()))
 		{
 			g.Click("UIManager/changeVehicleBtn");
 			g.Click(RidePopup + "vehicleSlots[1]/btnSelect");
@@ -125,7 +114,7 @@ public class CharacterTests
 	[Fact]
 	public void UnlockingARideTakesItsRuby()
 	{
-		using (Game g = Seeded(u => u.gold = 60))
+		using (Game g = new Game(u => u.gold = 60))
 		{
 			g.Click("UIManager/changeVehicleBtn");
 			g.Click(RidePopup + "vehicleSlots[1]/btnSelect");
@@ -156,7 +145,7 @@ public class CharacterTests
 	[Fact]
 	public void EvolvingARideAtMaxLevelRaisesItsBonus()
 	{
-		using (Game g = Seeded(u => { u.gold = 100; u.rides["RIDE1"] = new Ride { level = 25 }; u.lastOptions["RIDE"] = "RIDE1"; }))
+		using (Game g = new Game(u => { u.gold = 100; u.rides["RIDE1"] = new Ride { level = 25 }; u.lastOptions["RIDE"] = "RIDE1"; }))
 		{
 			g.Click("UIManager/btnStartInMain");
 			Assert.EndsWith("+26%", Text(Shop + "lblNowLevel"));
@@ -177,12 +166,8 @@ public class CharacterTests
 	[Fact]
 	public void TheTryOfferedAtInitSelectsItsCharacterAndStartsWithoutTheServer()
 	{
-		Game g = new Game(false);
-		using (g)
+		using (Game g = new Game((u, s) => { s.TryPlay = "TYPE:CHAR|CODE:CHAR5|TEXT:试玩"; u.stats["PLAY"] = 1; }))	// past the tutorial
 		{
-			g.server.TryPlay = "TYPE:CHAR|CODE:CHAR5|TEXT:试玩";
-			g.server.GetUser(Pf360Platform.current.account).stats["PLAY"] = 1;	// past the tutorial
-			g.ToLobby();
 			Assert.True(g.Run(3, () => Active("UIManager/popupTry")));
 			Assert.Equal("试玩", Text("UIManager/popupTry/lblTitle"));
 			g.Click("UIManager/popupTry/btnTry");

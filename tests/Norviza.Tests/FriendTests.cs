@@ -23,19 +23,11 @@ public class FriendTests
 			{ ""qid"": ""300000003"", ""nick"": ""小赵"" }, { ""qid"": ""300000004"", ""nick"": ""小钱"" },
 			{ ""uid"": ""wb1"", ""nick"": ""微博友"", ""weibonick"": ""跑跑迷"", ""phone"": ""13900000001"" },
 			{ ""phone"": ""13800000001"", ""nick"": ""王阿姨"" } ] }");
-		Game g = new Game(false, path);
 		try
 		{
-			g.server.GetUser(Me).agreed = 1;
-			seed(g.server);
-			g.ToLobby();
+			Game g = new Game((u, s) => { u.agreed = 1; seed(s); }, path);
 			g.Run(0.5f);
 			return g;
-		}
-		catch
-		{
-			g.Dispose();
-			throw;
 		}
 		finally
 		{
@@ -43,22 +35,10 @@ public class FriendTests
 		}
 	}
 
-	static void Click(Game g, Component c)
-	{
-		UIEventListener.Click(c.gameObject);
-		g.Run(1);
-	}
-
 	// Frames until the reply is handled (a busy machine may take longer than a click's second).
 	static void Until(Game g, Func<bool> done)
 	{
 		Assert.True(g.Run(10, done));
-	}
-
-	static void ClickPopupOk(Game g, string content)
-	{
-		Assert.Equal(content, UISystemPopup.GetInstance().lblContent.text);
-		g.Click("UISystemPopup/btnOk");
 	}
 
 	static string[] Faces(listGrid grid)
@@ -101,7 +81,7 @@ public class FriendTests
 			s.ClockOffset += 7 * 86400;
 		}))
 		{
-			ClickPopupOk(g, "上周排行已结算！");
+			g.Ok("上周排行已结算！");
 			g.Run(0.5f);
 			UIPopupLastRanking popup = UIManager.GetInstance().popupLastRanking;
 			Assert.True(popup.gameObject.activeSelf);
@@ -181,13 +161,13 @@ public class FriendTests
 			Until(g, () => rows.panels.Count(p => p.activeSelf && p.GetComponent<MessagePanel>().lblContent.text != "") == 2);
 			Assert.Equal(new[] { "阿明送给你一双鞋子。", "小红送给你一双鞋子。" }, rows.panels.Where(p => p.activeSelf).Select(p => p.GetComponent<MessagePanel>().lblContent.text));
 
-			Click(g, rows.panels[0].GetComponent<MessagePanel>().btnReceiveShoes);
+			g.Click(rows.panels[0].GetComponent<MessagePanel>().btnReceiveShoes);
 			Until(g, () => PlayerInfo.GetInstance().totalShoes == 6);
 			Assert.Equal(6, PlayerInfo.GetInstance().totalShoes);
 			Assert.Equal("1", ui.lblMessageCount.text);
 			Assert.Equal(new[] { Hong + ":1" }, g.User.messages.Keys);
 
-			Click(g, ui.popupMessage.btnReceiveAll);
+			g.Click(ui.popupMessage.btnReceiveAll);
 			Until(g, () => PlayerInfo.GetInstance().totalShoes == 7);
 			Assert.Equal(7, g.User.life);
 			Assert.Equal("7", ui.lblLeftShoes.text);
@@ -218,7 +198,7 @@ public class FriendTests
 			g.Click("UIManager/postWeiboRankingBtn");
 			Assert.True(File.Exists(shot));
 			Assert.Single(Pf360Platform.CallsTo("checkBindSinaweibo"));
-			ClickPopupOk(g, "要把排行榜分享到新浪微博吗？");
+			g.Ok("要把排行榜分享到新浪微博吗？");
 			Until(g, () => Pf360Platform.CallsTo("shareSinaweibo").Count > 0);
 			Assert.Equal(new object[] { "看看我在旋风跑跑的排名！", shot }, Pf360Platform.CallsTo("shareSinaweibo").Single().args);
 			Assert.Equal(GAME_DATA.SinaweiboKind.NONE, GAME_DATA.sinaweiboState);
@@ -244,7 +224,7 @@ public class FriendTests
 			UIManager ui = UIManager.GetInstance();
 			g.Click("UIManager/shop1Btn");
 			Until(g, () => GAME_DATA.getFriendById("300000001").isInvited);
-			Click(g, ui.popupInvite.btnCloseCancel);
+			g.Click(ui.popupInvite.btnCloseCancel);
 			g.Click("UIManager/startInShopBtn");
 			Main main = Main.GetInstance();
 			Assert.True(g.Run(40, () => main.friendPanels[0].friendData != null));
@@ -260,12 +240,12 @@ public class FriendTests
 			g.Run(1);
 			Assert.Equal(new[] { "13800000001", Ming, Hong, "300000004", "wb1" }, result.friendsList.panels.Select(p => Keeped(p).userID).OrderBy(id => id));
 
-			result.CheckPopupStart();	// the result animation's event
-			Click(g, result.popupBestScore.btnOk);
+			Until(g, () => result.popupBestScore.lblTotalScore.text == UIManager.GetCommaScore(GameData.GetTotalScore()));	// opened by the result animation's event
+			g.Click(result.popupBestScore.btnOk);
 			Assert.Equal(string.Format(TextDatas.POPUP_RANKUP, 1), result.popupRankup.lblInfo.text);
 			Assert.Equal("小红", result.popupRankup.targetPanel.lblName.text);
-			Click(g, result.popupRankup.btnSendShoes);
-			ClickPopupOk(g, "超越了小红！送一双鞋子炫耀一下吧？");
+			g.Click(result.popupRankup.btnSendShoes);
+			g.Ok("超越了小红！送一双鞋子炫耀一下吧？");
 			Until(g, () => Pf360Platform.CallsTo("send360Message").Count > 0);
 			Assert.Single(g.server.GetUser(Hong).messages);
 			Assert.Equal(new object[] { Hong, "我超越了小红，送你一双鞋子！", g.server.GetUser(Hong).messages.Keys.Single() }, Pf360Platform.CallsTo("send360Message").Single().args);

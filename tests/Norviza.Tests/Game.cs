@@ -21,6 +21,23 @@ public class Game : IDisposable
 			ToLobby();
 	}
 
+	public Game(Action<User> seed, string accountFile = null) : this((u, s) => seed(u), accountFile) { }
+
+	// The lobby of a player whose server record (and the server's knobs) seed sets before the login.
+	public Game(Action<User, Server> seed, string accountFile = null) : this(false, accountFile)
+	{
+		try
+		{
+			seed(server.GetUser(Pf360Platform.current.account), server);
+			ToLobby();
+		}
+		catch
+		{
+			Dispose();
+			throw;
+		}
+	}
+
 	// Login → AUTH → INIT, the terms accepted, until the lobby is shown.
 	public void ToLobby()
 	{
@@ -44,6 +61,30 @@ public class Game : IDisposable
 		Assert.True(go != null, "no " + path);
 		UIEventListener.Click(go);
 		Run(1);
+	}
+
+	// A user's click on a component's object (a row's button, a checkbox), then a few frames.
+	public void Click(Component c)
+	{
+		UIEventListener.Click(c.gameObject);
+		Run(1);
+	}
+
+	public static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	// The system popup's message while it is open with its ok button, else null.
+	public static string Popup()
+	{
+		UISystemPopup p = UISystemPopup.GetInstance();
+		return !UISystemPopup.IsClosed() && p.defaultPanel.activeInHierarchy && p.btnOk.gameObject.activeInHierarchy ? p.lblContent.text : null;
+	}
+
+	// Runs until the system popup shows msg, then clicks its ok (after a user's moment, if given).
+	public void Ok(string msg, float moment = 0)
+	{
+		Assert.True(Run(15, () => Popup() == msg), "no popup " + msg + ", shows " + Popup());
+		Run(moment);
+		Click("UISystemPopup/btnOk");
 	}
 
 	public void Dispose()

@@ -7,37 +7,16 @@ using GameServerStandIn;
 using lormevex;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class AccountAndPromptTests
 {
 	const string Me = "100000001", Friend = "100000002";
 
-	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
-
-	// The system popup's message while its ok button shows, else null.
-	static string Popup()
-	{
-		UISystemPopup p = UISystemPopup.GetInstance();
-		return !UISystemPopup.IsClosed() && p.defaultPanel.activeInHierarchy && p.btnOk.gameObject.activeInHierarchy ? p.lblContent.text : null;
-	}
-
-	// Runs until the system popup shows msg, then clicks its ok.
-	static void Ok(Game g, string msg)
-	{
-		Assert.True(g.Run(15, () => Popup() == msg), "no popup " + msg + ", shows " + Popup());
-		g.Click("UISystemPopup/btnOk");
-	}
-
 	// The lobby of a player past the tutorial who agreed to the terms; seed sets the server's record of the player before INIT.
 	static Game Lobby(Action<User> seed = null, string account = null)
 	{
-		Game g = new Game(false, account);
-		User u = g.server.GetUser(Me);
-		u.agreed = 1;
-		u.stats["PLAY"] = 1;
-		if (seed != null) seed(u);
-		g.ToLobby();
-		return g;
+		return new Game(u => { u.agreed = 1; u.stats["PLAY"] = 1; if (seed != null) seed(u); }, account);
 	}
 
 	// A 360 account with one friend who plays (and has a server record).
@@ -149,8 +128,8 @@ public class AccountAndPromptTests
 			me.agreed = 1;
 			me.notices.Add("服务器今晚十点维护。");
 			me.alerts[Friend + ":1"] = new P_Message { type = "GIFT", text = "{from}送给你10个红宝石！" };
-			Ok(g, "服务器今晚十点维护。");
-			Ok(g, "小明送给你10个红宝石！");
+			g.Ok("服务器今晚十点维护。");
+			g.Ok("小明送给你10个红宝石！");
 			Assert.True(g.Run(5, () => g.User.alerts.Count == 0), "alert not answered");
 			g.ToLobby();
 			Assert.Null(Popup());
@@ -168,7 +147,7 @@ public class AccountAndPromptTests
 	{
 		using (Game g = Lobby(u => u.actionPopup = Action("[POPUP:CHAR]")))
 		{
-			Ok(g, "新角色上线了！");
+			g.Ok("新角色上线了！");
 			Assert.True(g.Run(5, () => UIManager.GetInstance().popupChangeChartacter.gameObject.activeSelf), "no character screen");
 			Assert.Equal(2, g.User.events["EVT_NEWCHAR"]);
 		}
@@ -180,9 +159,9 @@ public class AccountAndPromptTests
 		using (Game g = Lobby(u => { u.events["EVT_NEWCHAR"] = 1; u.actionPopup = Action("http://event.example/newchar"); }))
 		{
 			Application.openedURLs.Clear();
-			Ok(g, "新角色上线了！");
+			g.Ok("新角色上线了！");
 			Assert.Equal(new[] { "http://event.example/newchar" }, Application.openedURLs);
-			Ok(g, "已经参加过这个活动了。");
+			g.Ok("已经参加过这个活动了。");
 			Assert.Equal(1, g.User.events["EVT_NEWCHAR"]);
 		}
 	}
@@ -197,7 +176,7 @@ public class AccountAndPromptTests
 			Application.openedURLs.Clear();
 			g.Click("UIManager/shop3Btn");
 			g.Click("UIManager/popupEtc/btnEvent");
-			Ok(g, "四月活动开始了！");
+			g.Ok("四月活动开始了！");
 			Assert.Equal(new[] { "http://event.example/april" }, Application.openedURLs);
 		}
 	}
@@ -241,7 +220,7 @@ public class AccountAndPromptTests
 			OpenSale(g);
 			Assert.True(UIManager.GetInstance().popupSaleMarket.characterSlot.gameObject.activeSelf);
 			g.Click("UIManager/popupSaleMarket/btnBuy");
-			Ok(g, string.Format(TextDatas.POPUP_BUY_EVENTGOODS, "4000" + TextDatas.MONEY));
+			g.Ok(string.Format(TextDatas.POPUP_BUY_EVENTGOODS, "4000" + TextDatas.MONEY));
 			Assert.True(g.Run(5, () => g.User.characters.ContainsKey("CHAR3")), "not unlocked");
 			Assert.Equal(1000, g.User.money);
 			Assert.True(g.Run(2, () => PlayerInfo.GetInstance().unlockCharsDic.ContainsKey("CHAR3")));
@@ -364,9 +343,9 @@ public class AccountAndPromptTests
 		{
 			g.Click("UIManager/shop3Btn");
 			g.Click("UIManager/popupEtc/btnLogout");
-			Ok(g, TextDatas.POPUP_LOGOUT);
+			g.Ok(TextDatas.POPUP_LOGOUT);
 			Assert.Single(Pf360Platform.CallsTo("Pf360LogOut"));
-			Ok(g, TextDatas.LOGOUT_COMPLETE + "\n" + TextDatas.GOTITLE);
+			g.Ok(TextDatas.LOGOUT_COMPLETE + "\n" + TextDatas.GOTITLE);
 			Assert.True(g.Run(5, () => SceneBuilder.LoadedLevel == 0), "no restart");
 		}
 	}
@@ -378,8 +357,8 @@ public class AccountAndPromptTests
 		{
 			g.Click("UIManager/shop3Btn");
 			g.Click("UIManager/popupEtc/btnDropOut");
-			Ok(g, TextDatas.POPUP_DROPOUT);
-			Ok(g, TextDatas.DROPOUT_COMPLETE + "\n" + TextDatas.GOTITLE);
+			g.Ok(TextDatas.POPUP_DROPOUT);
+			g.Ok(TextDatas.DROPOUT_COMPLETE + "\n" + TextDatas.GOTITLE);
 			Assert.Equal(5000, g.User.money);
 			Assert.False(g.User.characters.ContainsKey("CHAR2"));
 			Assert.True(g.Run(5, () => SceneBuilder.LoadedLevel == 0), "no restart");

@@ -1,27 +1,17 @@
 // Pets (issue 9): summon, choose and cancel, combine, collect a product, add a slot; through the pet popup's buttons against the server stand-in.
-using System;
 using System.Linq;
 using System.Threading;
 using GameServerStandIn;
 using lormevex;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class PetTests
 {
 	const string Popup = "UIManager/popupChangePet/";
 
 	static UIPopupChangePet P { get { return UIManager.GetInstance().popupChangePet; } }
-
-	static Game Seeded(Action<User> seed)
-	{
-		Game g = new Game(false);
-		seed(g.server.GetUser(Pf360Platform.current.account));
-		g.ToLobby();
-		return g;
-	}
-
-	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
 
 	static string Name(string code)
 	{
@@ -42,8 +32,7 @@ public class PetTests
 	{
 		PetSlot s = Slot(code);
 		Assert.True(s != null, "no slot for " + code);
-		UIEventListener.Click(s.btnSelectPet.gameObject);
-		g.Run(1);
+		g.Click(s.btnSelectPet);
 	}
 
 	// The shop's item row with this icon (item_5 the summon, item_6 the pet slot).
@@ -79,7 +68,7 @@ public class PetTests
 	[Fact]
 	public void TooFewCoinsForASummonOfferTheCoinShopInstead()
 	{
-		using (Game g = Seeded(u => u.money = 4999))
+		using (Game g = new Game(u => u.money = 4999))
 		{
 			g.Click("UIManager/btnStartInMain");
 			g.Click("UIManager/uiShopPanel/btnChangePet");
@@ -94,7 +83,7 @@ public class PetTests
 	[Fact]
 	public void TwoChosenPetsRunInTheNextGame()
 	{
-		using (Game g = Seeded(u => { u.petSlots = 2; u.stats["PLAY"] = 1; u.pets["PET_S_006"] = new Pet { count = 1 }; u.pets["PET_S_008"] = new Pet { count = 1 }; }))
+		using (Game g = new Game(u => { u.petSlots = 2; u.stats["PLAY"] = 1; u.pets["PET_S_006"] = new Pet { count = 1 }; u.pets["PET_S_008"] = new Pet { count = 1 }; }))
 		{
 			g.Click("UIManager/uiPetSelectPanel/btnSub1");
 			g.Click(Popup + "btnNextPage");
@@ -126,7 +115,7 @@ public class PetTests
 	[Fact]
 	public void CancellingLeavesNoPetChosen()
 	{
-		using (Game g = Seeded(u => u.pets["PET_N_001"] = new Pet { count = 1 }))
+		using (Game g = new Game(u => u.pets["PET_N_001"] = new Pet { count = 1 }))
 		{
 			g.Click("UIManager/uiPetSelectPanel/btnMain");
 			ClickSlot(g, "PET_N_001");
@@ -155,7 +144,7 @@ public class PetTests
 	[Fact]
 	public void ACombineThatSucceedsGivesTheNewPetForBoth()
 	{
-		using (Game g = Seeded(u => { u.pets["PET_N_001"] = new Pet { count = 1 }; u.pets["PET_N_002"] = new Pet { count = 1 }; }))
+		using (Game g = new Game(u => { u.pets["PET_N_001"] = new Pet { count = 1 }; u.pets["PET_N_002"] = new Pet { count = 1 }; }))
 		{
 			g.server.Rng = new System.Random(3);
 			g.server.CombineRate = 1;
@@ -177,7 +166,7 @@ public class PetTests
 	[Fact]
 	public void ACombineThatFailsShowsTheFailAndLosesOnlyTheMaterial()
 	{
-		using (Game g = Seeded(u => { u.pets["PET_N_001"] = new Pet { count = 1 }; u.pets["PET_N_002"] = new Pet { count = 1 }; }))
+		using (Game g = new Game(u => { u.pets["PET_N_001"] = new Pet { count = 1 }; u.pets["PET_N_002"] = new Pet { count = 1 }; }))
 		{
 			g.server.CombineRate = 0;
 			Combine(g, "PET_N_001", "PET_N_002");
@@ -195,7 +184,7 @@ public class PetTests
 	[Fact]
 	public void TooFewCoinsForACombineOfferTheCoinShopInstead()
 	{
-		using (Game g = Seeded(u => { u.money = 2999; u.pets["PET_N_001"] = new Pet { count = 2 }; }))
+		using (Game g = new Game(u => { u.money = 2999; u.pets["PET_N_001"] = new Pet { count = 2 }; }))
 		{
 			Combine(g, "PET_N_001", "PET_N_001");
 			Assert.Equal(TextDatas.POPUP_BUY_MONEY_CONTENT, Text("UISystemPopup/lblContent"));
@@ -208,11 +197,8 @@ public class PetTests
 	[Fact]
 	public void ALegendPetsReadyProductIsCollectedAndCountsDownAgain()
 	{
-		Game g = new Game(false);
-		g.server.GetUser(Pf360Platform.current.account).pets["PET_L_001"] = new Pet { count = 1, productAt = g.server.Now };
-		using (g)
+		using (Game g = new Game((u, s) => u.pets["PET_L_001"] = new Pet { count = 1, productAt = s.Now }))
 		{
-			g.ToLobby();
 			Assert.True(UIManager.GetInstance().uiShopPanel.pnlPetIssue.gameObject.activeSelf);
 			g.Click("UIManager/uiPetSelectPanel/btnMain");
 			g.Click(Popup + "btnNextPage");
@@ -236,11 +222,10 @@ public class PetTests
 	[Fact]
 	public void ASecondPetSlotIsBoughtWithRubyAndNoLongerOffered()
 	{
-		using (Game g = Seeded(u => u.gold = 30))
+		using (Game g = new Game(u => u.gold = 30))
 		{
 			g.Click("UIManager/btnStartInMain");
-			UIEventListener.Click(Item("item_6").button.gameObject);
-			g.Run(1);
+			g.Click(Item("item_6").button);
 			Assert.Equal(string.Format(TextDatas.POPUP_BUY_PETSLOT, 30), Text("UISystemPopup/lblContent"));
 			g.Click("UISystemPopup/btnOk");
 			Assert.True(g.Run(5, () => Item("item_6") == null), "still offered");
@@ -259,8 +244,7 @@ public class PetTests
 		using (Game g = new Game())
 		{
 			g.Click("UIManager/btnStartInMain");
-			UIEventListener.Click(Item("item_6").button.gameObject);
-			g.Run(1);
+			g.Click(Item("item_6").button);
 			Assert.Equal(TextDatas.POPUP_BUY_GOLD_CONTENT, Text("UISystemPopup/lblContent"));
 			Assert.Equal(1, g.User.petSlots);
 			Assert.Equal(10, g.User.gold);

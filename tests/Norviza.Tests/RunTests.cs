@@ -4,6 +4,7 @@ using System;
 using GameServerStandIn;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class RunTests
 {
@@ -14,13 +15,7 @@ public class RunTests
 	// The lobby of a player past the tutorial who agreed to the terms; seed sets the server's record before INIT.
 	static Game Lobby(Action<User, Server> seed = null)
 	{
-		Game g = new Game(false);
-		User u = g.server.GetUser(Pf360Platform.current.account);
-		u.agreed = 1;
-		u.stats["PLAY"] = 1;
-		if (seed != null) seed(u, g.server);
-		g.ToLobby();
-		return g;
+		return new Game((u, s) => { u.agreed = 1; u.stats["PLAY"] = 1; if (seed != null) seed(u, s); });
 	}
 
 	// From the start button (or the try/guest button) to the run's first step; Random is seeded as the game starts, before its map is drawn.
@@ -60,18 +55,6 @@ public class RunTests
 	static void ToDeath(Game g)
 	{
 		Assert.True(g.Run(30, () => P.isDied), "no death");
-	}
-
-	static string Popup()
-	{
-		UISystemPopup p = UISystemPopup.GetInstance();
-		return !UISystemPopup.IsClosed() && p.defaultPanel.activeInHierarchy ? p.lblContent.text : null;
-	}
-
-	static void Answer(Game g, string msg, string button)
-	{
-		Assert.True(g.Run(10, () => Popup() == msg), "no popup " + msg + ", shows " + Popup());
-		g.Click("UISystemPopup/" + button);
 	}
 
 	[Fact]
@@ -170,7 +153,7 @@ public class RunTests
 		{
 			ToPlay(g);
 			ToDeath(g);
-			Answer(g, TextDatas.POPUP_BUY_RUBY_RELAY, "btnOk");
+			g.Ok(TextDatas.POPUP_BUY_RUBY_RELAY);
 			Assert.True(g.Run(5, () => !P.isDied), "no relay");
 			Assert.Equal(7, g.User.gold);
 			float d = M.distance;
@@ -193,7 +176,7 @@ public class RunTests
 			Assert.True(g.Run(10, () => Pf360Platform.CallsTo("Pf360Login").Count > 0 && SceneManager.GetInstance().btnGuest.gameObject.activeInHierarchy), "no guest button");
 			ToPlay(g, "SceneManager/btnGuest");
 			ToDeath(g);
-			Answer(g, TextDatas.POPUP_FINISH_GUEST_MODE, "btnOk");
+			g.Ok(TextDatas.POPUP_FINISH_GUEST_MODE);
 			Assert.True(g.Run(5, () => SceneBuilder.LoadedLevel == 0), "no restart");
 			Assert.Empty(g.server.Users);
 		}

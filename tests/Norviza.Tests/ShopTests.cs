@@ -2,26 +2,17 @@
 using System.Diagnostics;
 using System.Linq;
 using System.Threading;
-using GameServerStandIn;
 using lormevex;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class ShopTests
 {
-	static string Text(string path)
-	{
-		return GameObject.Find(path).GetComponent<UILabel>().text;
-	}
-
 	// A player past the tutorial (the tutorial's run sends no START), with coins as given.
 	static Game Player(int money = 5000)
 	{
-		Game g = new Game(false);
-		User u = g.server.GetUser(Pf360Platform.current.account);
-		u.stats["PLAY"] = 1;
-		u.money = money;
-		g.ToLobby();
+		Game g = new Game(u => { u.stats["PLAY"] = 1; u.money = money; });
 		g.Click("UIManager/btnStartInMain");
 		return g;
 	}
@@ -34,21 +25,15 @@ public class ShopTests
 		return shop.itemList.panels[i].GetComponent<BustItemPanel>();
 	}
 
-	static void Tap(Game g, Component c)
-	{
-		UIEventListener.Click(c.gameObject);
-		g.Run(1);
-	}
-
 	[Fact]
 	public void ChosenItemsGoWithStartArePaidAndStartTheRun()
 	{
 		using (Game g = Player())
 		{
-			Tap(g, Row("ITM1").checkBox);
-			Tap(g, Row("ITM2").checkBox);
-			Tap(g, Row("ITM3").checkBox);
-			Tap(g, Row("ITM3").checkBox);
+			g.Click(Row("ITM1").checkBox);
+			g.Click(Row("ITM2").checkBox);
+			g.Click(Row("ITM3").checkBox);
+			g.Click(Row("ITM3").checkBox);
 			Assert.Equal(3000, PlayerInfo.GetInstance().willPayItemPrice);
 			g.Click("UIManager/startInShopBtn");
 			Assert.True(g.Run(5, () => g.User.sKey != null));
@@ -68,7 +53,7 @@ public class ShopTests
 	{
 		using (Game g = Player(money: 1000))
 		{
-			Tap(g, Row("ITM2").checkBox);
+			g.Click(Row("ITM2").checkBox);
 			g.Click("UIManager/startInShopBtn");
 			Assert.Equal(TextDatas.POPUP_BUY_MONEY_CONTENT, Text("UISystemPopup/lblContent"));
 			g.Click("UISystemPopup/btnOk");
@@ -146,15 +131,15 @@ public class ShopTests
 	}
 
 	// Lives below the cap come back over time: LIFETICK when the lobby's timer runs out (real seconds, as GAME_DATA counts them).
+	// The server's clock stands still until the lobby shows the timer (its whole seconds could give the life back during the login).
 	[Fact]
 	public void ALifeComesBackWhenTheLobbyTimerRunsOut()
 	{
-		using (Game g = new Game(false))
+		using (Game g = new Game((u, s) => { s.StoppedClock = s.Now; s.LifeSeconds = 1; u.life = 4; }))
 		{
-			g.server.LifeSeconds = 1;
-			g.server.GetUser(Pf360Platform.current.account).life = 4;
-			g.ToLobby();
+			g.Run(1, () => Text("UIManager/uiShoesPanel/lblLeftShoes") != "");	// the lobby's first frame draws it
 			Assert.Matches("^00:0[01]$", Text("UIManager/uiShoesPanel/lblLeftShoes"));
+			g.server.StoppedClock++;
 			Stopwatch clock = Stopwatch.StartNew();
 			while (PlayerInfo.GetInstance().totalShoes < 5 && clock.Elapsed.TotalSeconds < 5)
 			{

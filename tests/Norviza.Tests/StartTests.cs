@@ -6,26 +6,10 @@ using GameServerStandIn;
 using lormevex;
 using UnityEngine;
 using Xunit;
+using static Game;
 
 public class StartTests
 {
-	static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
-
-	// The system popup's message while it is open, else null.
-	static string Popup()
-	{
-		UISystemPopup p = UISystemPopup.GetInstance();
-		return !UISystemPopup.IsClosed() && p.defaultPanel.activeInHierarchy && p.btnOk.gameObject.activeInHierarchy ? p.lblContent.text : null;
-	}
-
-	// Runs until the system popup shows msg, then clicks its ok.
-	static void Ok(Game g, string msg)
-	{
-		Assert.True(g.Run(15, () => Popup() == msg), "no popup " + msg + ", shows " + Popup());
-		g.Run(0.5f);	// a user's moment
-		g.Click("UISystemPopup/btnOk");
-	}
-
 	// The errors the server library raises (cmd:code).
 	static List<string> Errors()
 	{
@@ -93,7 +77,7 @@ public class StartTests
 			g.server.CheckMsg = "有新版本了，请更新。";
 			g.server.CheckUrl = "http://market.example/windrunner";
 			Application.openedURLs.Clear();
-			Ok(g, g.server.CheckMsg);
+			g.Ok(g.server.CheckMsg);
 			Assert.Equal(new[] { g.server.CheckUrl }, Application.openedURLs);
 			Assert.True(g.Run(5, () => SceneBuilder.LoadedLevel == 0), "no restart");
 			Assert.Empty(Pf360Platform.CallsTo("Pf360Login"));
@@ -107,10 +91,10 @@ public class StartTests
 		{
 			g.server.CheckPlatformToken = (user, token) => false;
 			List<string> errors = Errors();
-			Ok(g, "360账号验证失败，请重新登录。");
+			g.Ok("360账号验证失败，请重新登录。", 0.5f);	// a user's moment: the login's end still fetches the 360 friend list
 			Assert.Equal(new[] { "AUTH:10005" }, errors);
 			Assert.Single(Pf360Platform.CallsTo("Pf360LogOut"));
-			Ok(g, TextDatas.LOGOUT_COMPLETE + "\n" + TextDatas.GOTITLE);
+			g.Ok(TextDatas.LOGOUT_COMPLETE + "\n" + TextDatas.GOTITLE);
 			Assert.True(g.Run(5, () => SceneBuilder.LoadedLevel == 0), "no restart");
 		}
 	}
@@ -122,7 +106,7 @@ public class StartTests
 		{
 			List<string> errors = Errors();
 			LormevexServer.instance.onServerReqComplete += cmd => g.server.BreakReplyHash |= cmd == "AUTH";
-			Ok(g, "");
+			g.Ok("");
 			Assert.Equal(new[] { "INIT:10002" }, errors);
 			Assert.False(g.Run(1, () => SceneManager.GetInstance().status == "menu"));
 		}
@@ -135,7 +119,7 @@ public class StartTests
 		{
 			List<string> errors = Errors();
 			LormevexServer.instance.onServerReqComplete += cmd => { if (cmd == "AUTH") g.server.Stop(); };
-			Ok(g, ErrorMsgString.msgDic[10001].msg);
+			g.Ok(ErrorMsgString.msgDic[10001].msg);
 			Assert.Equal(new[] { "INIT:10001" }, errors);
 			Assert.True(g.Run(5, () => SceneBuilder.LoadedLevel == 0), "no restart");
 		}
@@ -181,8 +165,8 @@ public class StartTests
 			g.server.Users["100000001"] = new User { userId = "100000001", agreed = 1, weekResetMsg = true };
 			g.server.TryPlay = "TYPE:CHAR|CODE:CHAR3|TEXT:试玩新角色";
 			g.server.Attendance = new P_AttendanceEventData { msg = "连续登录第2天", day = 2, reward = new Dictionary<string, string> { { "3", "GOLD:5" } } };
-			Ok(g, "本周活动开始了！");
-			Ok(g, g.server.Texts["RESETRECORDMSG"]);
+			g.Ok("本周活动开始了！");
+			g.Ok(g.server.Texts["RESETRECORDMSG"]);
 			UIManager ui = UIManager.GetInstance();
 			Assert.True(g.Run(2, () => ui.popupLastRanking.gameObject.activeSelf && ui.popupTry.gameObject.activeSelf && ui.popupDailyEvent.gameObject.activeSelf));
 			Assert.Equal("试玩新角色", ui.popupTry.lblTitle.text);
