@@ -11,7 +11,6 @@ namespace UnityEngine
 		public float eventTime;
 
 		public bool isPlaying { get { return playing != null; } }
-		public bool IsPlaying(string name) { return playing == name; }
 		public bool Play() { return Play(""); }
 		public bool Play(string animation)
 		{
@@ -91,7 +90,6 @@ namespace UnityEngine
 		}
 
 		public void SetTextureOffset(string propertyName, Vector2 offset) { offsets[propertyName] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { Vector2 o; offsets.TryGetValue(propertyName, out o); return o; }
 	}
 
 	// Blank art of a size.
