@@ -110,13 +110,13 @@ public static class Program
 		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 	}
 
-	// The text of the active labels under root (whole scene if null), one "path: text" a line.
+	// The text of the labels on screen under root (whole scene if null), one "path: text" a line.
 	static void Show(GameObject root)
 	{
 		foreach (GameObject go in Scene(root))
 		{
 			UILabel label = go.GetComponent<UILabel>();
-			if (label != null && label.enabled && go.activeInHierarchy && !string.IsNullOrEmpty(label.text))
+			if (label != null && label.enabled && UIEventListener.Shown(go) && !string.IsNullOrEmpty(label.text))
 				Console.WriteLine(PathOf(go.transform) + ": " + label.text.Replace("\n", "\\n"));
 		}
 	}

@@ -76,6 +76,19 @@ public static class SceneBuilder
 		{ "UISystemPopup.pnlEventReview", "UIPopupEventReview" },	// its ok/cancel (UIPopupEvent.cs:26), shown for TYPE_EVENT_REWARD (UISystemPopup.cs:322)
 	};
 
+	// Widgets that sit in a panel (another field of their owner) that shows and hides them with itself: "Class.field" -> the panel's field.
+	public static readonly Dictionary<string, string> Parents = new Dictionary<string, string>
+	{
+		{ "UISystemPopup.pnlNormal", "defaultPanel" }, { "UISystemPopup.pnlEventReview", "defaultPanel" },	// one shown at a time (UISystemPopup.cs:318-323)
+		{ "UISystemPopup.lblTitle", "pnlNormal" }, { "UISystemPopup.lblContent", "pnlNormal" },
+		{ "UISystemPopup.btnOk", "pnlNormal" }, { "UISystemPopup.btnCancel", "pnlNormal" },	// RestoreBtns shows them on the review popup too
+		{ "UISystemPopup.btns", "shopPanel" }, { "UISystemPopup.btnShopOk", "shopPanel" }, { "UISystemPopup.btnCoupon", "shopPanel" },
+		{ "UISystemPopup.btnInvite", "shopPanel" }, { "UISystemPopup.btnGoShoesShop", "shopPanel" }, { "UISystemPopup.btnGoGoldShop", "shopPanel" },
+		{ "UISystemPopup.btnGoMoneyShop", "shopPanel" }, { "UISystemPopup.btnGoGiftShop", "shopPanel" }, { "UISystemPopup.lbShopHint", "shopPanel" },
+		{ "UISystemPopup.lblMyGold", "shopPanel" }, { "UISystemPopup.lblMyMoney", "shopPanel" },
+		{ "SceneManager.btnAgree", "pnlAgreement" },
+	};
+
 	// Reference fields the scene leaves empty: "Class.field".
 	public static readonly HashSet<string> Empty = new HashSet<string> { "FieldObject.body" };
 
@@ -254,7 +267,7 @@ public static class SceneBuilder
 			Component m = Managers.Values.FirstOrDefault(x => t.IsInstanceOfType(x)) ?? chain.LastOrDefault(x => x.GetType() == t);
 			if (m != null || Popups.TryGetValue(t, out m)) return m;
 		}
-		GameObject go = Prefabs.Contains(Key(f)) ? Root(owner.name + "." + name) : Child(owner.gameObject, name);
+		GameObject go = Prefabs.Contains(Key(f)) ? Root(owner.name + "." + name) : Child(Parent(owner, f, chain), name);
 		string cls;
 		Type ct = Classes.TryGetValue(owner.name + "." + name, out cls) ? ClassNamed(cls) : t;
 		Component made = ct == typeof(GameObject) ? null : ct == typeof(Transform) ? go.transform : go.AddComponent(ct);
@@ -264,6 +277,17 @@ public static class SceneBuilder
 		if (Inactive.Contains(Key(f)) || ct.Name.StartsWith("UIPopup") && ct != typeof(UIPopupDailyEvent) && ct != typeof(UIPopupSaleMarket)) go.SetActive(false);
 		if (made != null && IsGame(ct)) Fill(made, new List<Component>(chain) { made });
 		return t == typeof(GameObject) ? go : made;
+	}
+
+	// The object f's widget sits in: its owner's, or the panel of Parents (made first if the scene has not reached it yet).
+	static GameObject Parent(Component owner, FieldInfo f, List<Component> chain)
+	{
+		string panel;
+		if (!Parents.TryGetValue(Key(f), out panel)) return owner.gameObject;
+		FieldInfo pf = f.DeclaringType.GetField(panel);
+		if (pf.GetValue(owner) == null) pf.SetValue(owner, Make(owner, pf, panel, pf.FieldType, chain));
+		object v = pf.GetValue(owner);
+		return v as GameObject ?? ((Component)v).gameObject;
 	}
 
 	static Type ClassNamed(string name)

@@ -40,6 +40,7 @@ public class SceneManager : MonoBehaviour
 		btnLogin.gameObject.SetActiveRecursively(false);
 		btnGuest.gameObject.SetActiveRecursively(false);
 		pnlAgreement.SetActiveRecursively(false);
+		UISystemPopup.GetInstance().Init();
 
 		// after every manager's Start (the server library reads its server settings there)
 		Invoke("ServerCheck", 0f);

@@ -16,10 +16,22 @@ public class UIEventListener : MonoBehaviour
 		return listener;
 	}
 
-	// A touch reaches an object active in the hierarchy whose UIButton (if any) is enabled, as NGUI's collider would.
-	static bool Reaches(GameObject go)
+	// On screen: active in the hierarchy and not under a disabled camera (NGUI draws and touches through enabled cameras only).
+	public static bool Shown(GameObject go)
 	{
 		if (go == null || !go.activeInHierarchy) return false;
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			Camera cam = t.GetComponent<Camera>();
+			if (cam != null && !cam.enabled) return false;
+		}
+		return true;
+	}
+
+	// A touch reaches an object on screen whose UIButton (if any) is enabled, as NGUI's collider would.
+	static bool Reaches(GameObject go)
+	{
+		if (!Shown(go)) return false;
 		UIButton button = go.GetComponent<UIButton>();
 		return button == null || button.isEnabled;
 	}

@@ -59,7 +59,7 @@ namespace UnityEngine
 			public string account = "100000001";
 			public string avatar = "";
 			public bool messageBlocked;
-			public bool cancelsLogin;	// the user closes the 360 login screen
+			public bool cancelsLogin;	// the user closes the 360 login screen the first time
 			public List<Friend> friends = new List<Friend>();
 		}
 
@@ -117,6 +117,7 @@ namespace UnityEngine
 			case "Pf360Login":
 				if(current.cancelsLogin)
 				{
+					current.cancelsLogin = false;
 					Send("Pf360Error", "LOGIN^cancelled");
 					break;
 				}

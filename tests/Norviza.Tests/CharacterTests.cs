@@ -39,7 +39,7 @@ public class CharacterTests
 		{
 			g.Click("UIManager/changeCharacterBtn");
 			g.Click(CharPopup + "characterSlots[1]/btnSelect");
-			g.Click("UISystemPopup/btnOk");
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			Assert.True(g.Run(5, () => PlayerInfo.GetInstance().IsUnlockedCharacter("CHAR2")));
 			Assert.True(g.User.characters.ContainsKey("CHAR2"));
 			Assert.Equal(5000, g.User.money);
@@ -55,9 +55,9 @@ public class CharacterTests
 		{
 			g.Click("UIManager/changeCharacterBtn");
 			g.Click(CharPopup + "characterSlots[1]/btnSelect");
-			g.Click("UISystemPopup/btnOk");
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			g.Run(2);
-			Assert.Equal(TextDatas.POPUP_BUY_MONEY_CONTENT, Text("UISystemPopup/lblContent"));
+			Assert.Equal(TextDatas.POPUP_BUY_MONEY_CONTENT, Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
 			Assert.False(g.User.characters.ContainsKey("CHAR2"));
 			Assert.False(PlayerInfo.GetInstance().IsUnlockedCharacter("CHAR2"));
 		}
@@ -118,7 +118,7 @@ public class CharacterTests
 		{
 			g.Click("UIManager/changeVehicleBtn");
 			g.Click(RidePopup + "vehicleSlots[1]/btnSelect");
-			g.Click("UISystemPopup/btnOk");
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			Assert.True(g.Run(5, () => PlayerInfo.GetInstance().IsUnlockedVehicle("RIDE2")));
 			Assert.True(g.User.rides.ContainsKey("RIDE2"));
 			Assert.Equal(10, g.User.gold);
@@ -134,9 +134,9 @@ public class CharacterTests
 		{
 			g.Click("UIManager/changeVehicleBtn");
 			g.Click(RidePopup + "vehicleSlots[1]/btnSelect");
-			g.Click("UISystemPopup/btnOk");
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			g.Run(2);
-			Assert.Equal(TextDatas.POPUP_BUY_GOLD_CONTENT, Text("UISystemPopup/lblContent"));
+			Assert.Equal(TextDatas.POPUP_BUY_GOLD_CONTENT, Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
 			Assert.Empty(g.User.rides);
 			Assert.Equal(10, g.User.gold);
 		}
@@ -152,7 +152,7 @@ public class CharacterTests
 			g.Click(Shop + "btnEvolution");
 			Assert.Equal("100", Text("UIManager/popupEvolution/lblCost"));
 			g.Click("UIManager/popupEvolution/btnEvolution");
-			g.Click("UISystemPopup/btnOk");
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			Assert.True(g.Run(5, () => Active("UIManager/popupEvolution/btnCloseEvolutionPopup")));
 			Assert.Equal(1, PlayerInfo.GetInstance().GetEvolutionVehicleLevel());
 			Assert.Equal(1, g.User.rides["RIDE1"].evolution);

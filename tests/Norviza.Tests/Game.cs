@@ -43,7 +43,7 @@ public class Game : IDisposable
 	{
 		Assert.True(Run(30, () => SceneManager.GetInstance().status == "menu" || (Time.frameCount > 0 && SceneManager.GetInstance().pnlAgreement.activeSelf)), "no INIT");
 		if (SceneManager.GetInstance().status != "menu")
-			Click("SceneManager/btnAgree");
+			Click("SceneManager/pnlAgreement/btnAgree");
 		Assert.True(Run(10, () => SceneManager.GetInstance().status == "menu"), "no lobby");
 	}
 
@@ -84,7 +84,7 @@ public class Game : IDisposable
 	{
 		Assert.True(Run(15, () => Popup() == msg), "no popup " + msg + ", shows " + Popup());
 		Run(moment);
-		Click("UISystemPopup/btnOk");
+		Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 	}
 
 	public void Dispose()

@@ -190,7 +190,7 @@ public class AccountAndPromptTests
 			Application.openedURLs.Clear();
 			UISystemPopup.OpenPopup(string.Empty, string.Empty, UISystemPopup.TYPE_EVENT_REWARD);
 			g.Run(1);
-			g.Click("UISystemPopup/pnlEventReview/btnOk");
+			g.Click("UISystemPopup/defaultPanel/pnlEventReview/btnOk");
 			Assert.True(g.Run(5, () => g.User.events.ContainsKey("EVT_REVIEW")), "no EVT_REVIEW");
 			Assert.Single(Application.openedURLs);
 			Assert.True(UISystemPopup.IsClosed());
@@ -326,7 +326,7 @@ public class AccountAndPromptTests
 			Assert.StartsWith("mailto:" + TextDatas.POPUP_MAIL + "?subject=", Application.openedURLs.Single());
 			Assert.Contains(Me, Application.openedURLs.Single());
 			g.Click("UIManager/goShopInMainBtn");
-			g.Click("UISystemPopup/btnCoupon");
+			g.Click("UISystemPopup/shopPanel/btnCoupon");
 			Assert.Equal(g.server.Url + "/psp/coupon", Application.openedURLs.Last());
 			EngineLoop.Pause(true);
 			EngineLoop.Pause(false);
@@ -372,7 +372,7 @@ public class AccountAndPromptTests
 		{
 			Assert.True(g.Run(30, () => Time.frameCount > 0 && SceneManager.GetInstance().pnlAgreement.activeSelf), "no terms");
 			Assert.False(g.Run(1, () => SceneManager.GetInstance().status == "menu"));
-			g.Click("SceneManager/btnAgree");
+			g.Click("SceneManager/pnlAgreement/btnAgree");
 			Assert.True(g.Run(5, () => SceneManager.GetInstance().status == "menu"), "no lobby");
 			Assert.Equal(1, g.User.agreed);
 			Assert.True(GAME_DATA.isAgreed);

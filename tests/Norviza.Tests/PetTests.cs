@@ -73,7 +73,7 @@ public class PetTests
 			g.Click("UIManager/btnStartInMain");
 			g.Click("UIManager/uiShopPanel/btnChangePet");
 			g.Click(Popup + "btnBuyPet");
-			Assert.Equal(TextDatas.POPUP_BUY_MONEY_CONTENT, Text("UISystemPopup/lblContent"));
+			Assert.Equal(TextDatas.POPUP_BUY_MONEY_CONTENT, Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
 			Assert.Empty(g.User.pets);
 			Assert.Equal(4999, g.User.money);
 		}
@@ -172,7 +172,7 @@ public class PetTests
 			Combine(g, "PET_N_001", "PET_N_002");
 			Assert.True(g.Run(5, () => P.particleCombine.isPlaying), "no combine");
 			g.Run(3.5f);
-			Assert.Equal(TextDatas.PET_COMBINE_FAIL, Text("UISystemPopup/lblContent"));
+			Assert.Equal(TextDatas.PET_COMBINE_FAIL, Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
 			Assert.False(P.popupDetail.activeSelf);
 			Assert.Equal(new[] { "PET_N_001" }, g.User.pets.Keys.ToArray());
 			Assert.True(PlayerInfo.GetInstance().IsPetUnlock("PET_N_001"));
@@ -187,7 +187,7 @@ public class PetTests
 		using (Game g = new Game(u => { u.money = 2999; u.pets["PET_N_001"] = new Pet { count = 2 }; }))
 		{
 			Combine(g, "PET_N_001", "PET_N_001");
-			Assert.Equal(TextDatas.POPUP_BUY_MONEY_CONTENT, Text("UISystemPopup/lblContent"));
+			Assert.Equal(TextDatas.POPUP_BUY_MONEY_CONTENT, Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
 			Assert.Equal(2, g.User.pets["PET_N_001"].count);
 			Assert.Equal(2999, g.User.money);
 		}
@@ -226,8 +226,8 @@ public class PetTests
 		{
 			g.Click("UIManager/btnStartInMain");
 			g.Click(Item("item_6").button);
-			Assert.Equal(string.Format(TextDatas.POPUP_BUY_PETSLOT, 30), Text("UISystemPopup/lblContent"));
-			g.Click("UISystemPopup/btnOk");
+			Assert.Equal(string.Format(TextDatas.POPUP_BUY_PETSLOT, 30), Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			Assert.True(g.Run(5, () => Item("item_6") == null), "still offered");
 			Assert.Equal(2, g.User.petSlots);
 			Assert.Equal(0, g.User.gold);
@@ -245,7 +245,7 @@ public class PetTests
 		{
 			g.Click("UIManager/btnStartInMain");
 			g.Click(Item("item_6").button);
-			Assert.Equal(TextDatas.POPUP_BUY_GOLD_CONTENT, Text("UISystemPopup/lblContent"));
+			Assert.Equal(TextDatas.POPUP_BUY_GOLD_CONTENT, Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
 			Assert.Equal(1, g.User.petSlots);
 			Assert.Equal(10, g.User.gold);
 		}

@@ -133,8 +133,9 @@ public class RunTests
 			float d = M.distance;
 			g.Run(1);
 			Assert.Equal(d, (float)M.distance);
-			g.Click("UIManager/popupPaused/btnResume");
+			UIEventListener.Click(GameObject.Find("UIManager/popupPaused/btnResume"));
 			Assert.Equal(1, Time.timeScale);
+			g.Run(0.2f);
 			Assert.True(M.distance > d);
 			EngineLoop.Pause(true);
 			Assert.True(UI.popupPaused.gameObject.activeSelf);
@@ -224,7 +225,7 @@ public class RunTests
 			Assert.False(UI.popupResult.IsOpen());
 			g.server.Start(port);
 			Assert.Equal(1, g.User.stats["PLAY"]);
-			g.Click("UISystemPopup/btnOk");
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			Assert.True(g.Run(10, () => UI.popupResult.IsOpen()), "no result");
 			Assert.Equal(2, g.User.stats["PLAY"]);
 			Assert.Equal(GameData.GetTotalScore(), g.User.bestScore);

@@ -55,9 +55,9 @@ public class ShopTests
 		{
 			g.Click(Row("ITM2").checkBox);
 			g.Click("UIManager/startInShopBtn");
-			Assert.Equal(TextDatas.POPUP_BUY_MONEY_CONTENT, Text("UISystemPopup/lblContent"));
-			g.Click("UISystemPopup/btnOk");
-			Assert.True(GameObject.Find("UISystemPopup/btnGoMoneyShop").GetComponent<UICheckbox>().isChecked);
+			Assert.Equal(TextDatas.POPUP_BUY_MONEY_CONTENT, Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
+			Assert.True(GameObject.Find("UISystemPopup/shopPanel/btnGoMoneyShop").GetComponent<UICheckbox>().isChecked);
 			Assert.Equal("x2,000", UISystemPopup.GetInstance().btns[0].lblNum.text);
 			Assert.Null(g.User.sKey);
 			Assert.Equal(5, g.User.life);
@@ -86,9 +86,9 @@ public class ShopTests
 		using (Game g = new Game())
 		{
 			g.Click("UIManager/btnMoreShoes");
-			g.Click("UISystemPopup/btn1");
-			Assert.Equal(string.Format(TextDatas.POPUP_BUY_SHOES_CONFORM_CONTENT, 12, 10), Text("UISystemPopup/lblContent"));
-			g.Click("UISystemPopup/btnOk");
+			g.Click("UISystemPopup/shopPanel/btn1");
+			Assert.Equal(string.Format(TextDatas.POPUP_BUY_SHOES_CONFORM_CONTENT, 12, 10), Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			Assert.True(g.Run(5, () => PlayerInfo.GetInstance().totalShoes == 17));
 			Assert.Equal(17, g.User.life);
 			Assert.Equal(0, g.User.gold);
@@ -104,9 +104,9 @@ public class ShopTests
 		{
 			g.User.gold = 4;
 			g.Click("UIManager/btnMoreShoes");
-			g.Click("UISystemPopup/btn0");
-			g.Click("UISystemPopup/btnOk");
-			Assert.True(g.Run(5, () => Text("UISystemPopup/lblContent") == "红宝石不足。"));
+			g.Click("UISystemPopup/shopPanel/btn0");
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
+			Assert.True(g.Run(5, () => Text("UISystemPopup/defaultPanel/pnlNormal/lblContent") == "红宝石不足。"));
 			Assert.Equal(5, g.User.life);
 			Assert.Equal(4, g.User.gold);
 			Assert.Equal(5, PlayerInfo.GetInstance().totalShoes);
@@ -120,10 +120,10 @@ public class ShopTests
 		using (Game g = new Game())
 		{
 			g.Click("UIManager/btnMoreShoes");
-			g.Click("UISystemPopup/btn2");
-			Assert.Equal(TextDatas.POPUP_BUY_GOLD_CONTENT, Text("UISystemPopup/lblContent"));
-			g.Click("UISystemPopup/btnOk");
-			Assert.True(GameObject.Find("UISystemPopup/btnGoGoldShop").GetComponent<UICheckbox>().isChecked);
+			g.Click("UISystemPopup/shopPanel/btn2");
+			Assert.Equal(TextDatas.POPUP_BUY_GOLD_CONTENT, Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
+			Assert.True(GameObject.Find("UISystemPopup/shopPanel/btnGoGoldShop").GetComponent<UICheckbox>().isChecked);
 			Assert.Equal("x10", UISystemPopup.GetInstance().btns[0].lblNum.text);
 			Assert.Equal("1", UISystemPopup.GetInstance().btns[0].lblPrice.text);
 			Assert.Equal(5, g.User.life);
@@ -159,15 +159,15 @@ public class ShopTests
 		using (Game g = new Game())
 		{
 			g.Click("UIManager/goShopInMainBtn");
-			g.Click("UISystemPopup/btnGoMoneyShop");
-			g.Click("UISystemPopup/btn0");
-			Assert.Equal(string.Format(TextDatas.POPUP_BUY_MONEY_CONFORM_CONTENT, 2000, 5), Text("UISystemPopup/lblContent"));
-			g.Click("UISystemPopup/btnOk");
+			g.Click("UISystemPopup/shopPanel/btnGoMoneyShop");
+			g.Click("UISystemPopup/shopPanel/btn0");
+			Assert.Equal(string.Format(TextDatas.POPUP_BUY_MONEY_CONFORM_CONTENT, 2000, 5), Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			Assert.True(g.Run(5, () => PlayerInfo.GetInstance().getMyMoney() == 7000));
 			Assert.Equal(7000, g.User.money);
 			Assert.Equal(5, g.User.gold);
 			Assert.Equal("7,000", Text("UIManager/lblMyMoney"));
-			Assert.Equal("5", Text("UISystemPopup/lblMyGold"));
+			Assert.Equal("5", Text("UISystemPopup/shopPanel/lblMyGold"));
 		}
 	}
 
@@ -178,10 +178,10 @@ public class ShopTests
 		using (Game g = new Game())
 		{
 			g.Click("UIManager/goShopInMainBtn");
-			g.Click("UISystemPopup/btn0");
-			Assert.Equal(string.Format(TextDatas.POPUP_BUY_GOLD_CONFORM_CONTENT, 10), Text("UISystemPopup/lblContent"));
-			g.Click("UISystemPopup/btnOk");
-			Assert.True(g.Run(5, () => Text("UISystemPopup/lblContent") == TextDatas.PURCHASE_FAIL));
+			g.Click("UISystemPopup/shopPanel/btn0");
+			Assert.Equal(string.Format(TextDatas.POPUP_BUY_GOLD_CONFORM_CONTENT, 10), Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
+			Assert.True(g.Run(5, () => Text("UISystemPopup/defaultPanel/pnlNormal/lblContent") == TextDatas.PURCHASE_FAIL));
 			Assert.Contains("\"appExt1\":\"USERID:100000001\"", (string)Pf360Platform.CallsTo("pf360Pay").Single().args[0]);
 			Assert.Equal(10, g.User.gold);
 			Assert.Equal(10, (int)PlayerInfo.GetInstance().gold);
@@ -196,11 +196,11 @@ public class ShopTests
 		{
 			Pf360Platform.SetPayingForTests(true);
 			g.Click("UIManager/goShopInMainBtn");
-			g.Click("UISystemPopup/btn1");
-			g.Click("UISystemPopup/btnOk");
-			Assert.True(g.Run(5, () => Text("UISystemPopup/lblContent") == TextDatas.PURCHASE_SUCCESS));
+			g.Click("UISystemPopup/shopPanel/btn1");
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
+			Assert.True(g.Run(5, () => Text("UISystemPopup/defaultPanel/pnlNormal/lblContent") == TextDatas.PURCHASE_SUCCESS));
 			Assert.Equal(65, g.User.gold);
-			g.Click("UISystemPopup/btnOk");
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			Assert.True(g.Run(5, () => (int)PlayerInfo.GetInstance().gold == 65));
 			Assert.Equal("65", Text("UIManager/lblMyGold"));
 			Assert.True(g.User.payments.Single().reported);
@@ -215,10 +215,10 @@ public class ShopTests
 		{
 			UISystemPopup.OpenPopupShopGiftGold("100000002", "小明");
 			g.Run(1);
-			g.Click("UISystemPopup/btn0");
-			Assert.Equal("要送给小明 10个红宝石吗？", Text("UISystemPopup/lblContent"));
-			g.Click("UISystemPopup/btnOk");
-			Assert.True(g.Run(5, () => Text("UISystemPopup/lblContent") == TextDatas.PURCHASE_FAIL));
+			g.Click("UISystemPopup/shopPanel/btn0");
+			Assert.Equal("要送给小明 10个红宝石吗？", Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
+			Assert.True(g.Run(5, () => Text("UISystemPopup/defaultPanel/pnlNormal/lblContent") == TextDatas.PURCHASE_FAIL));
 			Assert.Contains("\"appExt1\":\"GIFTTO:100000002\"", (string)Pf360Platform.CallsTo("pf360Pay").Single().args[0]);
 			Assert.False(g.server.Users.ContainsKey("100000002"));
 		}

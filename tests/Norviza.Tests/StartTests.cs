@@ -63,7 +63,7 @@ public class StartTests
 			g.server.CheckMsg = "服务器将于今晚维护。";
 			Assert.True(g.Run(10, () => Popup() == g.server.CheckMsg), "no notice");
 			Assert.Empty(Pf360Platform.CallsTo("Pf360Login"));
-			g.Click("UISystemPopup/btnOk");
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
 			g.ToLobby();
 		}
 	}
@@ -133,7 +133,6 @@ public class StartTests
 			Pf360Platform.current.cancelsLogin = true;
 			Assert.True(g.Run(10, () => Pf360Platform.CallsTo("Pf360Login").Count > 0 && SceneManager.GetInstance().btnLogin.gameObject.activeInHierarchy), "no login button");
 			Assert.True(SceneManager.GetInstance().btnGuest.gameObject.activeInHierarchy);
-			Pf360Platform.current.cancelsLogin = false;
 			g.Click("SceneManager/btnLogin");
 			g.ToLobby();
 			Assert.False(SceneManager.GetInstance().btnLogin.gameObject.activeInHierarchy);
