@@ -68,8 +68,8 @@ public static class SceneBuilder
 		{ "effectFieldManager.targetObject", "Effect" },	// Main.cs:1536
 		{ "effect3DFieldManager.targetObject", "Particle3D" },	// Main.cs:1545
 		{ "inviteFriendListGrid.template", "InvitePanel" }, { "friendsList.template", "InvitePanel" },	// friends to invite (UIPopupInvite.cs:99, UIPopupResult.cs:208)
-		{ "rankingListGrid.template", "InvitePanel" }, { "giftFriendListGrid.template", "InvitePanel" },	// lists of GameUser: InvitePanel is the code's
-		{ "lastRankingListGrid.template", "InvitePanel" },	// only row for one (InvitePanel.cs:18); their own row classes are not in the code
+		{ "rankingListGrid.template", "RankingPanel" }, { "giftFriendListGrid.template", "RankingPanel" },	// the friends' ranking and gift rows
+		{ "lastRankingListGrid.template", "RankingPanel" },
 		{ "messageListGrid.template", "MessagePanel" },	// UIPopupMessage.cs:45
 		{ "itemList.template", "BustItemPanel" },	// UIShopPanel.setItemList
 		{ "Main.bgGO", "MeshRenderer" },	// GetComponent<MeshRenderer> (Main.cs:1631)
@@ -106,10 +106,11 @@ public static class SceneBuilder
 		{ "icevoltFieldManager.targetObject", new Vector3(0, -220, 0) },
 	};
 
-	// Value fields the code needs a non-default inspector value in: "Class.field" -> value.
+	// Value fields the code needs a non-default inspector value in: "Class.field" (or "object.field") -> value.
 	public static readonly Dictionary<string, object> Values = new Dictionary<string, object>
 	{
 		{ "Sash.lengthOfLineRenderer", 10 },	// trail points; 0 would fail at points[0] (Sash.cs:37)
+		{ "lastRankingListGrid.template.isLastWeek", true }, { "giftFriendListGrid.template.isGift", true },	// which list a RankingPanel row is in
 	};
 
 	static Assembly[] GameAssemblies { get { return new[] { typeof(Main).Assembly, typeof(LormevexServer).Assembly }; } }
@@ -230,7 +231,8 @@ public static class SceneBuilder
 			if (Empty.Contains(Key(f))) continue;
 			Type ft = f.FieldType;
 			object value = f.GetValue(c);
-			if (Values.ContainsKey(Key(f))) f.SetValue(c, Values[Key(f)]);
+			object v;
+			if (Values.TryGetValue(Key(f), out v) || Values.TryGetValue(c.name + "." + f.Name, out v)) f.SetValue(c, v);
 			if (ft.IsArray && IsSceneType(ft.GetElementType()))
 			{
 				Array arr = (Array)value;

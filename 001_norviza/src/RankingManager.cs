@@ -27,6 +27,7 @@ public class RankingManager : MonoBehaviour
 		for (int i = 0; i < rankingList.Count; i++)
 		{
 			rankingList[i].ranking = i + 1;
+			rankingList[i].weekOptionsList = GetOptionsList(rankingList[i].weekOptions);
 			list.Add(rankingList[i]);
 		}
 
@@ -88,6 +89,20 @@ public class RankingManager : MonoBehaviour
 			}
 		}
 		return result;
+	}
+
+	// "C:char,R:ride,P:pet" -> [char, ride, pet], the options UIPreviewPanel.Open shows (UIPopupLastRanking reads last week's alike)
+	static List<string> GetOptionsList(string options_p)
+	{
+		List<string> list = new List<string> { string.Empty, string.Empty, string.Empty };
+		foreach (string option in (options_p ?? string.Empty).Split(','))
+		{
+			string[] kv = option.Split(':');
+			int slot = System.Array.IndexOf(new string[] { "C", "R", "P" }, kv[0]);
+			if (slot >= 0 && kv.Length > 1)
+				list[slot] = kv[1];
+		}
+		return list;
 	}
 
 	RankerData GetRankerData(List<GameUser> rankingList_p, int index_p)

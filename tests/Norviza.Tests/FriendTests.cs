@@ -43,7 +43,13 @@ public class FriendTests
 
 	static string[] Faces(listGrid grid)
 	{
-		return grid.panels.Where(p => p.activeSelf).Select(p => p.GetComponent<InvitePanel>().face.url).ToArray();
+		return grid.panels.Where(p => p.activeSelf).Select(p => p.GetComponent<RankingPanel>().face.url).ToArray();
+	}
+
+	// What each row shows: rank, name, score.
+	static string[] Rows(listGrid grid)
+	{
+		return grid.panels.Where(p => p.activeSelf).Select(p => p.GetComponent<RankingPanel>()).Select(r => r.lblRank.text + " " + r.lblName.text + " " + r.lblScore.text).ToArray();
 	}
 
 	// The friend an InvitePanel row was given (listGrid.setData).
@@ -60,13 +66,21 @@ public class FriendTests
 			s.ClockOffset = 604800 - left - (s.Now + 8 * 3600 - 4 * 86400) % 604800;	// the same week, 2d 3h 4m 30s before its end
 			s.GetUser(Me).weekScore = 2000;
 			s.GetUser(Ming).weekScore = 3000;
+			s.GetUser(Ming).weekOpts = "C:CHAR2,R:RIDE1,P:";
 			s.GetUser(Hong).weekScore = 1000;
 		}))
 		{
+			listGrid rows = RankingManager.GetInstance().rankingListGrid;
 			Assert.Equal(2, RankingManager.GetInstance().GetMyRanking());
-			Assert.Equal(new[] { "/img/ming.png", "", "/img/hong.png" }, Faces(RankingManager.GetInstance().rankingListGrid));
-			Assert.Equal(new[] { 1, 2, 3 }, new[] { Ming, Me, Hong }.Select(id => GAME_DATA.getUser(id).ranking));
+			Assert.Equal(new[] { "/img/ming.png", "", "/img/hong.png" }, Faces(rows));
+			Assert.Equal(new[] { "1 阿明 3,000", "2 我 2,000", "3 小红 1,000" }, Rows(rows));
 			Assert.Equal(string.Format(TextDatas.TIME_DAY_HOUR_MIN, "2", "3", "4"), UIManager.GetInstance().lblRankingLeftTime.text);
+			// a row opens the friend's character, ride and pet of the week
+			g.Click(Game.Row(rows, Ming));
+			UIPreviewPanel preview = UIManager.GetInstance().previewPanel;
+			Assert.True(preview.gameObject.activeSelf);
+			Assert.Equal("阿明", preview.lblName.text);
+			Assert.Same(ResourceManager.GetInstance().GetRunnerSprite("CHAR2"), preview.charPreview.displayPlayer.ani.anim);
 		}
 	}
 
@@ -86,18 +100,24 @@ public class FriendTests
 			UIPopupLastRanking popup = UIManager.GetInstance().popupLastRanking;
 			Assert.True(popup.gameObject.activeSelf);
 			Assert.Equal(new[] { "/img/ming.png", "", "/img/hong.png" }, Faces(popup.lastRankingListGrid));
+			Assert.Equal(new[] { "1 阿明 900", "2 我 500", "3 小红 100" }, Rows(popup.lastRankingListGrid));
 			Assert.Equal(new[] { "CHAR2", "RIDE1", "PET_N_001" }, GAME_DATA.localUser.myLastWeekOptsList);
 			Assert.Equal(0, GAME_DATA.localUser.weekScore);
 		}
 	}
 
+	// The send button of a friend's row in the lobby's ranking (none on the player's own row).
 	[Fact]
 	public void ALifeSentToAFriendReachesHimWithA360MessageAndStartsHisTimer()
 	{
 		using (Game g = Start(s => { s.GetUser(Hong); }))
 		{
-			NetworkManager.GetInstance().SendShoes(Hong);
+			listGrid rows = RankingManager.GetInstance().rankingListGrid;
+			Assert.False(Game.Row(rows, Me).btnSend.gameObject.activeSelf);
+			g.Click(Game.Row(rows, Hong).btnSend);
 			Until(g, () => Pf360Platform.CallsTo("send360Message").Count > 0);
+			g.Run(0.1f);
+			Assert.False(Game.Row(rows, Hong).btnSend.isEnabled);
 			Assert.Equal(new[] { "LIFE" }, g.server.GetUser(Hong).messages.Values.Select(m => m.type));
 			string code = g.server.GetUser(Hong).messages.Keys.Single();
 			Pf360Call call = Pf360Platform.CallsTo("send360Message").Single();
@@ -136,11 +156,31 @@ public class FriendTests
 			Assert.Equal(new[] { "WEIBO_PNL", "wb1", "MEMBER_PNL" }, popup.inviteFriendListGrid.panels.Take(3).Select(p => Keeped(p).userID));
 			Assert.Equal(11, popup.inviteFriendListGrid.panels.Count(p => p.activeSelf));
 
-			NetworkManager.GetInstance().SendInvite("wb1");
+			Assert.False(popup.inviteFriendListGrid.panels[0].GetComponent<InvitePanel>().shoesBtn.gameObject.activeSelf);
+			g.Click(popup.inviteFriendListGrid.panels[1].GetComponent<InvitePanel>().shoesBtn);
 			Until(g, () => Pf360Platform.CallsTo("send360GameInvite").Count > 0);
 			Assert.Equal(new[] { "300000001", "wb1" }, g.User.invited);
 			Assert.Equal("2", popup.lblInvitedNum.text);
 			Assert.Equal(new object[] { "", "13900000001", "wb1", "跑跑迷", "我邀请微博友一起玩旋风跑跑！" }, Pf360Platform.CallsTo("send360GameInvite").Single().args);
+		}
+	}
+
+	// The gift list (the ruby shop's gift button) gives a friend's row a button to gift ruby; the payment answers unpaid.
+	[Fact]
+	public void ARubyGiftFromTheGiftListGoesToPaymentForTheFriendAndIsUnpaid()
+	{
+		using (Game g = Start(s => { s.GetUser(Hong); }))
+		{
+			g.Click("UIManager/goShopInMainBtn");
+			g.Click("UISystemPopup/shopPanel/btnGoGiftShop");
+			g.Run(0.5f);
+			g.Click(Game.Row(UIManager.GetInstance().popupGiftList.giftFriendListGrid, Hong).btnSend);
+			g.Click("UISystemPopup/shopPanel/btn0");
+			Assert.Equal("要送给小红 10个红宝石吗？", Game.Popup());
+			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
+			Until(g, () => Game.Popup() == TextDatas.PURCHASE_FAIL);
+			Assert.Contains("\"appExt1\":\"GIFTTO:" + Hong + "\"", (string)Pf360Platform.CallsTo("pf360Pay").Single().args[0]);
+			Assert.Equal(10, g.server.GetUser(Hong).gold);	// no ruby reached him
 		}
 	}
 

@@ -1,5 +1,6 @@
 // Test helper: the game as the host starts it (scene 1 from the real classes) against the game-server stand-in in this process.
 using System;
+using System.Linq;
 using GameServerStandIn;
 using lormevex;
 using UnityEngine;
@@ -71,6 +72,12 @@ public class Game : IDisposable
 	}
 
 	public static string Text(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
+
+	// The row of a friends' list (ranking, last week, gift) that shows that user.
+	public static RankingPanel Row(listGrid grid, string userId)
+	{
+		return grid.panels.Where(p => p.activeSelf).Select(p => p.GetComponent<RankingPanel>()).Single(r => r.uid == userId);
+	}
 
 	// The system popup's message while it is open with its ok button, else null.
 	public static string Popup()

@@ -80,11 +80,11 @@ public class AccountAndPromptTests
 	public void AFifthLifeSentGivesASocialBoxThatOpensToItsReward()
 	{
 		string account = WithFriend();
-		using (Game g = Lobby(u => u.sentLives = 4, account))
+		using (Game g = new Game((u, s) => { u.agreed = 1; u.stats["PLAY"] = 1; u.sentLives = 4; s.GetUser(Friend); }, account))
 		{
 			g.server.Rng = new System.Random(1);
-			g.server.Users[Friend] = new User { userId = Friend };
-			NetworkManager.GetInstance().SendShoes(Friend);	// the ranking row's send button (no row in this code)
+			g.Run(0.5f);
+			g.Click(Game.Row(RankingManager.GetInstance().rankingListGrid, Friend).btnSend);
 			OpenBox(g, "SOCIAL");
 			Assert.Equal("font_friendship", UISystemPopup.GetInstance().pnlRewardTitleText.spriteName);
 		}

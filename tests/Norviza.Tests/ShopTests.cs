@@ -206,21 +206,4 @@ public class ShopTests
 			Assert.True(g.User.payments.Single().reported);
 		}
 	}
-
-	// No row of the gift list opens the gift shop in this code: its public call does.
-	[Fact]
-	public void RubyGiftGoesToPaymentForTheFriendAndIsUnpaid()
-	{
-		using (Game g = new Game())
-		{
-			UISystemPopup.OpenPopupShopGiftGold("100000002", "小明");
-			g.Run(1);
-			g.Click("UISystemPopup/shopPanel/btn0");
-			Assert.Equal("要送给小明 10个红宝石吗？", Text("UISystemPopup/defaultPanel/pnlNormal/lblContent"));
-			g.Click("UISystemPopup/defaultPanel/pnlNormal/btnOk");
-			Assert.True(g.Run(5, () => Text("UISystemPopup/defaultPanel/pnlNormal/lblContent") == TextDatas.PURCHASE_FAIL));
-			Assert.Contains("\"appExt1\":\"GIFTTO:100000002\"", (string)Pf360Platform.CallsTo("pf360Pay").Single().args[0]);
-			Assert.False(g.server.Users.ContainsKey("100000002"));
-		}
-	}
 }
