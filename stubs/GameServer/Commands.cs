@@ -51,6 +51,7 @@ namespace GameServerStandIn
 				Dictionary<string, string> coins = Offer(u, "MONEY", PriceData.money, "M", p.moneyCount.ToString()) ?? throw new Refuse(723, "商品代码错误。");
 				Pay(u, 0, Prices.I(coins, "G"));
 				u.money += p.moneyCount;
+				if(coins.ContainsKey("SALE")) u.promotion = null;
 				return new ToC_BUYMONEY();
 			case ToS_CHARACTERUNLOCK p:
 				if(u.characters.ContainsKey(p.characterCode ?? "")) throw new Refuse(700, "已经拥有这个角色。");
@@ -293,13 +294,13 @@ namespace GameServerStandIn
 			return t;
 		}
 
-		// What a buy of code pays: the user's promotion of that product at its price, else the price table's entry.
+		// What a buy of code pays: the user's promotion of that product at its price (marked SALE: bought, it is offered no more), else the price table's entry.
 		Dictionary<string, string> Offer(User u, string type, string[] list, string key, string code)
 		{
 			P_PromotionPopup p = u.promotion;
 			if(p == null || p.productType != type || p.productId != code || p.options == null || !p.options.ContainsKey("PRICEVALUE"))
 				return Prices.Find(list, key, code);
-			return new Dictionary<string, string> { { key, code }, { p.options.GetValueOrDefault("PRICETYPE") == "GOLD" ? "G" : "M", p.options["PRICEVALUE"] } };
+			return new Dictionary<string, string> { { key, code }, { p.options.GetValueOrDefault("PRICETYPE") == "GOLD" ? "G" : "M", p.options["PRICEVALUE"] }, { "SALE", "Y" } };
 		}
 
 		// Pays the entry's M (coins) and G (ruby), then applies it; no entry = unknown code.
@@ -308,6 +309,7 @@ namespace GameServerStandIn
 			if(entry == null) throw new Refuse(unknown, "商品代码错误。");
 			Pay(u, Prices.I(entry, "M"), Prices.I(entry, "G"));
 			apply(entry);
+			if(entry.ContainsKey("SALE")) u.promotion = null;
 			return toc;
 		}
 

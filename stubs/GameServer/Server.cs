@@ -255,6 +255,8 @@ namespace GameServerStandIn
 			User u = GetUser(target[1]);
 			int ruby = Prices.I(product, "G");
 			u.gold += ruby;
+			if(target[0] == "USERID" && u.promotion != null && u.promotion.productType == "GOLD" && u.promotion.productId == product["P"])
+				u.promotion = null;	// a sale of ruby, paid
 			if(target[0] == "USERID")
 				u.payments.Add(new Payment { productId = product["P"], cash = Prices.I(product, "C"), gold = ruby });
 			else

@@ -223,6 +223,7 @@ public class AccountAndPromptTests
 			g.Ok(string.Format(TextDatas.POPUP_BUY_EVENTGOODS, "4000" + TextDatas.MONEY));
 			Assert.True(g.Run(5, () => g.User.characters.ContainsKey("CHAR3")), "not unlocked");
 			Assert.Equal(1000, g.User.money);
+			Assert.Null(g.User.promotion);	// bought: not offered again with the next FINISH or INIT
 			Assert.True(g.Run(2, () => PlayerInfo.GetInstance().unlockCharsDic.ContainsKey("CHAR3")));
 			Assert.False(UIManager.GetInstance().popupSaleMarket.gameObject.activeSelf);
 		}
