@@ -220,6 +220,8 @@ namespace GameServerStandIn
 
 		ToC_FINISHGAME Finish(User u, ToS_FINISHGAME p)
 		{
+			if(u.sKey == null && p.sCode != null && p.sCode == u.finishedCode)
+				return u.finished;	// the same FINISH again (its reply was lost): the same reply
 			if(u.sKey == null)
 				throw new Refuse(700, "没有进行中的游戏。");
 			if(p.sCode != Secu(p.userId, p.playScore.ToString(), p.playDistance.ToString(), p.playMoney.ToString(), p.beatCount.ToString(),
@@ -241,7 +243,9 @@ namespace GameServerStandIn
 				u.missionDay = Day;
 				u.rewardBoxes += box = 1;
 			}
-			return new ToC_FINISHGAME { todayMissionStatus = u.missionDay == Day ? 0 : 1, bestScore = u.bestScore, bestDist = u.bestDist,
+			u.finishedCode = p.sCode;
+			System.Threading.Thread.Sleep(FinishDelay * 1000);
+			return u.finished = new ToC_FINISHGAME { todayMissionStatus = u.missionDay == Day ? 0 : 1, bestScore = u.bestScore, bestDist = u.bestDist,
 				weekScore = u.weekScore, myLastWeekScore = u.lastWeekScore, weekDist = u.weekDist, messageCount = u.messages.Count,
 				bestOpts = u.bestOpts, weekOpts = u.weekOpts, resetRecordMsg = "", statDatas = Stats(u), updatedFriendDatas = FriendDatas(u),
 				playResult = new[] { "NEWBESTSCORE:" + (best ? "Y" : "N"), "NEWWEEKSCORE:" + (week ? "Y" : "N") }, C_RewardBoxCount = box, promotion = u.promotion };

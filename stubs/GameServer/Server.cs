@@ -43,6 +43,7 @@ namespace GameServerStandIn
 		public long? StoppedClock;		// the clock stands at these seconds (null: it runs)
 		public Random Rng = new Random();
 		public Func<string, string, bool> CheckPlatformToken = (userId, token) => token.Length > 0;
+		public int FinishDelay;			// seconds the reply to a FINISHGAME that records a game waits (a slow server; the client gives up at 10 s)
 		public P_PriceData PriceData = Prices.Build();
 		public Dictionary<string, string> Texts = new Dictionary<string, string> {
 			{ "INVITEPOPUPTEXT", "邀请好友一起玩，每邀请5位好友可获得一个奖励箱！" },

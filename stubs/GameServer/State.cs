@@ -61,6 +61,8 @@ namespace GameServerStandIn
 		public int sentLives;
 		public string deviceName, osInfo, macAddress, appId, countryCode, deviceToken;
 		public string sKey;		// the game in play (PLAYGAME..FINISHGAME)
+		public string finishedCode;	// the last game finished (its FINISHGAME's sCode) and its reply, for a FINISH sent again
+		public ToC_FINISHGAME finished;
 		public string playOpts;
 		public bool revived;
 	}

@@ -231,6 +231,23 @@ public class RunTests
 		}
 	}
 
+	// A FINISH recorded but answered after the client gave up (a slow server): sent again from the popup, it gets that game's reply and the result shows.
+	[Fact]
+	public void AFinishWhoseReplyCameTooLateIsSentAgainAndEndsInTheResult()
+	{
+		using (Game g = Lobby((u, s) => { u.gold = 0; s.FinishDelay = 15; }))
+		{
+			ToPlay(g);
+			ToDeath(g);
+			Assert.True(g.Run(30, () => Popup() == TextDatas.POPUP_FINISH_SEND_ERROR_AND_RESEND), "no resend popup, shows " + Popup());
+			Assert.Equal(2, g.User.stats["PLAY"]);
+			g.Click(UISystemPopup.GetInstance().btnOk);
+			Assert.True(g.Run(10, () => UI.popupResult.IsOpen()), "no result");
+			Assert.Equal(2, g.User.stats["PLAY"]);
+			Assert.Equal(GameData.GetTotalScore(), g.User.bestScore);
+		}
+	}
+
 	// ---- the rules the run rests on
 
 	// Presses jump up to the ride's count (the Unicorn three); at the count a press glides on the Griffin until it is let go.
