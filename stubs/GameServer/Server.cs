@@ -9,6 +9,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
 using JsonFx.Json;
+using Newtonsoft.Json.Linq;
 
 namespace GameServerStandIn
 {
@@ -43,6 +44,7 @@ namespace GameServerStandIn
 		public long? StoppedClock;		// the clock stands at these seconds (null: it runs)
 		public Random Rng = new Random();
 		public Func<string, string, bool> CheckPlatformToken = (userId, token) => token.Length > 0;
+		public bool RefuseAuth;			// AUTH refuses every 360 token (10005)
 		public int FinishDelay;			// seconds the reply to a FINISHGAME that records a game waits (a slow server; the client gives up at 10 s)
 		public P_PriceData PriceData = Prices.Build();
 		public Dictionary<string, string> Texts = new Dictionary<string, string> {
@@ -74,8 +76,11 @@ namespace GameServerStandIn
 
 		public void Start(int port, string seedJsonPath = null)
 		{
+			JObject seed = JObject.Parse(seedJsonPath == null ? "{}" : File.ReadAllText(seedJsonPath));
+			if(seed.TryGetValue("server", out JToken settings) && seed.Remove("server"))
+				Newtonsoft.Json.JsonConvert.PopulateObject(settings.ToString(), this);	// "server": this server's settings (its public fields by name)
 			if(seedJsonPath != null)
-				foreach(KeyValuePair<string, User> kv in JsonReader.Deserialize<Dictionary<string, User>>(File.ReadAllText(seedJsonPath)))
+				foreach(KeyValuePair<string, User> kv in JsonReader.Deserialize<Dictionary<string, User>>(seed.ToString()))
 				{
 					kv.Value.userId = kv.Key;
 					Users[kv.Key] = kv.Value;
@@ -205,7 +210,7 @@ namespace GameServerStandIn
 			if(string.IsNullOrEmpty(p.userId))
 				throw new Refuse(106, "用户ID错误。");
 			string token = PlatformToken(p.userId, p.kakaoToken ?? "");
-			if(token == "" || !CheckPlatformToken(p.userId, token))
+			if(token == "" || RefuseAuth || !CheckPlatformToken(p.userId, token))
 				throw new Refuse(10005, "360账号验证失败，请重新登录。");
 			User u = GetUser(p.userId);
 			u.friends = (p.friends ?? new string[0]).Where(f => !string.IsNullOrEmpty(f) && f != u.userId).Distinct().ToList();
