@@ -49,6 +49,7 @@ public static class SceneBuilder
 	public static readonly Dictionary<string, string> ElementNames = new Dictionary<string, string>
 	{
 		{ "UISystemPopup.btns", "btn" },	// OnBtnBuyItem parses the index (UISystemPopup.cs:495)
+		{ "UIPopupResult.itemSlots", "itemSlot" },	// OnClickItemSlot parses the index (UIPopupResult.cs:307)
 	};
 
 	// Fields holding a prefab (cloned by Instantiate): built as root objects "Owner.field", as a prefab lives outside the scene's hierarchy.
@@ -67,7 +68,7 @@ public static class SceneBuilder
 		{ "fireballFieldManager.targetObject", "Fireball" },	// Main.cs:1512
 		{ "effectFieldManager.targetObject", "Effect" },	// Main.cs:1536
 		{ "effect3DFieldManager.targetObject", "Particle3D" },	// Main.cs:1545
-		{ "inviteFriendListGrid.template", "InvitePanel" }, { "friendsList.template", "InvitePanel" },	// friends to invite (UIPopupInvite.cs:99, UIPopupResult.cs:208)
+		{ "inviteFriendListGrid.template", "InvitePanel" }, { "friendsList.template", "InvitePanel" },	// friends to invite (UIPopupInvite.cs:99, UIPopupResult.cs:210)
 		{ "rankingListGrid.template", "InvitePanel" }, { "giftFriendListGrid.template", "InvitePanel" },	// lists of GameUser: InvitePanel is the code's
 		{ "lastRankingListGrid.template", "InvitePanel" },	// only row for one (InvitePanel.cs:18); their own row classes are not in the code
 		{ "messageListGrid.template", "MessagePanel" },	// UIPopupMessage.cs:45
@@ -171,7 +172,7 @@ public static class SceneBuilder
 		foreach (Component m in Managers.Values.ToList()) Fill(m, new List<Component> { m });
 		EngineLoop.EndScene();
 		Popups[typeof(UIPopupSaleMarket)].gameObject.SetActive(false);
-		// the result popup's opening clip ends in its event that opens the best-score and rank-up popups (UIPopupResult.cs:222; else called only when they close)
+		// the result popup's opening clip ends in its event that opens the best-score and rank-up popups (UIPopupResult.cs:224; else called only when they close)
 		Animation resultClip = Popups[typeof(UIPopupResult)].animation;
 		resultClip.eventMethod = "CheckPopupStart";
 		resultClip.eventTime = 1f;

@@ -91,6 +91,8 @@ public class UIPopupResult : MonoBehaviour
 		this.gameObject.SetActiveRecursively(true);
 		
 		UIEventListener.Get(this.btnReady.gameObject).onClick = this.OnClickGoShop;
+		UIEventListener.Get(this.btnBuyItem.gameObject).onClick = this.OnClickBuyItem;
+		UIEventListener.Get(this.returnBtn.gameObject).onClick = this.OnSelectReturn;
 		
 		_targetDistance = (int)GameData.distance;
 		_targetPoint = GameData.GetScoreExceptedDistance();
@@ -315,6 +317,11 @@ public class UIPopupResult : MonoBehaviour
 			lblItemMoney.color = new Color(1, 0, 0, 1);
 		else
 			lblItemMoney.color = new Color(1,163/255f,36/255f,1);
+	}
+	
+	void OnClickBuyItem(GameObject go)
+	{
+		NetworkManager.GetInstance().SendBuyItem(_selectedItemSlot, 1);
 	}
 	
 	void OnClickGoShop(GameObject go)

@@ -91,6 +91,29 @@ public class RunTests
 		}
 	}
 
+	// On the result a slot's item is bought with coins (BUYITEM); with too few coins the coin shop is offered instead.
+	[Fact]
+	public void TheResultBuysTheSelectedItemOrOffersCoins()
+	{
+		using (Game g = Lobby((u, s) => { u.gold = 0; u.money = 3000; }))
+		{
+			ToPlay(g);
+			ToDeath(g);
+			UIPopupResult result = UI.popupResult;
+			Assert.True(g.Run(10, () => result.IsOpen()), "no result");
+			int money = g.User.money;
+			g.Click("UIManager/popupResult/itemSlot1");
+			g.Click("UIManager/popupResult/btnBuyItem");
+			Assert.True(g.Run(5, () => result.itemNums[1].text == "1"), "not bought");
+			Assert.Equal(1, g.User.items["ITM2"]);
+			Assert.Equal(money - 2500, g.User.money);
+			Assert.Equal(UIManager.GetCommaScore(money - 2500), result.lblMyMoney.text);
+			g.Click("UIManager/popupResult/btnBuyItem");
+			Assert.True(g.Run(5, () => Popup() == TextDatas.POPUP_BUY_MONEY_CONTENT), "no coin offer, shows " + Popup());
+			Assert.Equal(1, g.User.items["ITM2"]);
+		}
+	}
+
 	// A new player's first run is the tutorial (no START): its talks wait for a press; at its end START and a real run.
 	[Fact]
 	public void ANewPlayersFirstRunIsTheTutorialThenARealRun()
