@@ -39,7 +39,7 @@ public static class SceneBuilder
 		{ "UIPopupChangeCharcater.characterSlots", 4 },	// characterCodes has 4 (UIPopupChangeCharcater.cs:18)
 		{ "UIPopupChangeVehicle.vehicleSlots", 4 },	// vehicleCodes has 4 (UIPopupChangeVehicle.cs:24)
 		{ "Main.friendPanels", 5 },	// RankingManager.GetRankerFive (Main.cs:454-460)
-		{ "Main.advPanels", 1 },	// [0] is the one cloned for more (NetworkManager.cs:543)
+		{ "Main.advPanels", 1 },	// [0] is the one cloned for more (NetworkManager.cs:546)
 		{ "UISystemPopup.btns", 6 },	// shop menus have 6 entries (ShopDatas.cs:95-149)
 		{ "FieldObject.bodies", 0 },	// none, and no body: FieldObject keeps its own 20x40 box round (x, y) (FieldObject.cs:150), the size the map's star rows are set for
 		{ "FieldLabelManager.listFieldLabels", 0 },	// made in Awake (FieldLabelManager.cs:29)

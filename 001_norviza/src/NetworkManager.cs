@@ -58,6 +58,9 @@ public class NetworkManager : MonoBehaviour
 
         PandoraManager.instance.onPurchaseFail -= OnPurchaseFail;
         PandoraManager.instance.onPurchaseFail += OnPurchaseFail;
+
+        LormevexServer.instance.onEvent -= OnEvent;
+        LormevexServer.instance.onEvent += OnEvent;
     }
 
     public static NetworkManager GetInstance()
@@ -1681,6 +1684,13 @@ public class NetworkManager : MonoBehaviour
 
     public void CheckEventReview()
     {
+        if (!GAME_DATA.EventDatas.ContainsKey(EVENTCODE.EVT_REVIEW))
+            UISystemPopup.OpenPopup(string.Empty, string.Empty, UISystemPopup.TYPE_EVENT_REWARD);
+    }
+
+    void OnEvent(string evtcode, string evtdata)
+    {
+        GAME_DATA.EventDatas[evtcode] = int.Parse(evtdata);
     }
 
     public void SendRankBoast(string userId_p)

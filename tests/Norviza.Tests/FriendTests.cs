@@ -214,6 +214,7 @@ public class FriendTests
 			User me = s.GetUser(Me);
 			me.stats["PLAY"] = 3;
 			me.gold = 0;
+			me.events["EVT_REVIEW"] = 1;
 			me.invited.AddRange(new[] { "300000001", "300000002", "300000003" });
 			s.GetUser(Ming).weekScore = 3000000;
 			s.GetUser(Ming).weekDist = 800;

@@ -56,7 +56,7 @@ public class AccountAndPromptTests
 	[Fact]
 	public void TodaysMissionDoneInARunGivesAMissionBoxThatOpensToItsReward()
 	{
-		using (Game g = Lobby(u => u.gold = 0))	// no ruby: no revive offer at the end
+		using (Game g = Lobby(u => { u.gold = 0; u.events["EVT_REVIEW"] = 1; }))	// no ruby: no revive offer at the end; reviewed: no review prompt
 		{
 			NewDay();
 			UnityEngine.Random.seed = 1;
@@ -181,18 +181,31 @@ public class AccountAndPromptTests
 		}
 	}
 
-	// Nothing in this code opens the review popup (UISystemPopup TYPE_EVENT_REWARD): its public call does.
-	[Fact]
-	public void TheReviewPopupLogsTheReviewAndOpensTheStorePage()
+	static void RunToResult(Game g)
 	{
-		using (Game g = Lobby())
+		g.Click("UIManager/startInShopBtn");
+		Assert.True(g.Run(60, () => Main.GetInstance().playStatus == 20), "no run");
+		Main.GetInstance().player.Die();
+		Assert.True(g.Run(10, () => UIManager.GetInstance().popupResult.IsOpen()), "no result");
+	}
+
+	// A run's result asks a player who has not reviewed: ok logs EVT_REVIEW and opens the store page; the next result does not ask.
+	[Fact]
+	public void TheResultAsksForTheReviewOnceAndItsOkLogsItAndOpensTheStorePage()
+	{
+		using (Game g = Lobby(u => u.gold = 0))	// no ruby: no revive offer at the end
 		{
 			Application.openedURLs.Clear();
-			UISystemPopup.OpenPopup(string.Empty, string.Empty, UISystemPopup.TYPE_EVENT_REWARD);
-			g.Run(1);
+			RunToResult(g);
+			Assert.True(g.Run(3, () => UISystemPopup.GetInstance().pnlEventReview.activeInHierarchy), "no review prompt");
+			g.Run(1);	// a user's moment
 			g.Click("UISystemPopup/defaultPanel/pnlEventReview/btnOk");
 			Assert.True(g.Run(5, () => g.User.events.ContainsKey("EVT_REVIEW")), "no EVT_REVIEW");
 			Assert.Single(Application.openedURLs);
+			Assert.True(UISystemPopup.IsClosed());
+			g.Click("UIManager/popupResult/btnReady");
+			RunToResult(g);
+			g.Run(3);
 			Assert.True(UISystemPopup.IsClosed());
 		}
 	}

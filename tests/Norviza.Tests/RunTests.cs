@@ -95,7 +95,7 @@ public class RunTests
 	[Fact]
 	public void TheResultBuysTheSelectedItemOrOffersCoins()
 	{
-		using (Game g = Lobby((u, s) => { u.gold = 0; u.money = 3000; }))
+		using (Game g = Lobby((u, s) => { u.gold = 0; u.money = 3000; u.events["EVT_REVIEW"] = 1; }))
 		{
 			ToPlay(g);
 			ToDeath(g);
