@@ -28,8 +28,8 @@ public static class SceneBuilder
 	public const int DefaultLength = 5;
 	public static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
 	{
-		{ "UIManager.usingItems", 4 }, { "UIManager.usingItems_back", 4 },	// item slots 0-3 (UIManager.cs:518-554)
-		{ "UIManager.advertises_btn", 1 }, { "UIManager.advertises_box", 1 },	// one ad of each kind (UIManager.cs:848-864)
+		{ "UIManager.usingItems", 4 }, { "UIManager.usingItems_back", 4 },	// item slots 0-3 (UIManager.cs:521-557)
+		{ "UIManager.advertises_btn", 1 }, { "UIManager.advertises_box", 1 },	// one ad of each kind (UIManager.cs:851-867)
 		{ "UIPopupResult.faceObjects", 5 }, { "UIPopupResult.faceOpenEffects", 5 }, { "UIPopupResult.faces", 5 },	// 5 passed friends (GameData.cs:48)
 		{ "ItemStatusManager.effFevers", 3 },	// one per stage 0-2 (ItemStatusManager.cs:485)
 		{ "Particle3D.particles", 1 },	// [0] (Particle3D.cs:27)

@@ -50,6 +50,7 @@ public class UIManager : MonoBehaviour {
 	public UIButton goShopInMainBtn;
 	public UIButton goMainInShopBtn;
 	public UIButton btnMoreShoes;
+	public UIButton btnSpecialProduct;
 
 	public UIButton postWeiboRankingBtn;
 
@@ -209,6 +210,8 @@ public class UIManager : MonoBehaviour {
 		UIEventListener.Get(goMainInShopBtn.gameObject).onClick += this.onGoMainInShopBtn;
 		UIEventListener.Get(btnMoreShoes.gameObject).onClick -= this.OnMoreShoes;
 		UIEventListener.Get(btnMoreShoes.gameObject).onClick += this.OnMoreShoes;
+		UIEventListener.Get(btnSpecialProduct.gameObject).onClick -= this.OnOpenSpecialProduct;
+		UIEventListener.Get(btnSpecialProduct.gameObject).onClick += this.OnOpenSpecialProduct;
 		UIEventListener.Get(postWeiboRankingBtn.gameObject).onClick -= this.OnPostRanking;
 		UIEventListener.Get(postWeiboRankingBtn.gameObject).onClick += this.OnPostRanking;
 		_bonusTransform = lblBonus.transform;

@@ -210,7 +210,7 @@ public class AccountAndPromptTests
 		}
 	}
 
-	// ---- 4. promotions (the lobby's special-product button sends OnOpenSpecialProduct to UIManager, as NGUI's button message does)
+	// ---- 4. promotions (INIT's special product, opened from the lobby's button)
 
 	static P_PromotionPopup Sale(string type, string id, string priceType, string price)
 	{
@@ -220,8 +220,7 @@ public class AccountAndPromptTests
 
 	static void OpenSale(Game g)
 	{
-		UIManager.GetInstance().gameObject.SendMessage("OnOpenSpecialProduct", UIManager.GetInstance().gameObject);
-		g.Run(1);
+		g.Click("UIManager/btnSpecialProduct");
 		Assert.Equal("限时特惠", Text("UIManager/popupSaleMarket/lblTitle"));
 	}
 
