@@ -176,6 +176,10 @@ public static class SceneBuilder
 		Animation resultClip = Popups[typeof(UIPopupResult)].animation;
 		resultClip.eventMethod = "CheckPopupStart";
 		resultClip.eventTime = 1f;
+		// the rank-up popup's "rankup" clip (UIPopupRankup.cs:29) ends in its event that shows the ranks after the climb (UIPopupRankup.cs:70; no other caller)
+		Animation rankupClip = Popups[typeof(UIPopupRankup)].animation;
+		rankupClip.eventMethod = "SwitchRank";
+		rankupClip.eventTime = 1f;
 		// after Awake: Unity never awakens a prefab, here it was and dropped its bodies (FieldObject.cs:163); its clones read these
 		foreach (KeyValuePair<string, Vector3> b in Bodies)
 		{

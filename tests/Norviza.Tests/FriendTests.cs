@@ -245,6 +245,8 @@ public class FriendTests
 			g.Click(result.popupBestScore.btnOk);
 			Assert.Equal(string.Format(TextDatas.POPUP_RANKUP, 1), result.popupRankup.lblInfo.text);
 			Assert.Equal("小红", result.popupRankup.targetPanel.lblName.text);
+			Until(g, () => result.popupRankup.myPanel.lblRank.text == "2");	// the clip's event: the ranks after the climb
+			Assert.Equal("3", result.popupRankup.targetPanel.lblRank.text);
 			g.Click(result.popupRankup.btnSendShoes);
 			g.Ok("超越了小红！送一双鞋子炫耀一下吧？");
 			Until(g, () => Pf360Platform.CallsTo("send360Message").Count > 0);
