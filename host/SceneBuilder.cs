@@ -28,8 +28,8 @@ public static class SceneBuilder
 	public const int DefaultLength = 5;
 	public static readonly Dictionary<string, int> Lengths = new Dictionary<string, int>
 	{
-		{ "UIManager.usingItems", 4 }, { "UIManager.usingItems_back", 4 },	// item slots 0-3 (UIManager.cs:518-554)
-		{ "UIManager.advertises_btn", 1 }, { "UIManager.advertises_box", 1 },	// one ad of each kind (UIManager.cs:848-864)
+		{ "UIManager.usingItems", 4 }, { "UIManager.usingItems_back", 4 },	// item slots 0-3 (UIManager.cs:521-557)
+		{ "UIManager.advertises_btn", 1 }, { "UIManager.advertises_box", 1 },	// one ad of each kind (UIManager.cs:851-867)
 		{ "UIPopupResult.faceObjects", 5 }, { "UIPopupResult.faceOpenEffects", 5 }, { "UIPopupResult.faces", 5 },	// 5 passed friends (GameData.cs:48)
 		{ "ItemStatusManager.effFevers", 3 },	// one per stage 0-2 (ItemStatusManager.cs:485)
 		{ "Particle3D.particles", 1 },	// [0] (Particle3D.cs:27)
@@ -39,7 +39,7 @@ public static class SceneBuilder
 		{ "UIPopupChangeCharcater.characterSlots", 4 },	// characterCodes has 4 (UIPopupChangeCharcater.cs:18)
 		{ "UIPopupChangeVehicle.vehicleSlots", 4 },	// vehicleCodes has 4 (UIPopupChangeVehicle.cs:24)
 		{ "Main.friendPanels", 5 },	// RankingManager.GetRankerFive (Main.cs:454-460)
-		{ "Main.advPanels", 1 },	// [0] is the one cloned for more (NetworkManager.cs:543)
+		{ "Main.advPanels", 1 },	// [0] is the one cloned for more (NetworkManager.cs:546)
 		{ "UISystemPopup.btns", 6 },	// shop menus have 6 entries (ShopDatas.cs:95-149)
 		{ "FieldObject.bodies", 0 },	// none, and no body: FieldObject keeps its own 20x40 box round (x, y) (FieldObject.cs:150), the size the map's star rows are set for
 		{ "FieldLabelManager.listFieldLabels", 0 },	// made in Awake (FieldLabelManager.cs:29)
@@ -49,6 +49,7 @@ public static class SceneBuilder
 	public static readonly Dictionary<string, string> ElementNames = new Dictionary<string, string>
 	{
 		{ "UISystemPopup.btns", "btn" },	// OnBtnBuyItem parses the index (UISystemPopup.cs:495)
+		{ "UIPopupResult.itemSlots", "itemSlot" },	// OnClickItemSlot parses the index (UIPopupResult.cs:307)
 	};
 
 	// Fields holding a prefab (cloned by Instantiate): built as root objects "Owner.field", as a prefab lives outside the scene's hierarchy.
@@ -67,7 +68,7 @@ public static class SceneBuilder
 		{ "fireballFieldManager.targetObject", "Fireball" },	// Main.cs:1512
 		{ "effectFieldManager.targetObject", "Effect" },	// Main.cs:1536
 		{ "effect3DFieldManager.targetObject", "Particle3D" },	// Main.cs:1545
-		{ "inviteFriendListGrid.template", "InvitePanel" }, { "friendsList.template", "InvitePanel" },	// friends to invite (UIPopupInvite.cs:99, UIPopupResult.cs:208)
+		{ "inviteFriendListGrid.template", "InvitePanel" }, { "friendsList.template", "InvitePanel" },	// friends to invite (UIPopupInvite.cs:99, UIPopupResult.cs:210)
 		{ "rankingListGrid.template", "RankingPanel" }, { "giftFriendListGrid.template", "RankingPanel" },	// the friends' ranking and gift rows
 		{ "lastRankingListGrid.template", "RankingPanel" },
 		{ "messageListGrid.template", "MessagePanel" },	// UIPopupMessage.cs:45
@@ -172,10 +173,14 @@ public static class SceneBuilder
 		foreach (Component m in Managers.Values.ToList()) Fill(m, new List<Component> { m });
 		EngineLoop.EndScene();
 		Popups[typeof(UIPopupSaleMarket)].gameObject.SetActive(false);
-		// the result popup's opening clip ends in its event that opens the best-score and rank-up popups (UIPopupResult.cs:222; else called only when they close)
+		// the result popup's opening clip ends in its event that opens the best-score and rank-up popups (UIPopupResult.cs:224; else called only when they close)
 		Animation resultClip = Popups[typeof(UIPopupResult)].animation;
 		resultClip.eventMethod = "CheckPopupStart";
 		resultClip.eventTime = 1f;
+		// the rank-up popup's "rankup" clip (UIPopupRankup.cs:29) ends in its event that shows the ranks after the climb (UIPopupRankup.cs:70; no other caller)
+		Animation rankupClip = Popups[typeof(UIPopupRankup)].animation;
+		rankupClip.eventMethod = "SwitchRank";
+		rankupClip.eventTime = 1f;
 		// after Awake: Unity never awakens a prefab, here it was and dropped its bodies (FieldObject.cs:163); its clones read these
 		foreach (KeyValuePair<string, Vector3> b in Bodies)
 		{

@@ -254,6 +254,7 @@ public class FriendTests
 			User me = s.GetUser(Me);
 			me.stats["PLAY"] = 3;
 			me.gold = 0;
+			me.events["EVT_REVIEW"] = 1;
 			me.invited.AddRange(new[] { "300000001", "300000002", "300000003" });
 			s.GetUser(Ming).weekScore = 3000000;
 			s.GetUser(Ming).weekDist = 800;
@@ -284,6 +285,8 @@ public class FriendTests
 			g.Click(result.popupBestScore.btnOk);
 			Assert.Equal(string.Format(TextDatas.POPUP_RANKUP, 1), result.popupRankup.lblInfo.text);
 			Assert.Equal("小红", result.popupRankup.targetPanel.lblName.text);
+			Until(g, () => result.popupRankup.myPanel.lblRank.text == "2");	// the clip's event: the ranks after the climb
+			Assert.Equal("3", result.popupRankup.targetPanel.lblRank.text);
 			g.Click(result.popupRankup.btnSendShoes);
 			g.Ok("超越了小红！送一双鞋子炫耀一下吧？");
 			Until(g, () => Pf360Platform.CallsTo("send360Message").Count > 0);
