@@ -43,7 +43,6 @@ namespace GameServerStandIn
 		public long ClockOffset;		// seconds added to the clock
 		public long? StoppedClock;		// the clock stands at these seconds (null: it runs)
 		public Random Rng = new Random();
-		public Func<string, string, bool> CheckPlatformToken = (userId, token) => token.Length > 0;
 		public bool RefuseAuth;			// AUTH refuses every 360 token (10005)
 		public int FinishDelay;			// seconds the reply to a FINISHGAME that records a game waits (a slow server; the client gives up at 10 s)
 		public P_PriceData PriceData = Prices.Build();
@@ -210,7 +209,7 @@ namespace GameServerStandIn
 			if(string.IsNullOrEmpty(p.userId))
 				throw new Refuse(106, "用户ID错误。");
 			string token = PlatformToken(p.userId, p.kakaoToken ?? "");
-			if(token == "" || RefuseAuth || !CheckPlatformToken(p.userId, token))
+			if(token == "" || RefuseAuth)
 				throw new Refuse(10005, "360账号验证失败，请重新登录。");
 			User u = GetUser(p.userId);
 			u.friends = (p.friends ?? new string[0]).Where(f => !string.IsNullOrEmpty(f) && f != u.userId).Distinct().ToList();

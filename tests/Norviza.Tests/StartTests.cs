@@ -89,7 +89,7 @@ public class StartTests
 	{
 		using (Game g = new Game(false))
 		{
-			g.server.CheckPlatformToken = (user, token) => false;
+			g.server.RefuseAuth = true;
 			List<string> errors = Errors();
 			g.Ok("360账号验证失败，请重新登录。", 0.5f);	// a user's moment: the login's end still fetches the 360 friend list
 			Assert.Equal(new[] { "AUTH:10005" }, errors);
