@@ -132,6 +132,7 @@ public class  LormevexServerConnecter : MonoBehaviour
 				if( Application.internetReachability == NetworkReachability.NotReachable )
 				{
 						ServerError(reqObj.cmd, 10004 );
+						nextRequest();
 					  yield break;
 				}
 
@@ -193,6 +194,11 @@ public class  LormevexServerConnecter : MonoBehaviour
 						if( splitIndex == -1)
 						{
 								lormevex.GUIDebug.Log("data Err");
+								ServerError(reqObj.cmd, 10002);
+								www.Dispose();
+								state = CONNECTER_STATE.READY;
+								nextRequest();
+								yield break;
 						}
 						
 						hashStr = www.text.Substring(0, splitIndex );
@@ -221,6 +227,11 @@ public class  LormevexServerConnecter : MonoBehaviour
 							
 					}
 					else
+					if( Type.GetType( jObj.cmd ) == null )
+					{
+							ServerError(reqObj.cmd, 10002);
+					}
+					else
 					{
 							seqIndex++;
 							if (reqObj.cmd == "AUTH")
@@ -246,6 +257,7 @@ public class  LormevexServerConnecter : MonoBehaviour
 					}	
 				}
 				
+				www.Dispose();
 				state = CONNECTER_STATE.READY;
 				nextRequest();
 		}

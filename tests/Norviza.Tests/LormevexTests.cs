@@ -1,6 +1,10 @@
 // Tests of 002_lormevex's own rules: security helpers, Sfloat, the protocol hashes and the price table parsing.
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using lormevex;
 using UnityEngine;
 using Xunit;
@@ -29,6 +33,32 @@ public class LormevexTests
 
 		LormevexServer ls = new GameObject("LormevexServer").AddComponent<LormevexServer>();
 		Assert.Equal("3da85cf4e353f14b468e555bc319574d05efb53a", CallPrivate(ls, "secu", (object)new string[] { "a", "b" }));
+	}
+
+	// A reply without the hash separator, or naming no packet, is refused as a bad reply and the next request still runs.
+	[Fact]
+	public void ABrokenReplyIsRefusedAndTheNextRequestRuns()
+	{
+		LormevexServerConnecter cn = new GameObject("LormevexServerConnecter").AddComponent<LormevexServerConnecter>();
+		cn.isCheckHash = true;
+		List<string> got = new List<string>();
+		cn.onServerReqError = (cmd, msg, code, lv) => got.Add(cmd + ":" + code);
+		string bad = "{\"cmd\":\"ToC_NOSUCHPACKET\"}", good = "{\"cmd\":\"ToC_PACKETBASE\"}";
+		Queue<string> replies = new Queue<string>(new[] { bad, CallPrivate(cn, "getShaStrToC", bad) + "|" + bad, CallPrivate(cn, "getShaStrToC", good) + "|" + good });
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+		probe.Stop();
+		using (HttpListener http = new HttpListener())
+		{
+			http.Prefixes.Add(url);
+			http.Start();
+			new Thread(() => { try { while (replies.Count > 0) { HttpListenerResponse r = http.GetContext().Response; byte[] b = Encoding.UTF8.GetBytes(replies.Dequeue()); r.OutputStream.Write(b, 0, b.Length); r.Close(); } } catch (HttpListenerException) { } }) { IsBackground = true }.Start();
+			foreach (string cmd in new[] { "A", "B", "C" })
+				cn.request(cmd, url, null, (c, data) => got.Add(c));
+			EngineLoop.RunUntil(() => got.Count == 3, 10);
+		}
+		Assert.Equal(new[] { "A:10002", "B:10002", "C" }, got);
 	}
 
 	[Fact]
