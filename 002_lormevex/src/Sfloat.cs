@@ -8,7 +8,7 @@ public class Sfloat
 	
 	public Sfloat (float  v)
 	{	
-		_value = SecurityData.Encrypt(v.ToString(), ref sum);;
+		_value = SecurityData.Encrypt(v.ToString("R"), ref sum);;
 	}
 	
 	public override string ToString ()
@@ -36,6 +36,8 @@ public class Sfloat
 	} 
 	public static bool operator ==(Sfloat s1, Sfloat s2)
 	{
+		if((object)s1 == null || (object)s2 == null)
+			return (object)s1 == (object)s2;
 		float a = s1;
 		float b = s2;
 		
@@ -43,6 +45,8 @@ public class Sfloat
 	}
 	public static bool operator !=(Sfloat s1, Sfloat s2)
 	{
+		if((object)s1 == null || (object)s2 == null)
+			return (object)s1 != (object)s2;
 		float a = s1;
 		float b = s2;
 		

@@ -78,6 +78,8 @@ public class LormevexTests
 		s++;
 		Assert.Equal(3.5f, (float)s);
 		Assert.True(s > 3f && s <= 3.5f && s == 3.5f);
+		Sfloat none = null;
+		Assert.True(none == null && s != null && !(s == null) && !(none != null));
 		s = s - 4;
 		Assert.Equal(-0.5f, (float)s);
 	}
