@@ -121,7 +121,7 @@ public class SecurityData
 			memStream = new MemoryStream(encryptedData, 0, encryptedData.Length); 
 			tripleDes = new TripleDESCryptoServiceProvider();      
  			 
-			CryptTr = tripleDes.CreateDecryptor(ConvertStringToByteArray(key), ConvertStringToByteArray(iv));
+			CryptTr = tripleDes.CreateDecryptor(ConvertStringToByteArrayA(key), ConvertStringToByteArrayA(iv));
 			
 			cryptoStream = new CryptoStream(
 				memStream,CryptTr, CryptoStreamMode.Read); 

@@ -22,6 +22,7 @@ public class LormevexTests
 	{
 		Assert.Equal("093a907b7a817b81b89a12be", SecurityData.SHAstring("100000001").Substring(0, 24));
 		Assert.Equal("K4IDxnyHEAY=", SecurityData.EncryptData("tok", SecurityData.SHAstring("100000001").Substring(0, 24), "WRKTOKEN"));
+		Assert.Equal("tok", SecurityData.DecryptData("K4IDxnyHEAY=", SecurityData.SHAstring("100000001").Substring(0, 24), "WRKTOKEN"));
 	}
 
 	[Fact]
