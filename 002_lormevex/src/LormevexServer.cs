@@ -416,6 +416,7 @@ public class LormevexServer : MonoBehaviour
 		if(_userID == string.Empty || kakaoToken == string.Empty)
 		{
 			GUIDebug.LogError("Empty info userID : "+ _userID +"  kakaoToken : "+ (kakaoToken == string.Empty ? "empty" : "set")); 
+			ServerError("AUTH", 10005);
 			return;
 		}
 		
@@ -2882,6 +2883,7 @@ public class LormevexServer : MonoBehaviour
             case PandoraManager.Pf360Request.FRIENDLIST: 
                 ServerError(req.ToString(), 10005);
                 break;
+            case PandoraManager.Pf360Request.APPFRIENDLIST:
             case PandoraManager.Pf360Request.MYINFO:
                 if (isAutologining == true)
                 {

@@ -99,6 +99,23 @@ public class StartTests
 		}
 	}
 
+	// The 360 game-friend list fails (the 360 session drops after my info), or the 360 login gave no token: the auto-login ends with the 360 error, logs out and restarts.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void AFailedFriendListOrAnEmptyTokenEndsTheAutoLogin(bool noToken)
+	{
+		using (Game g = new Game(false))
+		{
+			List<string> errors = Errors();
+			PandoraManager.instance.onPf360ReqComplete += req => { if (req != PandoraManager.Pf360Request.MYINFO) return; if (noToken) PandoraManager.instance.Pf360Token = ""; else Pf360Platform.Load(null); };
+			g.Ok("", 0.5f);	// a user's moment, as above
+			Assert.Equal(new[] { (noToken ? "AUTH" : "APPFRIENDLIST") + ":10005" }, errors);
+			g.Ok(TextDatas.LOGOUT_COMPLETE + "\n" + TextDatas.GOTITLE);
+			Assert.True(g.Run(5, () => SceneBuilder.LoadedLevel == 0), "no restart");
+		}
+	}
+
 	[Fact]
 	public void AReplyWithAWrongHashIsRefused()
 	{
