@@ -11,6 +11,7 @@ public class FaceDownLoadTexture : MonoBehaviour
 	[HideInInspector] public float size;
 	
 	private Texture2D mTex;
+	private bool _isDownLoad;
 	private UITexture _ut;
 	
     public static System.Collections.Generic.List<FaceDownLoadTexture> downloadStack = null;
@@ -52,7 +53,7 @@ public class FaceDownLoadTexture : MonoBehaviour
 	
 	public void ready()
 	{
-		if (ut.material != null)
+		if (ut.material != null && ut.material.mainTexture == mTex)
 		{
 			DestroyImmediate(ut.material.mainTexture);
 		}
@@ -164,19 +165,18 @@ public class FaceDownLoadTexture : MonoBehaviour
 	
 	public IEnumerator _doDownLoad()
 	{
-		isStackDownload = true;
+		isStackDownload = _isDownLoad = true;
 		WWW www = new WWW(url);
 		yield return www;
 		
 		if (www.url != url)
 		{
-			isStackDownload = false;
+			www.Dispose();
+			isStackDownload = _isDownLoad = false;
 			addStack();
 		}
-		else if(www.texture != null && www.texture.width > 30)
+		else if((mTex = www.texture) != null && mTex.width > 30)
 		{
-			mTex = www.texture;
-			
 			PhotoPool.instance.setTexture(url, www.texture);
 			
 			if(mTex != null && mTex.width > 100)
@@ -201,14 +201,15 @@ public class FaceDownLoadTexture : MonoBehaviour
 			
 			www.Dispose();
 			
-			isStackDownload = false;
+			isStackDownload = _isDownLoad = false;
 			nextDown();
 		}
 		else
 		{
+			DestroyImmediate(mTex);
 			www.Dispose();
 			
-			isStackDownload = false;
+			isStackDownload = _isDownLoad = false;
 			nextDown();
 		}
 	}
@@ -222,6 +223,11 @@ public class FaceDownLoadTexture : MonoBehaviour
 		if (mTex != null)
 		{
 			DestroyImmediate(mTex);
+		}
+		if (_isDownLoad)
+		{
+			isStackDownload = false;
+			nextDown();
 		}
 	}		
 }

@@ -106,6 +106,36 @@ public class FriendTests
 		}
 	}
 
+	// A face already downloaded (PhotoPool) stays in the pool and on the lobby's row when closing the gift list draws the ranking again.
+	[Fact]
+	public void ADownloadedFaceStaysWhenTheRankingIsDrawnAgain()
+	{
+		using (Game g = Start(s => { s.GetUser(Ming); PhotoPool.instance.setTexture("/img/ming.png", new Texture2D(128, 128)); }))
+		{
+			g.Click("UIManager/goShopInMainBtn");
+			g.Click("UISystemPopup/shopPanel/btnGoGiftShop");
+			g.Click("UIManager/popupGiftList/btnCloseCancel");
+			Assert.True(PhotoPool.instance.getTexture("/img/ming.png") != null);
+			Assert.True(Game.Row(RankingManager.GetInstance().rankingListGrid, Ming).face.GetComponent<UITexture>().enabled);
+			PhotoPool.instance.setTexture("/img/ming.png", null);
+		}
+	}
+
+	// A face destroyed while it downloads lets the faces queued after it download.
+	[Fact]
+	public void AFaceDestroyedWhileDownloadingLetsTheNextFaceDownload()
+	{
+		using (Game g = Start(s => { s.GetUser(Ming); s.GetUser(Hong); }))
+		{
+			listGrid rows = RankingManager.GetInstance().rankingListGrid;
+			Game.Row(rows, Ming).setLoad();
+			UnityEngine.Object.DestroyImmediate(Game.Row(rows, Ming).face.gameObject);
+			Game.Row(rows, Hong).setLoad();
+			g.Run(1);
+			Assert.Empty(FaceDownLoadTexture.downloadStack);
+		}
+	}
+
 	// The send button of a friend's row in the lobby's ranking (none on the player's own row).
 	[Fact]
 	public void ALifeSentToAFriendReachesHimWithA360MessageAndStartsHisTimer()
