@@ -455,17 +455,21 @@ public class UISystemPopup : MonoBehaviour {
 	}
 	
 	void OnBtnCancel(GameObject go) {
+		PopupData popupData = _nowPopupData;
 		if (cancelFunc != null) {
 			cancelFunc();
 		}
-		Close ();
+		if (popupData == _nowPopupData)
+			Close ();
 	}
 	
 	void OnBtnOk(GameObject go) {
+		PopupData popupData = _nowPopupData;
 		if (OnClosePopup != null) {
 			OnClosePopup();
 		}
-		Close();
+		if (popupData == _nowPopupData)
+			Close();
 	}
 	
 	void OnBtnGoShoesShop(GameObject go) {

@@ -137,6 +137,18 @@ public class AccountAndPromptTests
 		File.Delete(account);
 	}
 
+	// An ok whose callback opens a popup alone (isOpenOnlyOne: the restart after a long standby) leaves that popup open.
+	[Fact]
+	public void APopupOpenedAloneByAnOkStaysOpen()
+	{
+		using (Game g = new Game())
+		{
+			UISystemPopup.OpenPopup(string.Empty, "服务器今晚十点维护。", "ok", NetworkManager.GetInstance().TooLongTimeStandby);
+			g.Ok("服务器今晚十点维护。");
+			Assert.Equal(TextDatas.POPUP_RESTART_APP, Popup());
+		}
+	}
+
 	static P_ActionPopup Action(string action)
 	{
 		return new P_ActionPopup { contents = "新角色上线了！", button = "1", delay = 1f, eventId = "EVT_NEWCHAR", eventVal = 2, action = action };
