@@ -483,8 +483,8 @@ public class NetworkManager : MonoBehaviour
                     vehicleKind = PI.vehicle;
                 if (GAME_DATA.localUser.rideData != null && GAME_DATA.localUser.rideData.ContainsKey(vehicleKind))
                     vehicleLv = GAME_DATA.localUser.rideData[vehicleKind].level;
-                characterLv = "{\"char_kind\":" + PI.type + ",\"char_lv\":" + GAME_DATA.localUser.characterData[PI.type].level + ",\""; 
-                characterLv += "\"vehicle_kind\":" + vehicleKind + ",\"vehicle_lv\":" + vehicleLv + ",\"pet_l\":" + normalNums + ",\"pet_s\":" + silverNums + ",\"pet_r\":" + goldNums + ",\"pet_n\":" + platinumNums;
+                characterLv = "{\"char_kind\":\"" + PI.type + "\",\"char_lv\":" + GAME_DATA.localUser.characterData[PI.type].level + ","; 
+                characterLv += "\"vehicle_kind\":\"" + vehicleKind + "\",\"vehicle_lv\":" + vehicleLv + ",\"pet_l\":" + normalNums + ",\"pet_s\":" + silverNums + ",\"pet_r\":" + goldNums + ",\"pet_n\":" + platinumNums;
                 characterLv += ",\"ruby\":" + GAME_DATA.gold + ",\"gold\":" + GAME_DATA.money + ",\"shoes\":" + GAME_DATA.life + "}";
 				FiveRocks.TrackEvent("EarnRuby", characterLv);
 
@@ -826,7 +826,7 @@ public class NetworkManager : MonoBehaviour
 
             case "get_friendlist":
             {
-                if (!isRequestOpenInviteFreinds) return;
+                if (!isRequestOpenInviteFreinds) break;
                 HideProgress();
                 UIManager.GetInstance().popupInvite.Open();
                 SceneManager.GetInstance().updateText();
