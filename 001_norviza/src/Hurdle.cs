@@ -86,7 +86,6 @@ public class Hurdle : FieldObject {
                     else if (this.main.itemStatusManager.isShieldOn == true) {
                         this.main.itemStatusManager.StopShield();
                         this.Press();
-                        this.Die();
                     }
                     else {
                         if (this.main.player.isDied == false) {

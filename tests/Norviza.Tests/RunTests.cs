@@ -272,6 +272,28 @@ public class RunTests
 		}
 	}
 
+	// A shield bought with the start takes one monster: it is killed (and scored) once and the runner goes on.
+	[Fact]
+	public void AShieldTakesAMonsterThatIsKilledOnce()
+	{
+		using (Game g = Lobby((u, s) => u.gold = 0))
+		{
+			g.Click("UIManager/btnStartInMain");
+			UIShopPanel shop = UI.uiShopPanel;
+			g.Click(shop.itemList.panels[shop.itemArr.FindIndex(o => ((BustItemInfo)o).itemID == "ITM2")].GetComponent<BustItemPanel>().checkBox);
+			ToPlay(g);
+			Assert.True(g.Run(1, () => M.itemStatusManager.isShieldOn), "no shield");
+			int kills = 0;
+			for (int i = 0; i < 1800 && M.itemStatusManager.isShieldOn; i++)
+			{
+				kills = GameData.number_KilledMonster;
+				Play(g, EngineLoop.DefaultFrame);
+			}
+			Assert.False(P.isDied);
+			Assert.Equal(kills + 1, GameData.number_KilledMonster);
+		}
+	}
+
 	// ---- the rules the run rests on
 
 	// Presses jump up to the ride's count (the Unicorn three); at the count a press glides on the Griffin until it is let go.
