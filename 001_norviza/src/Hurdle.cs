@@ -68,7 +68,7 @@ public class Hurdle : FieldObject {
                     this.main.player.SetBodyIndex(1);
                 }
 
-                if (this.HitTest(this.main.player)) {
+                if (!this.isDie && this.HitTest(this.main.player)) {
                     this.isChecked = true;
                     if (!this.main.player.CanDie()) {
                         this.Die();
