@@ -110,8 +110,8 @@ public class Fireball : FieldObject {
             this.main.CreateFieldLabel("+" + this._monsterScore, this.body_center_x, this.body_center_y, null);
         }
 
+        this.main.CreateFieldWingCoin(this.x, this.y);
         this.x = -1000;
         this.main.fireballFieldManager.RemoveNowSearchingObject();
-        this.main.CreateFieldWingCoin(this.x, this.y);
     }
 }

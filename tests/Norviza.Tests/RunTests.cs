@@ -294,6 +294,23 @@ public class RunTests
 		}
 	}
 
+	// A fireball that meets the runner dies where it is: its wing coin is dropped there, on the screen.
+	[Fact]
+	public void AFireballDropsItsWingCoinWhereItDies()
+	{
+		using (Game g = Lobby((u, s) => u.gold = 0))
+		{
+			ToPlay(g);
+			Fireball f = (Fireball)M.fireballFieldManager.GetNewObject();
+			f.Init(P.x + 300, M.distance);
+			f.y = P.y;
+			Assert.True(g.Run(3, () => f.isChecked), "no hit");
+			Coin c = (Coin)M.coinFieldManager.listFieldObjects[M.coinFieldManager.GetUsingObjectsNum() - 1];
+			Assert.False(c.IsCoin());
+			Assert.True(c.x > 0, "coin at " + c.x);
+		}
+	}
+
 	// ---- the rules the run rests on
 
 	// Presses jump up to the ride's count (the Unicorn three); at the count a press glides on the Griffin until it is let go.
