@@ -151,7 +151,7 @@ public class Hurdle : FieldObject {
             GameData.AddScore((int)this._monsterScore);
             this._tmpFloat = PlayerInfo.GetInstance().GetBonusMonsterScoreScale();
             if (this._tmpFloat > 1) {
-                GameData.AddBonus(((int)this._tmpFloat - 1) * ((int)this._monsterScore));
+                GameData.AddBonus((int)((this._tmpFloat - 1) * ((int)this._monsterScore)));
                 this.main.CreateFieldLabel("+" + this._monsterScore, this.body_center_x, this.body_center_y, "*" + this._tmpFloat);
             }
             else {
