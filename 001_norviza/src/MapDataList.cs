@@ -97,9 +97,9 @@ public class MapDataList : MonoBehaviour
 	{
 		ArrayList sum	= new ArrayList();
 
-		foreach( int a in mapSpeedDatas )
+		foreach( ArrayList a in mapSpeedDatas )
 		{
-			sum.Add( a );
+			sum.AddRange( a );
 		}
 		
 		return sum;

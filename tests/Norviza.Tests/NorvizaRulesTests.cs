@@ -1,5 +1,6 @@
 // Tests of 001_norviza's own rules the jobs rest on: security numbers, run scoring, map building, level/shop tables, the daily mission.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -135,6 +136,8 @@ public class NorvizaRulesTests : IDisposable
 		Assert.NotEmpty(list.getDataAtSpeed(800).mapDatas);
 		Assert.NotEmpty(list.getDataAtSpeed(1200).mapDatas);
 		Assert.Empty(list.getDataAtSpeed(999).mapDatas);
+		list.mapSpeedDatas = new ArrayList { new ArrayList { 800f, 800f }, new ArrayList { 1200f } };	// as SetMapSpeed stores them
+		Assert.Equal(new object[] { 800f, 800f, 1200f }, list.GetMapSpeedData().ToArray());
 
 		MapDataArray fever = list.getFeverData();
 		AssertAligned(fever);
