@@ -481,7 +481,7 @@ public class Player : FieldObject
 			if (isDied == false) {
 				Play ("roll");
 			}
-			dy = 850f;
+			dy = 850f*0.02f;
 			
 			isAir = true;
 		}

@@ -339,6 +339,23 @@ public class RunTests
 		}
 	}
 
+	// A fast fall lands in a roll that bounces the runner up less than a jump does.
+	[Fact]
+	public void AFastFallBouncesLowerThanAJump()
+	{
+		using (Game g = Lobby((u, s) => u.gold = 0))
+		{
+			ToPlay(g);
+			float jump = 0, bounce = 0;
+			Touch();
+			g.Run(1, () => (jump = Math.Max(jump, P.y)) > 0 && P.dy < 0);
+			P.FastFall();
+			Assert.True(g.Run(1, () => !P.isFastFall), "no landing");
+			g.Run(1, () => (bounce = Math.Max(bounce, P.y)) > 0 && P.dy < 0);
+			Assert.True(bounce < jump, "bounce " + bounce + ", jump " + jump);
+		}
+	}
+
 	// Off the screen's left (pushed back by a rise) or below it (a gap) the runner dies, and the log says which.
 	[Theory]
 	[InlineData(-190f, 241f, "DIE_BUMP")]
