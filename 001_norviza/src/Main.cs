@@ -1225,9 +1225,9 @@ public class Main : MonoBehaviour {
 			shadow_pet.y = lands[checkLandIndex].y - 57;
 			shadow_pet.RenderPosition();
 			
-			_tmpShadowDistanceScale = (700 + shadowY - player.body_bottom) / 700;
+			_tmpShadowDistanceScale = (700 + shadow_pet.y - petLand.body_bottom) / 700;
 			
-			if(player.y < 0){
+			if(petLand.y < 0){
 				shadow_pet.scaleX = 0;
 			}else{
 				shadow_pet.scaleX = _instantBounds.size.x * (float)petLand.scaleX / 53 * 0.9f * _tmpShadowDistanceScale;
