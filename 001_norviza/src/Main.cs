@@ -582,7 +582,7 @@ public class Main : MonoBehaviour {
 	 */
 	private void Update(){
 		if(player != null && _isGamePreProcessing == false && mapData != null){
-			if(isUpdateLock == true && mapData.Count == 0){
+			if(isUpdateLock == true || mapData.Count == 0){
 				return;
 			}
 			
