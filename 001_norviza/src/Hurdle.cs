@@ -68,7 +68,7 @@ public class Hurdle : FieldObject {
                     this.main.player.SetBodyIndex(1);
                 }
 
-                if (this.HitTest(this.main.player)) {
+                if (!this.isDie && this.HitTest(this.main.player)) {
                     this.isChecked = true;
                     if (!this.main.player.CanDie()) {
                         this.Die();
@@ -86,7 +86,6 @@ public class Hurdle : FieldObject {
                     else if (this.main.itemStatusManager.isShieldOn == true) {
                         this.main.itemStatusManager.StopShield();
                         this.Press();
-                        this.Die();
                     }
                     else {
                         if (this.main.player.isDied == false) {
@@ -152,7 +151,7 @@ public class Hurdle : FieldObject {
             GameData.AddScore((int)this._monsterScore);
             this._tmpFloat = PlayerInfo.GetInstance().GetBonusMonsterScoreScale();
             if (this._tmpFloat > 1) {
-                GameData.AddBonus(((int)this._tmpFloat - 1) * ((int)this._monsterScore));
+                GameData.AddBonus((int)((this._tmpFloat - 1) * ((int)this._monsterScore)));
                 this.main.CreateFieldLabel("+" + this._monsterScore, this.body_center_x, this.body_center_y, "*" + this._tmpFloat);
             }
             else {

@@ -272,6 +272,45 @@ public class RunTests
 		}
 	}
 
+	// A shield bought with the start takes one monster: it is killed (and scored) once and the runner goes on.
+	[Fact]
+	public void AShieldTakesAMonsterThatIsKilledOnce()
+	{
+		using (Game g = Lobby((u, s) => u.gold = 0))
+		{
+			g.Click("UIManager/btnStartInMain");
+			UIShopPanel shop = UI.uiShopPanel;
+			g.Click(shop.itemList.panels[shop.itemArr.FindIndex(o => ((BustItemInfo)o).itemID == "ITM2")].GetComponent<BustItemPanel>().checkBox);
+			ToPlay(g);
+			Assert.True(g.Run(1, () => M.itemStatusManager.isShieldOn), "no shield");
+			int kills = 0;
+			for (int i = 0; i < 1800 && M.itemStatusManager.isShieldOn; i++)
+			{
+				kills = GameData.number_KilledMonster;
+				Play(g, EngineLoop.DefaultFrame);
+			}
+			Assert.False(P.isDied);
+			Assert.Equal(kills + 1, GameData.number_KilledMonster);
+		}
+	}
+
+	// A fireball that meets the runner dies where it is: its wing coin is dropped there, on the screen.
+	[Fact]
+	public void AFireballDropsItsWingCoinWhereItDies()
+	{
+		using (Game g = Lobby((u, s) => u.gold = 0))
+		{
+			ToPlay(g);
+			Fireball f = (Fireball)M.fireballFieldManager.GetNewObject();
+			f.Init(P.x + 300, M.distance);
+			f.y = P.y;
+			Assert.True(g.Run(3, () => f.isChecked), "no hit");
+			Coin c = (Coin)M.coinFieldManager.listFieldObjects[M.coinFieldManager.GetUsingObjectsNum() - 1];
+			Assert.False(c.IsCoin());
+			Assert.True(c.x > 0, "coin at " + c.x);
+		}
+	}
+
 	// ---- the rules the run rests on
 
 	// Presses jump up to the ride's count (the Unicorn three); at the count a press glides on the Griffin until it is let go.
@@ -297,6 +336,23 @@ public class RunTests
 			Assert.Equal(glides, (bool)P.isDescent);
 			Press(false);
 			Assert.False(P.isDescent);
+		}
+	}
+
+	// A fast fall lands in a roll that bounces the runner up less than a jump does.
+	[Fact]
+	public void AFastFallBouncesLowerThanAJump()
+	{
+		using (Game g = Lobby((u, s) => u.gold = 0))
+		{
+			ToPlay(g);
+			float jump = 0, bounce = 0;
+			Touch();
+			g.Run(1, () => (jump = Math.Max(jump, P.y)) > 0 && P.dy < 0);
+			P.FastFall();
+			Assert.True(g.Run(1, () => !P.isFastFall), "no landing");
+			g.Run(1, () => (bounce = Math.Max(bounce, P.y)) > 0 && P.dy < 0);
+			Assert.True(bounce < jump, "bounce " + bounce + ", jump " + jump);
 		}
 	}
 
