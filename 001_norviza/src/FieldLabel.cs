@@ -135,7 +135,7 @@ public class FieldLabel : MonoBehaviour
     {
         scaleX = 1.0f;
         scaleY = 1.0f;
-        scaleX = 1.0f;
+        scaleZ = 1.0f;
         RenderScale();
     }
 

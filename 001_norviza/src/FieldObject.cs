@@ -325,7 +325,7 @@ public class FieldObject : MonoBehaviour
     {
         scaleX = 1.0f;
         scaleY = 1.0f;
-        scaleX = 1.0f;
+        scaleZ = 1.0f;
         RenderScale();
     }
 

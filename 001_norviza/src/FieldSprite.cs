@@ -85,7 +85,7 @@ public class FieldSprite : MonoBehaviour
     {
         scaleX = 1.0f;
         scaleY = 1.0f;
-        scaleX = 1.0f;
+        scaleZ = 1.0f;
         RenderScale();
     }
 
