@@ -58,7 +58,9 @@ public class ItemStatusManager : MonoBehaviour {
 		StopBooster();
 		StopBridgeItem();
 		readyShieldNum = 0;
-		StopShield();
+		if (isShieldOn == true) {
+			StopShield();
+		}
 		StopFeverEffect();
 	}
 	
