@@ -294,7 +294,7 @@ public class ItemStatusManager : MonoBehaviour {
 				effBooster_pet.y = -1000;
 				effBooster_pet.RenderPosition();
 			}
-			if (_main.petLand.isReady == false) {
+			if (_main.petSky.isReady == true) {
 				effBooster_pet2.x = -1000;
 				effBooster_pet2.y = -1000;
 				effBooster_pet2.RenderPosition();
