@@ -497,6 +497,7 @@ public class ItemStatusManager : MonoBehaviour {
 		UIManager.GetInstance().effFeverTime.Play();
 		Invoke("RestoreTime", 0.5f);
 		
+		_pi = PlayerInfo.GetInstance();
 		feverMagnetPercent = UnityEngine.Random.Range(0, 100);
 		if (_pi != null && _pi.pet != string.Empty && _pi.petData.feverMagnetPercent > feverMagnetPercent) {
 			StartMagnetItem(12, 100, false);
