@@ -125,7 +125,7 @@ public class LoadingCameraManager : MonoBehaviour {
 	}
 	
 	void Update () {
-		if (loadingCam.enabled == true && Time.frameCount%3 == 0 && Time.realtimeSinceStartup > _delayTargetTime) {
+		if (loadingCam.enabled == true && _isTextAnimation == true && Time.frameCount%3 == 0 && Time.realtimeSinceStartup > _delayTargetTime) {
 			label.text = _textAnimationSrc.Substring(0, _textAnimationLength);
 			_textAnimationLength++;
 			if (_textAnimationLength > _textAnimationSrc.Length) {
