@@ -81,7 +81,7 @@ public class MathDatas : MonoBehaviour {
 			_cos[i] = Mathf.Cos ( (float)i*Mathf.Deg2Rad );
 		}
 
-		if(boolIntIndex == 0) {
+		if(boolIntList[0] == 0) {
 			boolIntIndex = UnityEngine.Random.Range(0,(int)boolIntList.Length);
 			for(int i=0;i<boolIntList.Length;i++) {
 				boolIntList[i] = UnityEngine.Random.Range(100000,500000);
@@ -89,7 +89,7 @@ public class MathDatas : MonoBehaviour {
 			boolFalseInt = UnityEngine.Random.Range(600000,900000);
 		}
 
-		if(multiNumberIndex == 0) {
+		if(multiIntList[0] == 0) {
 			multiNumberIndex = UnityEngine.Random.Range(0,(int)boolIntList.Length);
 			for(int i=0;i<multiIntList.Length;i++) {
 				multiIntList[i] = UnityEngine.Random.Range(1532,5000);
