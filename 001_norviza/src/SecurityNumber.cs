@@ -251,7 +251,7 @@ public class Xfloat
         sValue._key = SecurityNumber.lKey;
         sValue._key2 = SecurityNumber.lKey2;
 
-        sValue._value =  (long)(_returnValue * sValue._mvf) + sValue._key;
+        sValue._value =  (long)Mathf.Round(_returnValue * sValue._mvf) + sValue._key;
         sValue._encValue = sValue._value + sValue._key2;
         return _returnValue;
     }
