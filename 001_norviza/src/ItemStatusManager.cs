@@ -58,7 +58,9 @@ public class ItemStatusManager : MonoBehaviour {
 		StopBooster();
 		StopBridgeItem();
 		readyShieldNum = 0;
-		StopShield();
+		if (isShieldOn == true) {
+			StopShield();
+		}
 		StopFeverEffect();
 	}
 	
@@ -292,7 +294,7 @@ public class ItemStatusManager : MonoBehaviour {
 				effBooster_pet.y = -1000;
 				effBooster_pet.RenderPosition();
 			}
-			if (_main.petLand.isReady == false) {
+			if (_main.petSky.isReady == true) {
 				effBooster_pet2.x = -1000;
 				effBooster_pet2.y = -1000;
 				effBooster_pet2.RenderPosition();
@@ -495,6 +497,7 @@ public class ItemStatusManager : MonoBehaviour {
 		UIManager.GetInstance().effFeverTime.Play();
 		Invoke("RestoreTime", 0.5f);
 		
+		_pi = PlayerInfo.GetInstance();
 		feverMagnetPercent = UnityEngine.Random.Range(0, 100);
 		if (_pi != null && _pi.pet != string.Empty && _pi.petData.feverMagnetPercent > feverMagnetPercent) {
 			StartMagnetItem(12, 100, false);
