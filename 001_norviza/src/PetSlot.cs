@@ -128,6 +128,12 @@ public class PetSlot : MonoBehaviour
 			lblPetNum.text = _nowPetData.serverPetData.count.ToString();
 		}
 		
+		if( _nowPetData == null )
+		{
+			SetEmpty(null);
+			return;
+		}
+		
 		switch(_nowPetData.type)
 		{
 		    // 레전드.
