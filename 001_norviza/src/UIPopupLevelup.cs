@@ -100,7 +100,7 @@ public class UIPopupLevelup : UIPopupBase
 				charView.gameObject.SetActiveRecursively(true);
 				break;
 			case "RIDE1":
-				if(playerInfo.GetEvolutionVehicleLevel() > 0)
+				if(playerInfo.GetEvolutionVehicleLevel(_code) > 0)
 				{
 					textKey = "pet_04e_";
 					kind = 2;
@@ -113,7 +113,7 @@ public class UIPopupLevelup : UIPopupBase
 				vehicleView.gameObject.SetActiveRecursively(true);
 				break;
 			case "RIDE2":
-				if(playerInfo.GetEvolutionVehicleLevel() > 0)
+				if(playerInfo.GetEvolutionVehicleLevel(_code) > 0)
 				{
 					textKey = "pet_01e_";
 					kind = 2;
@@ -126,7 +126,7 @@ public class UIPopupLevelup : UIPopupBase
 				vehicleView.gameObject.SetActiveRecursively(true);
 				break;
 			case "RIDE3":
-				if(playerInfo.GetEvolutionVehicleLevel() > 0)
+				if(playerInfo.GetEvolutionVehicleLevel(_code) > 0)
 				{
 					textKey = "pet_02e_";
 					kind = 2;
@@ -139,7 +139,7 @@ public class UIPopupLevelup : UIPopupBase
 				vehicleView.gameObject.SetActiveRecursively(true);
 				break;
 			case "RIDE4":
-				if(playerInfo.GetEvolutionVehicleLevel() > 0)
+				if(playerInfo.GetEvolutionVehicleLevel(_code) > 0)
 				{
 					textKey = "pet_03e_";
 					kind = 2;
@@ -152,7 +152,7 @@ public class UIPopupLevelup : UIPopupBase
 				vehicleView.gameObject.SetActiveRecursively(true);
 				break;
 			case "RIDE5":
-				if(playerInfo.GetEvolutionVehicleLevel() > 0)
+				if(playerInfo.GetEvolutionVehicleLevel(_code) > 0)
 				{
 					textKey = "pet_03e_";
 					kind = 2;
@@ -168,7 +168,7 @@ public class UIPopupLevelup : UIPopupBase
 			
 			if(charView.gameObject.active)
 			{
-				charView.RefreshIcon(playerInfo.type);
+				charView.RefreshIcon(_code);
 			}
 			
 			if(kind == 0)
