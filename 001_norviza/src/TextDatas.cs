@@ -426,7 +426,7 @@ public class TextDatas : MonoBehaviour
         MISSION_TITLE_TYPE1             = "距离达成";
         MISSION_CONTENT_TYPE1           = "跑 {0} 米";
         MISSION_TITLE_TYPE2             = "刷怪达成";
-        MISSION_CONTENT_TYPE2           = "杀死 ｛0｝只怪兽！";
+        MISSION_CONTENT_TYPE2           = "杀死 {0}只怪兽！";
         MISSION_TITLE_TYPE3             = "Bonus score达成";
         MISSION_CONTENT_TYPE3           = "获得 {0} 星bonus";
         MISSION_TITLE_TYPE4             = "收集飞星";
