@@ -137,8 +137,8 @@ public class UIManager : MonoBehaviour {
 	public static string GetCommaScore(int score){
 		string result = string.Empty;
 		int remainScore = score;
-		while (remainScore >= 1000) {
-			int upper = remainScore % 1000;
+		while (remainScore >= 1000 || remainScore <= -1000) {
+			int upper = Mathf.Abs(remainScore % 1000);
 			string upperStr = string.Empty;
 			if(upper < 10){
 				upperStr = "00" + upper;
@@ -610,8 +610,9 @@ public class UIManager : MonoBehaviour {
 		PlayerInfo playerInfo = PlayerInfo.GetInstance();
 		this.pnlMissionInfo.animation.Play();
 		this.lblMissionTitle2.text = string.Format(TextDatas.LEVELUP_NEXT_BONUS_POINT, playerInfo.GetPlayingLevelBonusScorePercentUseRound());
-		this.lblMissionTitle2.text += "\n" + string.Format(TextDatas.LEVELUP_NEXT_BONUS_MONEY, playerInfo.GetPlayingLevelBonusScorePercentUseRound());
+		this.lblMissionTitle2.text += "\n" + string.Format(TextDatas.LEVELUP_NEXT_BONUS_MONEY, playerInfo.GetPlayingLevelBonusMoneyPercentUseRound());
 		this.missionInfoPanel.gameObject.SetActiveRecursively(false);
+		this.missionCharName.gameObject.SetActiveRecursively(true);
 
 		if (playerInfo.nowPlayingVehicle == string.Empty) {
 			this.lblMissionTitle.text = string.Format(TextDatas.SHOP_MYINFO_NAME, playerInfo.GetCharacterLevel (playerInfo.nowPlayingChar));
@@ -648,6 +649,7 @@ public class UIManager : MonoBehaviour {
 			
 			this.missionPanelBack.transform.localPosition = new Vector3(-184f, 205f, 225f);
 			this.missionPanelBack.transform.localScale = new Vector3(216f, 138f, 1f);
+			this.missionCharName_sub.gameObject.SetActiveRecursively(true);
 			
 			switch(playerInfo.nowPlayingChar){
 			case "CHAR1":
@@ -666,10 +668,9 @@ public class UIManager : MonoBehaviour {
 				this.missionCharName_sub.spriteName = "font_characterName_05";
 				break;
 			default:
-				this.missionCharName.gameObject.SetActiveRecursively(false);
+				this.missionCharName_sub.gameObject.SetActiveRecursively(false);
 				break;
 			}
-			this.missionCharName_sub.gameObject.SetActiveRecursively(true);
 			switch(playerInfo.nowPlayingVehicle){
 			case "RIDE1":
 				this.missionCharName.spriteName = "font_petName_01";
@@ -691,7 +692,6 @@ public class UIManager : MonoBehaviour {
 				break;
 			}
 		}
-		this.missionCharName.gameObject.SetActiveRecursively(true);
 		this.missionCharName.MakePixelPerfect();
 		this.missionCharName_sub.MakePixelPerfect();
 	}
