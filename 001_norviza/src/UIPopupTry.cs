@@ -39,7 +39,7 @@ public class UIPopupTry : UIPopupBase
             string[] spt1 = dataStr_p.Split('|');
             for (int i = 0; i < spt1.Length; i++)
             {
-                string[] spt2 = spt1[i].Split(':');
+                string[] spt2 = spt1[i].Split(new char[] { ':' }, 2);
                 switch (spt2[0])
                 {
                     case "TYPE":
