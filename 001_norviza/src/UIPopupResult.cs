@@ -269,6 +269,7 @@ public class UIPopupResult : MonoBehaviour
 			
 			for(int i = 0 ; i < this.itemSlots.Length ; i++)
 			{
+				UIEventListener.Get(this.itemSlots[i].gameObject).onClick -= new UIEventListener.VoidDelegate(this.OnClickItemSlot);
 				UIEventListener.Get(this.itemSlots[i].gameObject).onClick += new UIEventListener.VoidDelegate(this.OnClickItemSlot);
 				
 				
