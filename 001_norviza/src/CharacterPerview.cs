@@ -106,7 +106,7 @@ public class CharacterPerview : MonoBehaviour {
 				displayPlayer.deco0.gameObject.SetActiveRecursively(false);
 			}
 			
-			displayPlayer.SetVehiclePositions(p.vehicle);
+			displayPlayer.SetVehiclePositions(_vehicle);
 			
 			displayVehicle.Init(_vehicle, _vehicleDecoLevel, _vehicleEvolutionLevel);
 			
