@@ -107,7 +107,7 @@ public class IntroManager : MonoBehaviour {
 					_devilStopY = gMain.devil.y;
 					_introStep = 4;
 					
-					train.localRotation = new Quaternion(0,0,0,0);
+					train.localRotation = Quaternion.identity;
 					
 				} else {
 					gMain.devil.x = gMain.devil.x + gMain.devil.dx*Time.deltaTime;
