@@ -188,7 +188,7 @@ public class UIPopupChangePet : UIPopupBase {
                 }
                 
                 _page = GetPetPage(PlayerInfo.GetInstance().pet);
-                _page_max = (int)Mathf.Ceil((petList.Count + 1) / 15f) - 1;
+                _page_max = Mathf.Max(0, (int)Mathf.Ceil((petList.Count + (mode == MODE_LIST ? 1 : 0)) / 15f) - 1);
                 isChangedMode = false;
             }            
             if (newUnlockPetCode_p != null)
