@@ -64,8 +64,7 @@ public class AccountAndPromptTests
 			g.Click("UIManager/shop0Btn");
 			Assert.Equal("300m", Text("UIManager/popupMission/missionInfoPanel/lblValue"));
 			g.Click("UIManager/btnStartInMain");
-			UIShopPanel shop = UIManager.GetInstance().uiShopPanel;
-			UIEventListener.Click(shop.itemList.panels[shop.itemArr.FindIndex(i => ((BustItemInfo)i).itemID == "ITM1")].GetComponent<BustItemPanel>().checkBox.gameObject);
+			UIEventListener.Click(ShopTests.Row("ITM1").checkBox.gameObject);
 			g.Click("UIManager/startInShopBtn");
 			Player runner = Main.GetInstance().player;
 			Assert.True(g.Run(60, () => Main.GetInstance().playStatus == 20 && (int)GameData.distance >= 3000 && !runner.isDash), "no 300 m");

@@ -279,8 +279,7 @@ public class RunTests
 		using (Game g = Lobby((u, s) => u.gold = 0))
 		{
 			g.Click("UIManager/btnStartInMain");
-			UIShopPanel shop = UI.uiShopPanel;
-			g.Click(shop.itemList.panels[shop.itemArr.FindIndex(o => ((BustItemInfo)o).itemID == "ITM2")].GetComponent<BustItemPanel>().checkBox);
+			g.Click(ShopTests.Row("ITM2").checkBox);
 			ToPlay(g);
 			Assert.True(g.Run(1, () => M.itemStatusManager.isShieldOn), "no shield");
 			int kills = 0;

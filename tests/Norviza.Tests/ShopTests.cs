@@ -18,7 +18,7 @@ public class ShopTests
 	}
 
 	// The shop's item row of an item code (ITM1 start dash, ITM2 shield, ITM3 last spurt, ITM4 relay).
-	static BustItemPanel Row(string code)
+	internal static BustItemPanel Row(string code)
 	{
 		UIShopPanel shop = UIManager.GetInstance().uiShopPanel;
 		int i = shop.itemArr.FindIndex(o => ((BustItemInfo)o).itemID == code);
