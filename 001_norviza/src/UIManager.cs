@@ -333,14 +333,14 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void Pause () {
-		if (Time.timeScale > 0 && this._main.playStatus == 20) {
+		if (Time.timeScale > 0 && this._main.playStatus == Main.STATUS_PLAY) {
 			SoundManager.GetInstance().bgm_play.Pause();
 			Time.timeScale = 0;
 			this.popupPaused.Open();
 			if(GameData.pauseN < 20)
 				PlayerInfo.GetInstance().WriteLog("PAUSE", (int)GameData.distance);
 			GameData.pauseN ++;
-		} else if (this._main.playStatus == 5) {
+		} else if (this._main.playStatus == Main.STATUS_TUTORIAL) {
 			UISystemPopup.OpenPopup(string.Empty, TextDatas.TUTORIAL_ISCANCEL, "ok_cancel", this.OnCancelTutorial);
 		}
 	}

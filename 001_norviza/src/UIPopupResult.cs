@@ -459,7 +459,7 @@ public class UIPopupResult : MonoBehaviour
 			}		
 		}
 		
-		if(Input.GetKeyDown(KeyCode.Escape) == true && Main.GetInstance().playStatus == 30)
+		if(Input.GetKeyDown(KeyCode.Escape) == true && Main.GetInstance().playStatus == Main.STATUS_GAMEOVER)
 			OnSelectReturn(null);
 	}
 	
