@@ -58,7 +58,7 @@ public class UIPopupLevelup : UIPopupBase
 			lblLevelInfo2.text += "\n" + string.Format(TextDatas.LEVELUP_DID_MONEYBONUS, levelInfo.bonusMoneyPercent);
 		}
 		
-		if(_level == 5 || _level == 15 || _level == 25)
+		if(_level == PlayerInfo.DECOLEVEL1 || _level == PlayerInfo.DECOLEVEL2 || _level == PlayerInfo.DECOLEVEL3)
 		{
 			pnlDecoInfo.SetActiveRecursively(true);
 			
