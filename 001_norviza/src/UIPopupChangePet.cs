@@ -858,8 +858,8 @@ public class UIPopupChangePet : UIPopupBase {
                 }
                 else
                 {
-                    _leftHour = (int)(_nowSelectPetData.serverPetData.leftProductSec / (3600));
-                    _leftMin = (int)((_nowSelectPetData.serverPetData.leftProductSec - _leftHour * 3600) / 60);
+                    _leftHour = _nowSelectPetData.serverPetData.leftProductSec / 3600;
+                    _leftMin = (_nowSelectPetData.serverPetData.leftProductSec - _leftHour * 3600) / 60;
                     _leftSec = _nowSelectPetData.serverPetData.leftProductSec % 60;
                     lblSpecialAbillityLeftTime.text = string.Format(TextDatas.TIME_DIGITAL, _leftHour, _leftMin, _leftSec);
                     txtGetItem.gameObject.SetActiveRecursively(false);
