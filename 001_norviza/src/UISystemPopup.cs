@@ -123,8 +123,7 @@ public class UISystemPopup : MonoBehaviour {
 			}
 			PopupData popupData = new PopupData();
 			popupData.title = title_p;
-			string mail = TextDatas.POPUP_MAIL;
-			popupData.content = content_p.Replace("{mail}", mail);
+			popupData.content = content_p.Replace("{mail}", TextDatas.POPUP_MAIL);
 			popupData.type = type_p;
 			popupData.OnClosePopup = method_p;
 			popupData.cancelFunc = cancelFunc;
