@@ -85,38 +85,38 @@ public class VehicleSlot : MonoBehaviour
 		string evo = string.Empty;
 		if(evolutionLevel > 0)evo = "e";
 
-		string evo_type = (pInfo.GetDecoVehicleLevel(code_p)+1).ToString();
+		string decoLevel = (pInfo.GetDecoVehicleLevel(code_p)+1).ToString();
 		if(pInfo.IsUnlockedVehicle(code_p));
 		else
 		{
-			evo_type = "4";
+			decoLevel = "4";
 		}
 
 		switch(code_p)
 		{
 			case "RIDE1":
 			pnlSprite.atlas = ResourceManager.GetInstance().vehicleAtlases[0];
-			pnlSprite.spriteName = string.Format(spritePath, 4, evo, evo_type);
+			pnlSprite.spriteName = string.Format(spritePath, 4, evo, decoLevel);
 			break;
 			
 			case "RIDE3":
 			pnlSprite.atlas = ResourceManager.GetInstance().vehicleAtlases[1];
-			pnlSprite.spriteName = string.Format(spritePath, 2, evo, evo_type);
+			pnlSprite.spriteName = string.Format(spritePath, 2, evo, decoLevel);
 			break;
 			
 			case "RIDE2":
 			pnlSprite.atlas = ResourceManager.GetInstance().vehicleAtlases[2];
-			pnlSprite.spriteName = string.Format(spritePath, 1, evo, evo_type);
+			pnlSprite.spriteName = string.Format(spritePath, 1, evo, decoLevel);
 			break;
 			
 			case "RIDE4":
 			pnlSprite.atlas = ResourceManager.GetInstance().vehicleAtlases[3];
-			pnlSprite.spriteName = string.Format(spritePath, 3, evo, evo_type);
+			pnlSprite.spriteName = string.Format(spritePath, 3, evo, decoLevel);
 			break;
 			
 			case "RIDE5":
 			pnlSprite.atlas = ResourceManager.GetInstance().vehicleAtlases[4];
-			pnlSprite.spriteName = string.Format(spritePath, 5, evo, evo_type);
+			pnlSprite.spriteName = string.Format(spritePath, 5, evo, decoLevel);
 			break;
 		}
 		
