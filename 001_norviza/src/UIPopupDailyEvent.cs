@@ -60,37 +60,37 @@ public class UIPopupDailyEvent : UIPopupBase
 		string kind = data.Split (':')[0];
 		int num = int.Parse(data.Split (':')[1]);
 		
-		DailyEventIcon.ITEM_KINDS icon_num = DailyEventIcon.ITEM_KINDS.NONE;
+		DailyEventIcon.ITEM_KINDS iconKind = DailyEventIcon.ITEM_KINDS.NONE;
 		switch(kind){
 		case "MONEY":
-			icon_num = DailyEventIcon.ITEM_KINDS.GOLD;
+			iconKind = DailyEventIcon.ITEM_KINDS.GOLD;
 			break;
 		case "LIFE":
-			icon_num = DailyEventIcon.ITEM_KINDS.SHOES;
+			iconKind = DailyEventIcon.ITEM_KINDS.SHOES;
 			break;
 		case "GOLD":
-			icon_num = DailyEventIcon.ITEM_KINDS.RUBY;
+			iconKind = DailyEventIcon.ITEM_KINDS.RUBY;
 			break;
 		case "ITM5":
-			icon_num = DailyEventIcon.ITEM_KINDS.SUMMON;
+			iconKind = DailyEventIcon.ITEM_KINDS.SUMMON;
 			break;
 		case "ITM1":
-			icon_num = DailyEventIcon.ITEM_KINDS.STARTDASH;
+			iconKind = DailyEventIcon.ITEM_KINDS.STARTDASH;
 			break;
 		case "ITM2":
-			icon_num = DailyEventIcon.ITEM_KINDS.SHILD;
+			iconKind = DailyEventIcon.ITEM_KINDS.SHILD;
 			break;
 		case "ITM4":
-			icon_num = DailyEventIcon.ITEM_KINDS.RELAY;
+			iconKind = DailyEventIcon.ITEM_KINDS.RELAY;
 			break;
 		case "ITM3":
-			icon_num = DailyEventIcon.ITEM_KINDS.LASTDASH;
+			iconKind = DailyEventIcon.ITEM_KINDS.LASTDASH;
 			break;
 		}
 		
 		
 		
-		icon.showItemIcon(icon_num, num);
+		icon.showItemIcon(iconKind, num);
 	}
 
 	private void OnClickClose(GameObject go){
