@@ -332,11 +332,11 @@ public class UIShopPanel : MonoBehaviour
         {
             _dashFrameCount += (int)(800f * Time.deltaTime);
 
-            float randValue = MathDatas.Sin(_dashFrameCount) * 25f;
-            displayPlayer.y = _basePlayerY + randValue;
+            float dashOffsetY = MathDatas.Sin(_dashFrameCount) * 25f;
+            displayPlayer.y = _basePlayerY + dashOffsetY;
             displayPlayer.RenderPosition();
 
-            displayVehicle.y = _basePlayerY + randValue;
+            displayVehicle.y = _basePlayerY + dashOffsetY;
             displayVehicle.RenderPosition();
 
             particleDash.y = displayPlayer.y; particleDash.RenderPosition();
