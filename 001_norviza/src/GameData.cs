@@ -63,7 +63,7 @@ public class GameData : MonoBehaviour
 	
 	public static void AddScore( int s )
 	{
-		if( Main.GetInstance().playStatus == 20 )
+		if( Main.GetInstance().playStatus == Main.STATUS_PLAY )
 		{
 			Main	m = Main.GetInstance();
 			

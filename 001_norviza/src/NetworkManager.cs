@@ -1039,7 +1039,7 @@ public class NetworkManager : MonoBehaviour
     {
         if (!UIManager.GetInstance().popupResult.IsOpen())
         {
-            Main.GetInstance().ChangeStatus(30);
+            Main.GetInstance().ChangeStatus(Main.STATUS_GAMEOVER);
             UIManager.GetInstance().popupPaused.Close();
 
             if (GAME_DATA.rewardBoxCount > 0)

@@ -285,7 +285,7 @@ public class PlayerInfo : MonoBehaviour {
 	}
 
 	void Update() {
-		if( Main.GetInstance().playStatus == 20 || this.isServerDataReceived == false ){
+		if( Main.GetInstance().playStatus == Main.STATUS_PLAY || this.isServerDataReceived == false ){
 			return;
 		}
 
