@@ -243,7 +243,7 @@ public class NetworkManager : MonoBehaviour
             case "kakao_login":
             case "kakao_loginCekck":
             {
-                ((UnityEngine.Component)SceneManager.GetInstance().btnLogin).gameObject.SetActiveRecursively(true);
+                SceneManager.GetInstance().btnLogin.gameObject.SetActiveRecursively(true);
                 SceneManager.GetInstance().ShowGuestBtn();
             }
             break;
@@ -543,7 +543,7 @@ public class NetworkManager : MonoBehaviour
 					{
 						if (i >= Main.GetInstance().advPanels.Count)
 						{
-							Main.GetInstance().advPanels.Add(((UnityEngine.Object)Instantiate(Main.GetInstance().advPanels[0])) as AdvertisePanel);
+							Main.GetInstance().advPanels.Add(Instantiate(Main.GetInstance().advPanels[0]) as AdvertisePanel);
 							Main.GetInstance().advPanels[i].transform.parent = Main.GetInstance().advPanels[0].transform.parent;
 						}
 						Main.GetInstance().advPanels[i].type  = GAME_DATA.advList[i].type;

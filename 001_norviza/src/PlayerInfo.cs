@@ -1342,7 +1342,7 @@ public class PlayerInfo : MonoBehaviour {
 	 * @param	m_p	増やすお金
 	 */
 	public void AddMoney( int m_p ) {
-		money = (int)money + (int)m_p;
+		money = (int)money + m_p;
 		
 		SaveLocalDatas();
 	}
@@ -1351,7 +1351,7 @@ public class PlayerInfo : MonoBehaviour {
 	 * @param	m_p	減らすお金
 	 */
 	public void RemoveMoney( int m_p ) {
-		money = (int)money - (int)m_p;
+		money = (int)money - m_p;
 
 		SaveLocalDatas();
 	}
@@ -1360,7 +1360,7 @@ public class PlayerInfo : MonoBehaviour {
 	 * @param	m_p	増やすジェム
 	 */
 	public void AddGold( int m_p ) {
-		gold = (int)gold + (int)m_p;
+		gold = (int)gold + m_p;
 		
 		SaveLocalDatas();
 	}
@@ -1369,7 +1369,7 @@ public class PlayerInfo : MonoBehaviour {
 	 * @param	m_p	減らすジェム
 	 */
 	public void RemoveGold( int m_p ) {
-		gold = (int)gold - (int)m_p;
+		gold = (int)gold - m_p;
 
 		SaveLocalDatas();
 	}

@@ -119,7 +119,7 @@ public class Xint
         if((sValue._encValue ^ sValue._key2) != sValue._value)
             SecurityNumber.errorCount++;
         
-        _returnValue = ((int) sValue._value ) ^sValue._key;
+        _returnValue = sValue._value ^sValue._key;
         sValue._key = SecurityNumber.key;
         sValue._key2 = SecurityNumber.key2;
         sValue._value =  _returnValue ^ sValue._key;
