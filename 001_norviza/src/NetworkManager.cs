@@ -231,8 +231,7 @@ public class NetworkManager : MonoBehaviour
     
     public void OnServerStatus(string msg)
     {
-        string changedMsg = msg.Replace('\n', ' ');
-        UIManager.GetInstance().loadingGuidMessageLabel.text = changedMsg;
+        UIManager.GetInstance().loadingGuidMessageLabel.text = msg.Replace('\n', ' ');
     }
     
     public void OnServerReqError(string cmd, string msg, int errCode, int errLv)
@@ -1341,8 +1340,7 @@ public class NetworkManager : MonoBehaviour
     
     private string getMsgMoneyByCM()
     {
-        string message = string.Format(TextDatas.CM_POPUP_BUY_MONEY_CONTENT, selectedIP.cash, selectedIP.money, int.Parse(selectedIP.cash) * 100);
-        return message;
+        return string.Format(TextDatas.CM_POPUP_BUY_MONEY_CONTENT, selectedIP.cash, selectedIP.money, int.Parse(selectedIP.cash) * 100);
     }
     
     private void send_BuyMoneyByCM()

@@ -289,8 +289,7 @@ public class PlayerInfo : MonoBehaviour {
 			return;
 		}
 
-		int tempLifeTime = lormevex.GAME_DATA.getLifeTick();
-		this.leftLifeTime = tempLifeTime;
+		this.leftLifeTime = lormevex.GAME_DATA.getLifeTick();
 		if(this.leftLifeTime < 2000 ){
 			if(!this.isShoesCheckLock && this.leftLifeTime <= 0){
 				NetworkManager.GetInstance().SendCheckShoes();//ここで[shoes_check]が発生します
