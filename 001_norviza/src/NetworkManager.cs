@@ -475,17 +475,17 @@ public class NetworkManager : MonoBehaviour
 				}
 				// Stat
                 FiveRocks.SetUserProperty("user_id", GAME_DATA.localUser.userID);
-                string characterLv;
+                string statJson;
                 string vehicleKind = "none";
                 string vehicleLv = "0";
                 if (PI.vehicle != null)
                     vehicleKind = PI.vehicle;
                 if (GAME_DATA.localUser.rideData != null && GAME_DATA.localUser.rideData.ContainsKey(vehicleKind))
                     vehicleLv = GAME_DATA.localUser.rideData[vehicleKind].level;
-                characterLv = "{\"char_kind\":\"" + PI.type + "\",\"char_lv\":" + GAME_DATA.localUser.characterData[PI.type].level + ","; 
-                characterLv += "\"vehicle_kind\":\"" + vehicleKind + "\",\"vehicle_lv\":" + vehicleLv + ",\"pet_l\":" + normalNums + ",\"pet_s\":" + silverNums + ",\"pet_r\":" + goldNums + ",\"pet_n\":" + platinumNums;
-                characterLv += ",\"ruby\":" + GAME_DATA.gold + ",\"gold\":" + GAME_DATA.money + ",\"shoes\":" + GAME_DATA.life + "}";
-				FiveRocks.TrackEvent("EarnRuby", characterLv);
+                statJson = "{\"char_kind\":\"" + PI.type + "\",\"char_lv\":" + GAME_DATA.localUser.characterData[PI.type].level + ","; 
+                statJson += "\"vehicle_kind\":\"" + vehicleKind + "\",\"vehicle_lv\":" + vehicleLv + ",\"pet_l\":" + normalNums + ",\"pet_s\":" + silverNums + ",\"pet_r\":" + goldNums + ",\"pet_n\":" + platinumNums;
+                statJson += ",\"ruby\":" + GAME_DATA.gold + ",\"gold\":" + GAME_DATA.money + ",\"shoes\":" + GAME_DATA.life + "}";
+				FiveRocks.TrackEvent("EarnRuby", statJson);
 
                 CheckLastRankingMsg();
                 CheckInitAfterPopup();
