@@ -510,19 +510,19 @@ public class NetworkManager : MonoBehaviour
 			case "START":
 			{
 				PlayerInfo.GetInstance().RefreshFromServerDatas();
-                ShopDatas pre_shopItems = ShopDatas.GetInstance();
+                ShopDatas shopDatas = ShopDatas.GetInstance();
                 for(int i = 0; i < PI.readyItems.Length; i++)
                 {
                     PI.readyItems[i] = (Xint)0;
                 }
                 if(GAME_DATA.usingItems != null)
                 {
-                    string[] pre_str4 = GAME_DATA.usingItems.Split(',');
-                    for(int i = 0; i < pre_str4.Length; i++)
+                    string[] usingItemIds = GAME_DATA.usingItems.Split(',');
+                    for(int i = 0; i < usingItemIds.Length; i++)
                     {
                         for(int j = 0; j < PI.readyItems.Length; j++)
                         {
-                            if(pre_shopItems.shopItems[j].id == pre_str4[i])
+                            if(shopDatas.shopItems[j].id == usingItemIds[i])
                             {
                                 PI.readyItems[j] = (Xint)1;
                             }
