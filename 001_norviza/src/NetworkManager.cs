@@ -555,13 +555,13 @@ public class NetworkManager : MonoBehaviour
 				}
 				
                 // 시작 옵션 중 최대 머니 설정.
-                string[] pre_opts = GAME_DATA.playOptions;
+                string[] playOptions = GAME_DATA.playOptions;
                 PlayerInfo.GetInstance().nowPlayingMaxMoney = 0;
-                if (pre_opts != null)
+                if (playOptions != null)
                 {
-                    for(int i = 0; i < pre_opts.Length; i++)
+                    for(int i = 0; i < playOptions.Length; i++)
                     {
-                        string[] temp = pre_opts[i].Split(':');
+                        string[] temp = playOptions[i].Split(':');
                         switch (temp[0])
                         {
                             case "PLAYMONEYMAX":
