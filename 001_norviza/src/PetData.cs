@@ -41,8 +41,8 @@ public class PetData {
 		
 		if(serverPetData != null && serverPetData.leftProductSec > -1)
 		{
-			long alreadyPassedTick = serverPetData.leftProductSec * 10000000L; // Sec -> Tick
-			endProductTimeTick = System.DateTime.Now.Ticks + alreadyPassedTick;
+			long leftProductTick = serverPetData.leftProductSec * 10000000L; // Sec -> Tick
+			endProductTimeTick = System.DateTime.Now.Ticks + leftProductTick;
 			
 			UpdateProductTime();
 		}
