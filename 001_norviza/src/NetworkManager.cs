@@ -231,8 +231,7 @@ public class NetworkManager : MonoBehaviour
     
     public void OnServerStatus(string msg)
     {
-        string changedMsg = msg.Replace('\n', ' ');
-        UIManager.GetInstance().loadingGuidMessageLabel.text = changedMsg;
+        UIManager.GetInstance().loadingGuidMessageLabel.text = msg.Replace('\n', ' ');
     }
     
     public void OnServerReqError(string cmd, string msg, int errCode, int errLv)
@@ -243,7 +242,7 @@ public class NetworkManager : MonoBehaviour
             case "kakao_login":
             case "kakao_loginCekck":
             {
-                ((UnityEngine.Component)SceneManager.GetInstance().btnLogin).gameObject.SetActiveRecursively(true);
+                SceneManager.GetInstance().btnLogin.gameObject.SetActiveRecursively(true);
                 SceneManager.GetInstance().ShowGuestBtn();
             }
             break;
@@ -476,17 +475,17 @@ public class NetworkManager : MonoBehaviour
 				}
 				// Stat
                 FiveRocks.SetUserProperty("user_id", GAME_DATA.localUser.userID);
-                string characterLv;
+                string statJson;
                 string vehicleKind = "none";
                 string vehicleLv = "0";
                 if (PI.vehicle != null)
                     vehicleKind = PI.vehicle;
                 if (GAME_DATA.localUser.rideData != null && GAME_DATA.localUser.rideData.ContainsKey(vehicleKind))
                     vehicleLv = GAME_DATA.localUser.rideData[vehicleKind].level;
-                characterLv = "{\"char_kind\":\"" + PI.type + "\",\"char_lv\":" + GAME_DATA.localUser.characterData[PI.type].level + ","; 
-                characterLv += "\"vehicle_kind\":\"" + vehicleKind + "\",\"vehicle_lv\":" + vehicleLv + ",\"pet_l\":" + normalNums + ",\"pet_s\":" + silverNums + ",\"pet_r\":" + goldNums + ",\"pet_n\":" + platinumNums;
-                characterLv += ",\"ruby\":" + GAME_DATA.gold + ",\"gold\":" + GAME_DATA.money + ",\"shoes\":" + GAME_DATA.life + "}";
-				FiveRocks.TrackEvent("EarnRuby", characterLv);
+                statJson = "{\"char_kind\":\"" + PI.type + "\",\"char_lv\":" + GAME_DATA.localUser.characterData[PI.type].level + ","; 
+                statJson += "\"vehicle_kind\":\"" + vehicleKind + "\",\"vehicle_lv\":" + vehicleLv + ",\"pet_l\":" + normalNums + ",\"pet_s\":" + silverNums + ",\"pet_r\":" + goldNums + ",\"pet_n\":" + platinumNums;
+                statJson += ",\"ruby\":" + GAME_DATA.gold + ",\"gold\":" + GAME_DATA.money + ",\"shoes\":" + GAME_DATA.life + "}";
+				FiveRocks.TrackEvent("EarnRuby", statJson);
 
                 CheckLastRankingMsg();
                 CheckInitAfterPopup();
@@ -511,19 +510,19 @@ public class NetworkManager : MonoBehaviour
 			case "START":
 			{
 				PlayerInfo.GetInstance().RefreshFromServerDatas();
-                ShopDatas pre_shopItems = ShopDatas.GetInstance();
+                ShopDatas shopDatas = ShopDatas.GetInstance();
                 for(int i = 0; i < PI.readyItems.Length; i++)
                 {
                     PI.readyItems[i] = (Xint)0;
                 }
                 if(GAME_DATA.usingItems != null)
                 {
-                    string[] pre_str4 = GAME_DATA.usingItems.Split(',');
-                    for(int i = 0; i < pre_str4.Length; i++)
+                    string[] usingItemIds = GAME_DATA.usingItems.Split(',');
+                    for(int i = 0; i < usingItemIds.Length; i++)
                     {
                         for(int j = 0; j < PI.readyItems.Length; j++)
                         {
-                            if(pre_shopItems.shopItems[j].id == pre_str4[i])
+                            if(shopDatas.shopItems[j].id == usingItemIds[i])
                             {
                                 PI.readyItems[j] = (Xint)1;
                             }
@@ -543,7 +542,7 @@ public class NetworkManager : MonoBehaviour
 					{
 						if (i >= Main.GetInstance().advPanels.Count)
 						{
-							Main.GetInstance().advPanels.Add(((UnityEngine.Object)Instantiate(Main.GetInstance().advPanels[0])) as AdvertisePanel);
+							Main.GetInstance().advPanels.Add(Instantiate(Main.GetInstance().advPanels[0]) as AdvertisePanel);
 							Main.GetInstance().advPanels[i].transform.parent = Main.GetInstance().advPanels[0].transform.parent;
 						}
 						Main.GetInstance().advPanels[i].type  = GAME_DATA.advList[i].type;
@@ -556,13 +555,13 @@ public class NetworkManager : MonoBehaviour
 				}
 				
                 // 시작 옵션 중 최대 머니 설정.
-                string[] pre_opts = GAME_DATA.playOptions;
+                string[] playOptions = GAME_DATA.playOptions;
                 PlayerInfo.GetInstance().nowPlayingMaxMoney = 0;
-                if (pre_opts != null)
+                if (playOptions != null)
                 {
-                    for(int i = 0; i < pre_opts.Length; i++)
+                    for(int i = 0; i < playOptions.Length; i++)
                     {
-                        string[] temp = pre_opts[i].Split(':');
+                        string[] temp = playOptions[i].Split(':');
                         switch (temp[0])
                         {
                             case "PLAYMONEYMAX":
@@ -1039,7 +1038,7 @@ public class NetworkManager : MonoBehaviour
     {
         if (!UIManager.GetInstance().popupResult.IsOpen())
         {
-            Main.GetInstance().ChangeStatus(30);
+            Main.GetInstance().ChangeStatus(Main.STATUS_GAMEOVER);
             UIManager.GetInstance().popupPaused.Close();
 
             if (GAME_DATA.rewardBoxCount > 0)
@@ -1341,8 +1340,7 @@ public class NetworkManager : MonoBehaviour
     
     private string getMsgMoneyByCM()
     {
-        string message = string.Format(TextDatas.CM_POPUP_BUY_MONEY_CONTENT, selectedIP.cash, selectedIP.money, int.Parse(selectedIP.cash) * 100);
-        return message;
+        return string.Format(TextDatas.CM_POPUP_BUY_MONEY_CONTENT, selectedIP.cash, selectedIP.money, int.Parse(selectedIP.cash) * 100);
     }
     
     private void send_BuyMoneyByCM()

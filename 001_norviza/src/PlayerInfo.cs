@@ -285,12 +285,11 @@ public class PlayerInfo : MonoBehaviour {
 	}
 
 	void Update() {
-		if( Main.GetInstance().playStatus == 20 || this.isServerDataReceived == false ){
+		if( Main.GetInstance().playStatus == Main.STATUS_PLAY || this.isServerDataReceived == false ){
 			return;
 		}
 
-		int tempLifeTime = lormevex.GAME_DATA.getLifeTick();
-		this.leftLifeTime = tempLifeTime;
+		this.leftLifeTime = lormevex.GAME_DATA.getLifeTick();
 		if(this.leftLifeTime < 2000 ){
 			if(!this.isShoesCheckLock && this.leftLifeTime <= 0){
 				NetworkManager.GetInstance().SendCheckShoes();//ここで[shoes_check]が発生します
@@ -1342,7 +1341,7 @@ public class PlayerInfo : MonoBehaviour {
 	 * @param	m_p	増やすお金
 	 */
 	public void AddMoney( int m_p ) {
-		money = (int)money + (int)m_p;
+		money = (int)money + m_p;
 		
 		SaveLocalDatas();
 	}
@@ -1351,7 +1350,7 @@ public class PlayerInfo : MonoBehaviour {
 	 * @param	m_p	減らすお金
 	 */
 	public void RemoveMoney( int m_p ) {
-		money = (int)money - (int)m_p;
+		money = (int)money - m_p;
 
 		SaveLocalDatas();
 	}
@@ -1360,7 +1359,7 @@ public class PlayerInfo : MonoBehaviour {
 	 * @param	m_p	増やすジェム
 	 */
 	public void AddGold( int m_p ) {
-		gold = (int)gold + (int)m_p;
+		gold = (int)gold + m_p;
 		
 		SaveLocalDatas();
 	}
@@ -1369,7 +1368,7 @@ public class PlayerInfo : MonoBehaviour {
 	 * @param	m_p	減らすジェム
 	 */
 	public void RemoveGold( int m_p ) {
-		gold = (int)gold - (int)m_p;
+		gold = (int)gold - m_p;
 
 		SaveLocalDatas();
 	}
