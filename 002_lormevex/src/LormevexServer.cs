@@ -1048,7 +1048,7 @@ public class LormevexServer : MonoBehaviour
 	{
 		ToC_FINISHGAME toc = (ToC_FINISHGAME)data;
 		checkChangedData(cmd, toc);
-		 if((int)toc.todayMissionStatus == 1)
+		 if(toc.todayMissionStatus == 1)
             GAME_DATA.isAvailableTodayMission = true;
         else
             GAME_DATA.isAvailableTodayMission = false;
