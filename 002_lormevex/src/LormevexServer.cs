@@ -1716,18 +1716,18 @@ public class LormevexServer : MonoBehaviour
     void setData_Payment(string str)
     {
         string[] params_p = str.Split(',');
-        int temp1 = 0;
-        int temp2 = 0;
+        int paidCash = 0;
+        int paymentGold = 0;
         foreach(string s in params_p)
         {
             string[] list = s.Split(':');
             switch(list[0])
             {
                 case "PAIDCASH":
-                    temp1 = int.Parse(list[1]);
+                    paidCash = int.Parse(list[1]);
                     break;
                 case "PAYMENTGOLD":
-                    temp2 = int.Parse(list[1]);
+                    paymentGold = int.Parse(list[1]);
                     break;
                 case "TOTALPAYMENTGOLD":
                     break;
@@ -1735,7 +1735,7 @@ public class LormevexServer : MonoBehaviour
 
         }
 
-        FiveRocksUnity.FiveRocks.TrackPurchase(temp2.ToString(), "RMB", (double)temp1, null,
+        FiveRocksUnity.FiveRocks.TrackPurchase(paymentGold.ToString(), "RMB", (double)paidCash, null,
                   "{\"buyCount\":0,\"totAmount\":"+ GAME_DATA.gold+",\"bestScore\":"+GAME_DATA.bestScore+",\"bestDist\":"+GAME_DATA.bestDistance+",\"playCount\":"+GAME_DATA.totalPlayN+"}");
     }
 
