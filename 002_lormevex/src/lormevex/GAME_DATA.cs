@@ -318,8 +318,7 @@ namespace lormevex
 		{
 			if( appFriendDic.Count <= 0 )
 			{
-				List<GameUser> list = new List<GameUser>();
-				return list;
+				return new List<GameUser>();
 			}
 			
 			List<GameUser> all = appFriendDic.Values.ToList();
@@ -393,8 +392,7 @@ namespace lormevex
 		{
 			if(coGameDataList.Count <= 0 )
 			{
-				List<CoGameData> list = new List<CoGameData>();
-				return list;
+				return new List<CoGameData>();
 			}
 
 			List<CoGameData> all = coGameDataList.Values.ToList();
