@@ -588,8 +588,7 @@ public class LormevexServer : MonoBehaviour
 		checkChangedData(cmd, toc);
         FiveRocksUnity.FiveRocks.TrackEvent("wr_GameInit_Complete");
 		
-		string[] invitedArr =  toc.invitedList;
-		updateInvitedFriendList(invitedArr);
+		updateInvitedFriendList(toc.invitedList);
 		
 		if(toc.textDatas.ContainsKey("INVITEPOPUPTEXT"))
 		{
@@ -922,8 +921,7 @@ public class LormevexServer : MonoBehaviour
 		
 		checkChangedData(cmd, toc);
 		
-		string[] invitedArr =  toc.invitedList;
-		updateInvitedFriendList(invitedArr);
+		updateInvitedFriendList(toc.invitedList);
 		
 		GAME_DATA.invitedCount = toc.invitedCount;
 		GAME_DATA.invitePopupText = toc.invitePopupText;
