@@ -986,7 +986,7 @@ public class LormevexServer : MonoBehaviour
 			serverComplete(cmd);		
 		}else
 		{
-			ServerError(cmd, 10002);
+			ServerError(cmd, ERR.MISSMATCH_SECURYTY);
 		}
 	}
 	#endregion

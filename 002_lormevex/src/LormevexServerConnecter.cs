@@ -170,7 +170,7 @@ public class  LormevexServerConnecter : MonoBehaviour
 						else
 						{
 								lormevex.GUIDebug.Log("requestTimeOut_ERR");
-								ServerError(reqObj.cmd, 10001 );
+								ServerError(reqObj.cmd, lormevex.ERR.REQUEST_TIMEOUT );
 						}
 				} 
 				else if (www.error !=null)
@@ -223,7 +223,7 @@ public class  LormevexServerConnecter : MonoBehaviour
 					else
 					if( isCheckHash && getShaStrToC(jStr) != hashStr )
 					{
-							ServerError(reqObj.cmd, 10002);
+							ServerError(reqObj.cmd, lormevex.ERR.MISSMATCH_SECURYTY);
 							
 					}
 					else
