@@ -588,8 +588,7 @@ public class LormevexServer : MonoBehaviour
 		checkChangedData(cmd, toc);
         FiveRocksUnity.FiveRocks.TrackEvent("wr_GameInit_Complete");
 		
-		string[] invitedArr =  toc.invitedList;
-		updateInvitedFriendList(invitedArr);
+		updateInvitedFriendList(toc.invitedList);
 		
 		if(toc.textDatas.ContainsKey("INVITEPOPUPTEXT"))
 		{
@@ -922,8 +921,7 @@ public class LormevexServer : MonoBehaviour
 		
 		checkChangedData(cmd, toc);
 		
-		string[] invitedArr =  toc.invitedList;
-		updateInvitedFriendList(invitedArr);
+		updateInvitedFriendList(toc.invitedList);
 		
 		GAME_DATA.invitedCount = toc.invitedCount;
 		GAME_DATA.invitePopupText = toc.invitePopupText;
@@ -988,7 +986,7 @@ public class LormevexServer : MonoBehaviour
 			serverComplete(cmd);		
 		}else
 		{
-			ServerError(cmd, 10002);
+			ServerError(cmd, ERR.MISSMATCH_SECURYTY);
 		}
 	}
 	#endregion
@@ -1048,7 +1046,7 @@ public class LormevexServer : MonoBehaviour
 	{
 		ToC_FINISHGAME toc = (ToC_FINISHGAME)data;
 		checkChangedData(cmd, toc);
-		 if((int)toc.todayMissionStatus == 1)
+		 if(toc.todayMissionStatus == 1)
             GAME_DATA.isAvailableTodayMission = true;
         else
             GAME_DATA.isAvailableTodayMission = false;
@@ -1716,18 +1714,18 @@ public class LormevexServer : MonoBehaviour
     void setData_Payment(string str)
     {
         string[] params_p = str.Split(',');
-        int temp1 = 0;
-        int temp2 = 0;
+        int paidCash = 0;
+        int paymentGold = 0;
         foreach(string s in params_p)
         {
             string[] list = s.Split(':');
             switch(list[0])
             {
                 case "PAIDCASH":
-                    temp1 = int.Parse(list[1]);
+                    paidCash = int.Parse(list[1]);
                     break;
                 case "PAYMENTGOLD":
-                    temp2 = int.Parse(list[1]);
+                    paymentGold = int.Parse(list[1]);
                     break;
                 case "TOTALPAYMENTGOLD":
                     break;
@@ -1735,7 +1733,7 @@ public class LormevexServer : MonoBehaviour
 
         }
 
-        FiveRocksUnity.FiveRocks.TrackPurchase(temp2.ToString(), "RMB", (double)temp1, null,
+        FiveRocksUnity.FiveRocks.TrackPurchase(paymentGold.ToString(), "RMB", (double)paidCash, null,
                   "{\"buyCount\":0,\"totAmount\":"+ GAME_DATA.gold+",\"bestScore\":"+GAME_DATA.bestScore+",\"bestDist\":"+GAME_DATA.bestDistance+",\"playCount\":"+GAME_DATA.totalPlayN+"}");
     }
 
