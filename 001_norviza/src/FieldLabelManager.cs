@@ -11,11 +11,11 @@ public class FieldLabelManager : MonoBehaviour
 
     public FieldLabel targetLabel;
 
-    private FieldLabel fl_tmp_GetNewObject;
-    private FieldLabel fl_tmp_RemoveUsingObject;
-    private FieldLabel fl_tmp_RemoveAllUsingObjectsFromMemory;
-    private int i_tmp_RemoveAllUsingObjectsFromMemory;
-    private FieldLabel fl_tmp_RemoveUsingObject2;
+    private FieldLabel newLabel_tmp;
+    private FieldLabel removedLabel_tmp;
+    private FieldLabel readyLabel_tmp;
+    private int i_tmp;
+    private FieldLabel usingLabel_tmp;
 
     //----------------------------------------
     public FieldLabelManager()
@@ -43,32 +43,32 @@ public class FieldLabelManager : MonoBehaviour
         //新規でオブジェクトを作る
         if (listReadyFieldLabels.Count == 0)
         {
-            fl_tmp_GetNewObject = (FieldLabel)Instantiate(targetLabel);
-            fl_tmp_GetNewObject.transform.parent = Main.GetInstance().transform;
+            newLabel_tmp = (FieldLabel)Instantiate(targetLabel);
+            newLabel_tmp.transform.parent = Main.GetInstance().transform;
         }
         //readyから１つもらう
         else
         {
-            fl_tmp_GetNewObject = listReadyFieldLabels[0];
+            newLabel_tmp = listReadyFieldLabels[0];
             listReadyFieldLabels.RemoveAt(0);
         }
 
 
         //useListに登録して、返す
-        listFieldLabels.Add(fl_tmp_GetNewObject);
+        listFieldLabels.Add(newLabel_tmp);
 
-        return fl_tmp_GetNewObject;
+        return newLabel_tmp;
     }
 
     //----------------------------------------
     public void RemoveUsingObject(int index_p)
     {
         //useListに入っているオブジェクトのposを削除して、readyListへ移動させる
-        fl_tmp_RemoveUsingObject = listFieldLabels[index_p];
-        fl_tmp_RemoveUsingObject.x = -1000;
-        fl_tmp_RemoveUsingObject.y = -1000;
-        fl_tmp_RemoveUsingObject.transform.localPosition = new Vector3(-1000, -1000,
-             fl_tmp_RemoveUsingObject.transform.localPosition.z);
+        removedLabel_tmp = listFieldLabels[index_p];
+        removedLabel_tmp.x = -1000;
+        removedLabel_tmp.y = -1000;
+        removedLabel_tmp.transform.localPosition = new Vector3(-1000, -1000,
+             removedLabel_tmp.transform.localPosition.z);
 
         listReadyFieldLabels.Add(listFieldLabels[index_p]);
         listFieldLabels.RemoveAt(index_p);
@@ -81,15 +81,15 @@ public class FieldLabelManager : MonoBehaviour
         //get(0)の状態に戻す関数
 
         //画面から隠す
-        for (i_tmp_RemoveAllUsingObjectsFromMemory = listFieldLabels.Count - 1; i_tmp_RemoveAllUsingObjectsFromMemory >= 0; i_tmp_RemoveAllUsingObjectsFromMemory--)
-            RemoveUsingObject(i_tmp_RemoveAllUsingObjectsFromMemory);
+        for (i_tmp = listFieldLabels.Count - 1; i_tmp >= 0; i_tmp--)
+            RemoveUsingObject(i_tmp);
 
         //オブジェクトはメモリから開放する
-        for (i_tmp_RemoveAllUsingObjectsFromMemory = listReadyFieldLabels.Count - 1; i_tmp_RemoveAllUsingObjectsFromMemory >= 0; i_tmp_RemoveAllUsingObjectsFromMemory--)
+        for (i_tmp = listReadyFieldLabels.Count - 1; i_tmp >= 0; i_tmp--)
         {
-            fl_tmp_RemoveAllUsingObjectsFromMemory = listReadyFieldLabels[i_tmp_RemoveAllUsingObjectsFromMemory];
-            Destroy(fl_tmp_RemoveAllUsingObjectsFromMemory.gameObject);
-            listReadyFieldLabels.RemoveAt(i_tmp_RemoveAllUsingObjectsFromMemory);
+            readyLabel_tmp = listReadyFieldLabels[i_tmp];
+            Destroy(readyLabel_tmp.gameObject);
+            listReadyFieldLabels.RemoveAt(i_tmp);
         }
 
         InitSearch();
@@ -102,8 +102,8 @@ public class FieldLabelManager : MonoBehaviour
         //オブジェクトを選択して、削除する
         for (int i = 0; i < listFieldLabels.Count; i++)
         {
-            fl_tmp_RemoveUsingObject2 = listFieldLabels[i];
-            if (fl_tmp_RemoveUsingObject2 == targetLabel_p)
+            usingLabel_tmp = listFieldLabels[i];
+            if (usingLabel_tmp == targetLabel_p)
             {
                 RemoveUsingObject(i);
                 break;

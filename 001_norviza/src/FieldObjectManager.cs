@@ -11,10 +11,10 @@ public class FieldObjectManager : MonoBehaviour {
     public FieldObject targetObject;
 
     private FieldObject _tmpFieldObject;
-    private FieldObject fo_tmp_CreateNewObject;
-    private FieldObject fo_tmp_RemoveUsingObject;
+    private FieldObject newObject_tmp;
+    private FieldObject removedObject_tmp;
     private int i_tmp;
-    private FieldObject fo_tmp_RemoveAllUsingObjectsFromMemory;
+    private FieldObject readyObject_tmp;
 
     //----------------------------------------
     private void Awake()
@@ -72,14 +72,14 @@ public class FieldObjectManager : MonoBehaviour {
     {
         for (int i = 0; i < makeNum; i++)
         {
-            fo_tmp_CreateNewObject = (FieldObject)Instantiate(targetObject);
-            fo_tmp_CreateNewObject.transform.parent = Main.GetInstance().transform;
-            fo_tmp_CreateNewObject.x = -1000;
-            fo_tmp_CreateNewObject.y = -1000;
-            fo_tmp_CreateNewObject.RenderPosition();
-            fo_tmp_CreateNewObject.gameObject.SetActiveRecursively(false);
-            fo_tmp_CreateNewObject.RemoveColiderBodies();
-            listReadyFieldObjects.Add(fo_tmp_CreateNewObject);
+            newObject_tmp = (FieldObject)Instantiate(targetObject);
+            newObject_tmp.transform.parent = Main.GetInstance().transform;
+            newObject_tmp.x = -1000;
+            newObject_tmp.y = -1000;
+            newObject_tmp.RenderPosition();
+            newObject_tmp.gameObject.SetActiveRecursively(false);
+            newObject_tmp.RemoveColiderBodies();
+            listReadyFieldObjects.Add(newObject_tmp);
         }
     }
 
@@ -87,13 +87,13 @@ public class FieldObjectManager : MonoBehaviour {
     public void RemoveUsingObject(int index_p) {
 
 		//useListに入っているオブジェクトのposを削除して、readyListへ移動させる
-		fo_tmp_RemoveUsingObject=(FieldObject)listFieldObjects[index_p];
-		fo_tmp_RemoveUsingObject.x=-1000;
-		fo_tmp_RemoveUsingObject.y=-1000;
-		fo_tmp_RemoveUsingObject.RenderPosition();
-		fo_tmp_RemoveUsingObject.gameObject.SetActiveRecursively(false);
+		removedObject_tmp=(FieldObject)listFieldObjects[index_p];
+		removedObject_tmp.x=-1000;
+		removedObject_tmp.y=-1000;
+		removedObject_tmp.RenderPosition();
+		removedObject_tmp.gameObject.SetActiveRecursively(false);
 		
-		listReadyFieldObjects.Add( fo_tmp_RemoveUsingObject );
+		listReadyFieldObjects.Add( removedObject_tmp );
 		listFieldObjects.RemoveAt( index_p );
         _listFieldObjectsCount = listFieldObjects.Count;
     }
@@ -112,8 +112,8 @@ public class FieldObjectManager : MonoBehaviour {
         //オブジェクトはメモリから開放する
         for (i_tmp = listReadyFieldObjects.Count-1; i_tmp >= 0; i_tmp--)
         {
-            fo_tmp_RemoveAllUsingObjectsFromMemory = (FieldObject)listReadyFieldObjects[i_tmp];
-            Destroy(fo_tmp_RemoveAllUsingObjectsFromMemory.gameObject);
+            readyObject_tmp = (FieldObject)listReadyFieldObjects[i_tmp];
+            Destroy(readyObject_tmp.gameObject);
             listReadyFieldObjects.RemoveAt(i_tmp);
             _listFieldObjectsCount = listFieldObjects.Count;
         }

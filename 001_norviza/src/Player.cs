@@ -127,9 +127,9 @@ public class Player : FieldObject
 	Effect  _effDust;
 	int _vehicleFrame;
 
-	string nextCharCode_tmp_ReviveRelay;
-	int tmpDecoLv_tmp_ReviveRelay;
-	PlayerInfo pi_tmp_RefreshRunFPS;
+	string nextCharCode_tmp;
+	int decoLv_tmp;
+	PlayerInfo pi_tmp;
 	
 	/// <summary>Init.</summary>
 	public void Init ()
@@ -888,26 +888,26 @@ public class Player : FieldObject
 		y = 0;
 		SoundManager.GetInstance ().bgm_play.Resume ();
 		PlayerInfo _PlayerInfo = PlayerInfo.GetInstance();
-		nextCharCode_tmp_ReviveRelay = _PlayerInfo.nowPlayingChar;
+		nextCharCode_tmp = _PlayerInfo.nowPlayingChar;
 		if (!String.IsNullOrEmpty (_PlayerInfo.relayReadyCharacter)) {
 			//Relayできるキャラクタ指定済み
-			nextCharCode_tmp_ReviveRelay = _PlayerInfo.relayReadyCharacter;
+			nextCharCode_tmp = _PlayerInfo.relayReadyCharacter;
 		} else {
 			//オート選択
 			_PlayerInfo.AutoSelectRelayChar();
 
-			nextCharCode_tmp_ReviveRelay = _PlayerInfo.relayReadyCharacter;
+			nextCharCode_tmp = _PlayerInfo.relayReadyCharacter;
 		}
 
-		tmpDecoLv_tmp_ReviveRelay = 0;
+		decoLv_tmp = 0;
 
-		nowCharType = nextCharCode_tmp_ReviveRelay;
-		tmpDecoLv_tmp_ReviveRelay = _PlayerInfo.GetDecoCharacterLevel (nextCharCode_tmp_ReviveRelay);
+		nowCharType = nextCharCode_tmp;
+		decoLv_tmp = _PlayerInfo.GetDecoCharacterLevel (nextCharCode_tmp);
 		ani.anim = ResourceManager.GetInstance ().GetRunnerSprite (nowCharType);
 		
-		if (tmpDecoLv_tmp_ReviveRelay > 0) {
+		if (decoLv_tmp > 0) {
 			deco0.gameObject.SetActiveRecursively (true);
-			deco0.ani.anim = ResourceManager.GetInstance().GetRunnerDecoSprite (nowCharType, tmpDecoLv_tmp_ReviveRelay - 1);
+			deco0.ani.anim = ResourceManager.GetInstance().GetRunnerDecoSprite (nowCharType, decoLv_tmp - 1);
 		} else {
 			deco0.gameObject.SetActiveRecursively (false);
 		}
@@ -946,16 +946,16 @@ public class Player : FieldObject
 		y = 0;
 		SoundManager.GetInstance ().bgm_play.Resume ();
 		PlayerInfo _PlayerInfo = PlayerInfo.GetInstance();
-		nextCharCode_tmp_ReviveRelay = _PlayerInfo.nowPlayingChar;
-		tmpDecoLv_tmp_ReviveRelay = 0;
+		nextCharCode_tmp = _PlayerInfo.nowPlayingChar;
+		decoLv_tmp = 0;
 
-		nowCharType = nextCharCode_tmp_ReviveRelay;
-		tmpDecoLv_tmp_ReviveRelay = _PlayerInfo.GetDecoCharacterLevel (nextCharCode_tmp_ReviveRelay);
+		nowCharType = nextCharCode_tmp;
+		decoLv_tmp = _PlayerInfo.GetDecoCharacterLevel (nextCharCode_tmp);
 		ani.anim = ResourceManager.GetInstance ().GetRunnerSprite (nowCharType);
 		
-		if (tmpDecoLv_tmp_ReviveRelay > 0) {
+		if (decoLv_tmp > 0) {
 			deco0.gameObject.SetActiveRecursively (true);
-			deco0.ani.anim = ResourceManager.GetInstance().GetRunnerDecoSprite (nowCharType, tmpDecoLv_tmp_ReviveRelay - 1);
+			deco0.ani.anim = ResourceManager.GetInstance().GetRunnerDecoSprite (nowCharType, decoLv_tmp - 1);
 		} else {
 			deco0.gameObject.SetActiveRecursively (false);
 		}
@@ -1100,9 +1100,9 @@ public class Player : FieldObject
 			if (vehicleObject != null && vehicleObject.ani.CurrentClip!=null) {
 				vehicleObject.ani.CurrentClip.fps = ani.CurrentClip.fps;
 				//デコ再生
-				pi_tmp_RefreshRunFPS = main.startedGameData;
-				if (pi_tmp_RefreshRunFPS.GetVehicleLevel () > 0) {
-					for (int i=1; i<=pi_tmp_RefreshRunFPS.GetDecoVehicleLevel(); i++) {
+				pi_tmp = main.startedGameData;
+				if (pi_tmp.GetVehicleLevel () > 0) {
+					for (int i=1; i<=pi_tmp.GetDecoVehicleLevel(); i++) {
 						if (vehicleObject.decos [i - 1].gameObject.active == true && vehicleObject.decos [i - 1].ani.CurrentClip!=null) {
 							vehicleObject.decos [i - 1].ani.CurrentClip.fps = ani.CurrentClip.fps;
 						}
