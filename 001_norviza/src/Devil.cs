@@ -38,7 +38,7 @@ public class Devil : FieldObject
     //----------------------------------------
     private void Update()
     {
-        if (Time.timeScale == 0.0f && main.playStatus == 20) return;
+        if (Time.timeScale == 0.0f && main.playStatus == Main.STATUS_PLAY) return;
 
         if (isStart && main.player != null)
         {
@@ -181,7 +181,7 @@ public class Devil : FieldObject
                         }
                         else if (hurdleVal[0] < 500)
                         {
-                            if (hurdleVal[1] > -1 && main.playStatus == 20 && main.itemStatusManager.isHurdleLockOn == false  && talks[(int)hurdleVal[1]].x != 1050)
+                            if (hurdleVal[1] > -1 && main.playStatus == Main.STATUS_PLAY && main.itemStatusManager.isHurdleLockOn == false  && talks[(int)hurdleVal[1]].x != 1050)
                             {
 
                                 talks[(int)hurdleVal[1]].x = 1050;

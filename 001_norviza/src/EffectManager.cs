@@ -46,7 +46,7 @@ public class EffectManager : MonoBehaviour {
 	}
 	
 	void Update() {
-		if (Main.GetInstance().playStatus == 20) {
+		if (Main.GetInstance().playStatus == Main.STATUS_PLAY) {
 			if (_targets.Count > 0) {
 				
 				for (int i=_targets.Count-1; i>=0; i--) {

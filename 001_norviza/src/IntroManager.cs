@@ -224,7 +224,7 @@ public class IntroManager : MonoBehaviour {
 		
 		_introStep = 0;
 		
-		gMain.ChangeStatus(20);
+		gMain.ChangeStatus(Main.STATUS_PLAY);
 		gMain.player.speed = 730;
 		gMain.player.baseX = 125;
 		gMain.player.Play("run");

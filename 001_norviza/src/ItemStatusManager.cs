@@ -428,7 +428,7 @@ public class ItemStatusManager : MonoBehaviour {
 	}
 	public void StopBombItem (bool isAllkill_p) {
 		if (isBombOn == true && isAllkill_p) {
-			if (_main.playStatus != 5) {
+			if (_main.playStatus != Main.STATUS_TUTORIAL) {
 				StartAllKill();
 }
 }

@@ -75,7 +75,7 @@ public class PetLand : PetBase {
             }
         }
         this.x += (625 - this.x) * 0.5f;
-        if (this.main.playStatus == 10) {
+        if (this.main.playStatus == Main.STATUS_INTRO) {
             this.x = this.main.player.x + 500;
             this.y = 230;
         }

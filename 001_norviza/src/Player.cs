@@ -521,7 +521,7 @@ public class Player : FieldObject
 					EndDescent();
 				}
 			} else if (isDash) {
-				if (x<baseX && main.playStatus!=10){
+				if (x<baseX && main.playStatus!=Main.STATUS_INTRO){
 					x = baseX;
 				}
 				
