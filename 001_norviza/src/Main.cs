@@ -720,10 +720,10 @@ public class Main : MonoBehaviour {
 			petLand.MoveGravityDropWithDeltaTime(g * 0.2f);
 		}
 		
-		player.SetBodyIndex(2);
+		player.SetBodyIndex(Player.BODY_TYPE_LAND);
 		_playerMapNowIndex = (int)(((float)distance + player.body_right - _marginX) / (int)_tileWidth);
 		_playerMapNowIndex_spare = (int)(((float)distance + player.body_left - _marginX) / (int)_tileWidth);
-		player.SetBodyIndex(0);
+		player.SetBodyIndex(Player.BODY_TYPE_BASE);
 		
 		//대쉬아이템 실제작동 체크
 		if(!itemStatusManager.isBoosterAndUpdate()){
@@ -1148,21 +1148,21 @@ public class Main : MonoBehaviour {
 							
 						}else if(checkLandIndex >= mapStartIndex){		//빈중간 발판 처리
 							//ㅇ 이걸끄면 발판끼리 겹치는 사이로 지나가버림.
-							player.SetBodyIndex(2);
+							player.SetBodyIndex(Player.BODY_TYPE_LAND);
 							float tmp_changeX = player.body_right - player.body_center_x;
 							player.x = lands[checkLandIndex - mapStartIndex].x - tmp_changeX;
-							player.SetBodyIndex(0);			//주의!
+							player.SetBodyIndex(Player.BODY_TYPE_BASE);			//주의!
 						}
 						
 					}
 				}
 			}else if(landData0 != _playerLastStandingLevel && player.isDash == false){
 				if(landData0 != 0 && landData0 < _playerLastStandingLevel){
-					player.SetBodyIndex(2);
+					player.SetBodyIndex(Player.BODY_TYPE_LAND);
 					float tmp_changeX = player.body_right - player.body_center_x;
 					if(checkLandIndex - mapStartIndex >= 0){
 						player.x = lands[checkLandIndex - mapStartIndex].x - tmp_changeX;
-						player.SetBodyIndex(0);			//주의!
+						player.SetBodyIndex(Player.BODY_TYPE_BASE);			//주의!
 					}
 				}else if(landData1 != _playerLastStandingLevel){
 					player.Jump(true);
