@@ -28,7 +28,7 @@ public class Cloud : FieldObject
 		{
 			if (main.player.isBig == true)
 			{
-				main.player.SetBodyIndex(1);
+				main.player.SetBodyIndex(Player.BODY_TYPE_ITEM);
 			}
 			if (main.isAllKilling)
 			{
@@ -55,7 +55,7 @@ public class Cloud : FieldObject
 					main.player.Die();
 				}
 			}
-			main.player.SetBodyIndex(0);
+			main.player.SetBodyIndex(Player.BODY_TYPE_BASE);
 		}
 	}
 

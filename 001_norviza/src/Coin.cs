@@ -66,13 +66,13 @@ public class Coin : FieldObject
 
 		if (main.player.isBig == true)
 		{
-			main.player.SetBodyIndex(1);
+			main.player.SetBodyIndex(Player.BODY_TYPE_ITEM);
 		}
 		if (HitTest(main.player) || (main.petSky.isReady && HitTest(main.petSky)) || (main.petLand.isReady && HitTest(main.petLand)))
 		{
 			Get();
 		}
-		main.player.SetBodyIndex(0);
+		main.player.SetBodyIndex(Player.BODY_TYPE_BASE);
 	}
 
 	private void Get()

@@ -54,7 +54,7 @@ public class Fireball : FieldObject {
             }
             else {
                 if (this.main.player.isBig == true) {
-                    this.main.player.SetBodyIndex(1);
+                    this.main.player.SetBodyIndex(Player.BODY_TYPE_ITEM);
                 }
 
                 if (this.main.isAllKilling) {
@@ -85,7 +85,7 @@ public class Fireball : FieldObject {
                         this.Die();
                     }
                 }
-                this.main.player.SetBodyIndex(0);
+                this.main.player.SetBodyIndex(Player.BODY_TYPE_BASE);
             }
         }
 	}

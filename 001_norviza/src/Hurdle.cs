@@ -65,7 +65,7 @@ public class Hurdle : FieldObject {
                 }
 
                 if (this.main.player.isBig == true) {
-                    this.main.player.SetBodyIndex(1);
+                    this.main.player.SetBodyIndex(Player.BODY_TYPE_ITEM);
                 }
 
                 if (!this.isDie && this.HitTest(this.main.player)) {
@@ -100,7 +100,7 @@ public class Hurdle : FieldObject {
                         Tracer.Trace("PLAYER DIE : player y=" + main.player.y + ", player lastY=" + playerLastY);
                     }
                 }
-                this.main.player.SetBodyIndex(0);
+                this.main.player.SetBodyIndex(Player.BODY_TYPE_BASE);
             }
         }
 
