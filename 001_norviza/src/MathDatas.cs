@@ -82,7 +82,7 @@ public class MathDatas : MonoBehaviour {
 		}
 
 		if(boolIntList[0] == 0) {
-			boolIntIndex = UnityEngine.Random.Range(0,(int)boolIntList.Length);
+			boolIntIndex = UnityEngine.Random.Range(0,boolIntList.Length);
 			for(int i=0;i<boolIntList.Length;i++) {
 				boolIntList[i] = UnityEngine.Random.Range(100000,500000);
 			}
@@ -90,7 +90,7 @@ public class MathDatas : MonoBehaviour {
 		}
 
 		if(multiIntList[0] == 0) {
-			multiNumberIndex = UnityEngine.Random.Range(0,(int)boolIntList.Length);
+			multiNumberIndex = UnityEngine.Random.Range(0,boolIntList.Length);
 			for(int i=0;i<multiIntList.Length;i++) {
 				multiIntList[i] = UnityEngine.Random.Range(1532,5000);
 				multiFloatList[i] = UnityEngine.Random.Range(1532,5000);

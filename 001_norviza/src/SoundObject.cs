@@ -10,7 +10,7 @@ public class SoundObject : MonoBehaviour {
 	public static SoundObject lastBGM;
 
 	void Awake(){
-		audioSource = (AudioSource)GetComponentInChildren<AudioSource>();
+		audioSource = GetComponentInChildren<AudioSource>();
 		audioClip = audioSource.clip;
 	}
 
