@@ -516,8 +516,7 @@ public class Player : FieldObject
 				dy = -50f * Time.deltaTime;
 				y += dy;
 
-				float _tmpEndTime = _descentEndTime;
-				if ( Time.time > _tmpEndTime ){
+				if ( Time.time > _descentEndTime ){
 					EndDescent();
 				}
 			} else if (isDash) {
