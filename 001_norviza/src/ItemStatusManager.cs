@@ -524,8 +524,8 @@ public class ItemStatusManager : MonoBehaviour {
 		}
 		else {
 			if (isBoosterOn == false) {
-				float _fat = Main.GetInstance().fever;
-				if (_fat >= 1000) {
+				float fever_l = Main.GetInstance().fever;
+				if (fever_l >= 1000) {
 					Main.GetInstance().fever = 0;
 					UIManager.GetInstance().UpdateFeverGauge();
 					StartFever();
