@@ -33,9 +33,9 @@ public class MouseTracker : MonoBehaviour {
 				_isDown = false;
 				float dirX = _lastMousePos.x - _startMousePos.x;
 				float dirY = _lastMousePos.y - _startMousePos.y;
-				float kaisu = (dirY)/(dirX);
+				float slope = (dirY)/(dirX);
 				
-				if(-0.5f < kaisu && kaisu < 0.5f){
+				if(-0.5f < slope && slope < 0.5f){
 					if(_startMousePos.x < _lastMousePos.x){
 						_dir = 1;
 					}
