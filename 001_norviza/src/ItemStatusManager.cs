@@ -428,7 +428,7 @@ public class ItemStatusManager : MonoBehaviour {
 	}
 	public void StopBombItem (bool isAllkill_p) {
 		if (isBombOn == true && isAllkill_p) {
-			if (_main.playStatus != 5) {
+			if (_main.playStatus != Main.STATUS_TUTORIAL) {
 				StartAllKill();
 }
 }
@@ -524,8 +524,8 @@ public class ItemStatusManager : MonoBehaviour {
 		}
 		else {
 			if (isBoosterOn == false) {
-				float _fat = Main.GetInstance().fever;
-				if (_fat >= 1000) {
+				float fever_l = Main.GetInstance().fever;
+				if (fever_l >= 1000) {
 					Main.GetInstance().fever = 0;
 					UIManager.GetInstance().UpdateFeverGauge();
 					StartFever();
